@@ -1,0 +1,35 @@
+using AndroidX.AppCompat.App;
+using AndroidX.Fragment.App;
+using Android.Content.Res;
+
+namespace PriteBex.Droid.Helpers
+{
+    public static class ThemeExtensions
+    {
+
+        /// <summary>
+        /// Returns false when the fragment is detached or has no configuration, so callers get the
+        /// light theme by default.
+        /// </summary>
+        public static bool IsDarkTheme(this Fragment fragment)
+        {
+            if (fragment?.Resources?.Configuration == null)
+                return false;
+
+            // Only the night bits of UiMode are compared; other UI mode flags are ignored.
+            bool isDark = (fragment.Resources.Configuration.UiMode & UiMode.NightMask) == UiMode.NightYes;
+
+            return isDark;
+        }
+
+        public static bool IsDarkTheme(this AppCompatActivity activity)
+        {
+            if (activity?.Resources?.Configuration == null)
+                return false;
+
+            bool isDark = (activity.Resources.Configuration.UiMode & UiMode.NightMask) == UiMode.NightYes;
+
+            return isDark;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VelroZa.Core.Services
+{
+    public interface IUiTourService
+    {
+        /// <summary>
+        /// Starts the guided UI tour.
+        /// </summary>
+        void StartTour();
+    }
+}

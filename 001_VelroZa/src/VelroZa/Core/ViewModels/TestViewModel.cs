@@ -1,0 +1,22 @@
+using MvvmCross.ViewModels;
+
+namespace VelroZa.Core.ViewModels
+{
+    /// <summary>
+    /// The property raises change on every set, even when the value is unchanged.
+    /// </summary>
+    public class TestViewModel : MvxViewModel
+    {
+        private string name;
+
+        public string CoachMessage
+        {
+            get { return name; }
+            set
+            {
+                name = value;
+                RaisePropertyChanged(() => CoachMessage);
+            }
+        }
+    }
+}

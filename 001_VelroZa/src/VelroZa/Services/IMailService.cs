@@ -1,0 +1,10 @@
+namespace VelroZa.Services
+{
+    internal interface IMailService
+    {
+        /// <summary>
+        /// Opens the mail app with a feedback message.
+        /// </summary>
+        void OpenFeedbackMail();
+    }
+}
