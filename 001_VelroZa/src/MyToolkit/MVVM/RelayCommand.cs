@@ -4,7 +4,6 @@ namespace MyToolkit.MVVM
 	using System.Diagnostics;
 	using System.Linq.Expressions;
 	using System.Windows.Input;
-	using VelroZa.Common.Logging;
 	using MvvmCross.Commands;
 	using MvvmCross.ViewModels;
 

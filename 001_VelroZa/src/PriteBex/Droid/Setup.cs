@@ -47,6 +47,7 @@ namespace PriteBex.Droid
             var analyticsService = new FirebaseAnalyticsService();
             analyticsService.Init(this.ApplicationContext);
             Mvx.IoCProvider.RegisterSingleton<IFirebaseAnalyticsService>(analyticsService);
+            new UnhandledExceptionHook().Install();
             Mvx.IoCProvider.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
 
             // Lazy singletons are built on first resolve; eager ones above and below take the
@@ -123,7 +124,7 @@ namespace PriteBex.Droid
             registry.RegisterPropertyInfoBindingFactory(typeof(Controls.ValueBarMoodTargetBinding), typeof(Controls.ValueBar), nameof(Controls.ValueBar.MoodData));
             registry.RegisterPropertyInfoBindingFactory(typeof(Controls.ValueBarScoreTargetBinding), typeof(Controls.ValueBar), nameof(Controls.ValueBar.Score));
             registry.RegisterPropertyInfoBindingFactory(typeof(Controls.ValueBarIsLockedTargetBinding), typeof(Controls.ValueBar), nameof(Controls.ValueBar.IsLocked));
-            registry.RegisterPropertyInfoBindingFactory(typeof(Controls.ValueBarIsTooltipLockedTargetBinding), typeof(Controls.ValueBar), nameof(Controls.ValueBar.IsTooltipLocked));
+            registry.RegisterPropertyInfoBindingFactory(typeof(Controls.ValueBarIsTooltipLockedTargetBinding), typeof(Controls.ValueBar), nameof(Controls.ValueBar.IsToolTipLocked));
 
             registry.RegisterPropertyInfoBindingFactory(typeof(Controls.MicrophoneVolumeTargetBinding), typeof(Controls.MicrophoneButton), nameof(Controls.MicrophoneButton.Volume));
             registry.RegisterPropertyInfoBindingFactory(typeof(Controls.MicrophoneIsLockedTargetBinding), typeof(Controls.MicrophoneButton), nameof(Controls.MicrophoneButton.IsMicBtnLocked));

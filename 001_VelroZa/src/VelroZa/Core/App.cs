@@ -3,6 +3,7 @@ using VelroZa.Core.Data;
 using VelroZa.Core.RawAudio;
 using VelroZa.Core.Recorder;
 using VelroZa.Core.Services;
+using VelroZa.Core.ViewModels;
 using VelroZa.Core.WordRecognition;
 using VelroZa.Services;
 using MvvmCross;
@@ -54,6 +55,7 @@ namespace VelroZa.Core
         public override void Initialize()
         {
             base.Initialize();
+            RegisterAppStart<MoodOverviewViewModel>();
         }
     }
 }

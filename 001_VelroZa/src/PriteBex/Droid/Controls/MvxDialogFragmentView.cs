@@ -219,13 +219,13 @@ namespace PriteBex.Droid.Controls
 			int dialogBuilderStyle;
 			if (ThemeExtensions.IsDarkTheme(this))
 			{
-				dialogBuilderStyle = ViewModel.NotificationStyle == DialogNotificationStyle.NORMAL
+				dialogBuilderStyle = ViewModel.NotificationStyle == DialogNotificationStyle.Neutral
 						? Resource.Style.BuilderAlertDialog_default
 						: Resource.Style.BuilderAlertDialog_borderless;
 			}
 			else
 			{
-				dialogBuilderStyle = ViewModel.NotificationStyle == DialogNotificationStyle.NORMAL
+				dialogBuilderStyle = ViewModel.NotificationStyle == DialogNotificationStyle.Neutral
 						? Resource.Style.BuilderAlertDialog_default_light
 						: Resource.Style.BuilderAlertDialog_borderless_light;
 			}

@@ -29,11 +29,11 @@ namespace PriteBex.Droid.Services
 
         public event EventHandler<AudioBufferEventArgs> BufferReady;
 
-        private readonly AudioSource audioSource;
-        private readonly Encoding encoding;
-        private readonly ChannelIn channelConfig;
+        private readonly AudioSource audioSource = AudioSource.Mic;
+        private readonly Encoding encoding = Encoding.Pcm16bit;
+        private readonly ChannelIn channelConfig = ChannelIn.Mono;
 
-        private readonly int sampleRate;
+        private readonly int sampleRate = 16000;
         private AudioRecord recorder;
         private Thread readAudioDataThread;
         private bool isEnabled;

@@ -23,7 +23,7 @@ namespace PriteBex.Droid.Services
             // When nothing was remembered, the current top activity is used instead.
             var activityToStop = activity ?? AndroidApp.GetTopActivity();
             activityToStop?.Window?.ClearFlags(Android.Views.WindowManagerFlags.KeepScreenOn);
-            activityToStop = null;
+            activity = null;
         }
     }
 }

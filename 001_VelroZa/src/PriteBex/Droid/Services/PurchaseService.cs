@@ -10,6 +10,7 @@ using VelroZa.Core.Settings;
 using VelroZa.Core.ViewModels;
 using VelroZa.Services;
 using Microsoft.Extensions.Logging;
+using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using Plugin.InAppBilling;
 using Xamarin.Essentials;
@@ -30,14 +31,20 @@ namespace PriteBex.Droid.Services
         };
 
         private readonly IKeyService keyService;
-        private readonly Lazy<IToastDisplayer> toastDisplayer;
-        private readonly Lazy<IDialogService> dialogService;
-        private readonly Lazy<IFirebaseAnalyticsService> analyticsService;
-        private readonly Lazy<UserSettings> userSettings;
-        private readonly Lazy<IMvxMessenger> messenger;
-        private readonly Lazy<ICouponService> couponService;
+        private readonly Lazy<IToastDisplayer> toastDisplayer = new Lazy<IToastDisplayer>(() => Mvx.IoCProvider.Resolve<IToastDisplayer>());
+        private readonly Lazy<IDialogService> dialogService = new Lazy<IDialogService>(() => Mvx.IoCProvider.Resolve<IDialogService>());
+        private readonly Lazy<IFirebaseAnalyticsService> analyticsService = new Lazy<IFirebaseAnalyticsService>(() => Mvx.IoCProvider.Resolve<IFirebaseAnalyticsService>());
+        private readonly Lazy<UserSettings> userSettings = new Lazy<UserSettings>(() => new UserSettings());
+        private readonly Lazy<IMvxMessenger> messenger = new Lazy<IMvxMessenger>(() => Mvx.IoCProvider.Resolve<IMvxMessenger>());
+        private readonly Lazy<ICouponService> couponService = new Lazy<ICouponService>(() => Mvx.IoCProvider.Resolve<ICouponService>());
 
         private bool isTrial;
+
+        public PurchaseService(Context context, IKeyService keyService)
+        {
+            this.context = context;
+            this.keyService = keyService;
+        }
 
         /// <inheritdoc />
         public Task Init()
@@ -426,6 +433,9 @@ namespace PriteBex.Droid.Services
 							break;
 						case PurchaseError.BillingUnavailable:
 							errorMessageToShow = StringResources.Values["PurchaseMessage.BillingUnavailable"];
+							break;
+						case PurchaseError.UserCancelled:
+							errorMessageToShow = StringResources.Values["PurchaseMessage.PurchaseNotFinished"];
 							break;
 					}
 				}

@@ -16,8 +16,8 @@ namespace PriteBex.Droid.Services
         /// <summary>
         /// Lazy fields are read through Value, so they must be assigned before any method runs.
         /// </summary>
-        private readonly Lazy<IDialogService> dialogService;
-        private readonly Lazy<IFirebaseAnalyticsService> analyticsService;
+        private readonly Lazy<IDialogService> dialogService = new Lazy<IDialogService>(() => Mvx.IoCProvider.Resolve<IDialogService>());
+        private readonly Lazy<IFirebaseAnalyticsService> analyticsService = new Lazy<IFirebaseAnalyticsService>(() => Mvx.IoCProvider.Resolve<IFirebaseAnalyticsService>());
 
         public async void OpenRatePage()
         {

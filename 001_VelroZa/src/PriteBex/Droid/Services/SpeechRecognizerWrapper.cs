@@ -22,7 +22,7 @@ namespace PriteBex.Droid.Services
     /// </summary>
     internal class SpeechRecognizerWrapper : ISpeechRecognizerWrapper, IDisposable
     {
-        readonly Lazy<IToastDisplayer> toastDisplayer;
+        readonly Lazy<IToastDisplayer> toastDisplayer = new Lazy<IToastDisplayer>(() => Mvx.IoCProvider.Resolve<IToastDisplayer>());
         readonly Context context;
 
         // the recognizer to convert speech to text
@@ -34,7 +34,12 @@ namespace PriteBex.Droid.Services
         // The base Sphinx folder to use (copy all Sphinx files here)
         private const string SphinxDestinationFolder = "pritebex";
 
-        private readonly Lazy<IFirebaseAnalyticsService> analyticsService;
+        private readonly Lazy<IFirebaseAnalyticsService> analyticsService = new Lazy<IFirebaseAnalyticsService>(() => Mvx.IoCProvider.Resolve<IFirebaseAnalyticsService>());
+
+        public SpeechRecognizerWrapper(Context context)
+        {
+            this.context = context;
+        }
 
         public bool IsInitialized { get; private set; }
         public bool HasCopiedSphinxFiles { get; private set; }
@@ -98,6 +103,7 @@ namespace PriteBex.Droid.Services
 
             foreach (var message in errorMessages)
             {
+                Log.Error("SpeechRecognizerWrapper", message);
             }
         }
 

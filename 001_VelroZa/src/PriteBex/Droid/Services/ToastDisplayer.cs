@@ -52,7 +52,7 @@ namespace PriteBex.Droid.Services
                     ApproveButtonText = StringResources.Values["PositiveConfirmButton"],
                     NotificationStyle = isWarning == true
                         ? DialogNotificationStyle.Warning
-                        : DialogNotificationStyle.Normal
+                        : DialogNotificationStyle.Neutral
                 };
                 var dialogFragment = new MvxDialogFragmentView(viewModel,
                     null,

@@ -23,7 +23,6 @@ using VelroZa.Core.Data;
 using VelroZa.Core.Diagnostics;
 using VelroZa.Core.Services;
 using VelroZa.Core.ViewModels;
-using VelroZa.Core.ViewModels.Dialog;
 using Google.Android.Material.Tabs;
 using MvvmCross;
 using MvvmCross.Platforms.Android.Views;
@@ -40,7 +39,7 @@ namespace PriteBex.Droid.Views
     {
         private MoodDetailsViewModel MoodDetailsViewModel => ViewModel as MoodDetailsViewModel;
 
-        private readonly Lazy<IFirebaseAnalyticsService> analyticsService;
+        private readonly Lazy<IFirebaseAnalyticsService> analyticsService = new Lazy<IFirebaseAnalyticsService>(() => Mvx.IoCProvider.Resolve<IFirebaseAnalyticsService>());
 
         private TabLayout tabLayout;
         private ViewPager viewPager;
@@ -143,7 +142,7 @@ namespace PriteBex.Droid.Views
             if (showcaseView != null && MoodDetailsViewModel != null && !MoodDetailsViewModel.TourService.IsTourCompleted())
             {
                 IDialogService dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
-                dialogService.OpenStopTourWarning(onNotCloseModel: _ => {}, onCloseModel: _ =>
+                dialogService.OpenStopTourWarning(onApprovedAction: _ => {}, onDeclinedAction: _ =>
                 {
                     CloseTour();
                     MoodDetailsViewModel.TourService.MarkTourAsCompleted();

@@ -43,7 +43,7 @@ namespace VelroZa.Core.Data
                 IconFilename = "hungry_icon.png",
                 IconSvgFilename = "hungry_icon.svg",
                 MoodBrush = "e2f8c6",
-                MoodBrushInt = 14086829
+                MoodBrushInt = 14874822
             };
             this.moodDataDictionary[Mood.Windy] = new MoodData()
             {

@@ -90,6 +90,7 @@ namespace VelroZa.Core.Diagnostics
             {
                 // An empty queue stops the timer; the next Report starts it again.
                 StopSyncing();
+                isRunningHeartBeat = false;
                 return;
             }
 

@@ -8,6 +8,7 @@ using VelroZa.Core.Data;
 using VelroZa.Core.Settings;
 using VelroZa.Services;
 using Newtonsoft.Json;
+using MvvmCross;
 
 namespace VelroZa.Core.Services
 {
@@ -29,9 +30,9 @@ namespace VelroZa.Core.Services
         private const string UrlRegister = "https://licenses.example/Licenses?action=register";
         private const string UrlOverwrite = "https://licenses.example/Licenses?action=overwrite";
 
-        private readonly UserSettings _userSettings;
-        private readonly Lazy<IToastDisplayer> _toastDisplayer;
-        private readonly Lazy<IPurchaseService> _purchaseService;
+        private readonly UserSettings _userSettings = new UserSettings();
+        private readonly Lazy<IToastDisplayer> _toastDisplayer = new Lazy<IToastDisplayer>(() => Mvx.IoCProvider.Resolve<IToastDisplayer>());
+        private readonly Lazy<IPurchaseService> _purchaseService = new Lazy<IPurchaseService>(() => Mvx.IoCProvider.Resolve<IPurchaseService>());
 
         public bool HasStoredCouponCode()
         {
@@ -189,7 +190,7 @@ namespace VelroZa.Core.Services
             }
             else if (code == HttpStatusCode.Forbidden)
             {
-                message = StringResources.Values["PurchaseMessage.PurchaseNotFinished:"];
+                message = StringResources.Values["PurchaseMessage.PurchaseNotFinished"];
                 _userSettings.CouponCode = string.Empty;
             }
             else if (code == HttpStatusCode.BadRequest)
@@ -222,6 +223,7 @@ namespace VelroZa.Core.Services
         /// </summary>
         private async Task<HttpStatusCode> ValidateOnline(string couponCode, string url)
         {
+            EnsureAppInstanceIdSet();
             var coupon = CreateCoupon(couponCode, _userSettings.AppInstanceId);
             var serializedCoupon = SerializeToJson(coupon);
             HttpContent content = new StringContent(serializedCoupon, Encoding.UTF8, "application/json");

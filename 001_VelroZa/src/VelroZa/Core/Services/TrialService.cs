@@ -5,6 +5,7 @@ using VelroZa.Core.ViewModels;
 using VelroZa.Services;
 using MvvmCross.Plugin.Messenger;
 using System;
+using MvvmCross;
 
 namespace VelroZa.Core.Services
 {
@@ -17,11 +18,11 @@ namespace VelroZa.Core.Services
         private const int MinimumFirst24HoursTrialUsageInSeconds = 4 * 60;
         private const int MaximumTrialUsageInSecondsAfterReset = 80;
 
-        private readonly UserSettings userSettings;
-        private readonly IPurchaseService purchaseService;
-        private readonly Lazy<IDialogService> dialogService;
-        private readonly Lazy<IMvxMessenger> messenger;
-        private readonly Lazy<IFirebaseAnalyticsService> analyticsService;
+        private readonly UserSettings userSettings = new UserSettings();
+        private readonly IPurchaseService purchaseService = Mvx.IoCProvider.Resolve<IPurchaseService>();
+        private readonly Lazy<IDialogService> dialogService = new Lazy<IDialogService>(() => Mvx.IoCProvider.Resolve<IDialogService>());
+        private readonly Lazy<IMvxMessenger> messenger = new Lazy<IMvxMessenger>(() => Mvx.IoCProvider.Resolve<IMvxMessenger>());
+        private readonly Lazy<IFirebaseAnalyticsService> analyticsService = new Lazy<IFirebaseAnalyticsService>(() => Mvx.IoCProvider.Resolve<IFirebaseAnalyticsService>());
         private bool? hasTrialToolUsageCounterBeenResetCache = null;
 
         /// <summary>

@@ -1,11 +1,11 @@
 using VelroZa.Core.Common;
 using VelroZa.Core.Diagnostics;
-using VelroZa.Core.Javascript;
 using VelroZa.Core.Settings;
 using VelroZa.Core.ViewModels;
 using VelroZa.Services;
 using System;
 using Xamarin.Essentials;
+using MvvmCross;
 
 namespace VelroZa.Core.Services
 {
@@ -23,11 +23,11 @@ namespace VelroZa.Core.Services
         private const int ShowShareRequestAtStartupWhenNeverAskedBefore = 15;
         private const int ShowShareRequestAtAppStartCount = 4;
 
-        private readonly UserSettings userSettings;
-        private readonly Lazy<IRateService> rateService;
-        private readonly Lazy<IMailService> mailService;
-        private readonly Lazy<IDialogService> dialogService;
-        private readonly Lazy<IFirebaseAnalyticsService> analyticsService;
+        private readonly UserSettings userSettings = new UserSettings();
+        private readonly Lazy<IRateService> rateService = new Lazy<IRateService>(() => Mvx.IoCProvider.Resolve<IRateService>());
+        private readonly Lazy<IMailService> mailService = new Lazy<IMailService>(() => Mvx.IoCProvider.Resolve<IMailService>());
+        private readonly Lazy<IDialogService> dialogService = new Lazy<IDialogService>(() => Mvx.IoCProvider.Resolve<IDialogService>());
+        private readonly Lazy<IFirebaseAnalyticsService> analyticsService = new Lazy<IFirebaseAnalyticsService>(() => Mvx.IoCProvider.Resolve<IFirebaseAnalyticsService>());
         private string ratingQuestionOrigin;
 
         /// <summary>

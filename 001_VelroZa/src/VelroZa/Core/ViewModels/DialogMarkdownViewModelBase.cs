@@ -12,6 +12,11 @@ namespace VelroZa.Core.ViewModels
     {
         private readonly Lazy<ILanguageSelectionService> languageSelectionService = new Lazy<ILanguageSelectionService>(() => Mvx.IoCProvider.Resolve<ILanguageSelectionService>());
 
+        public DialogMarkdownViewModelBase(string markdown)
+        {
+            Markdown = markdown;
+        }
+
         public bool WriteSelectedLanguageRightToLeft => languageSelectionService.Value.WriteSelectedLanguageRightToLeft();
         public string Markdown { get;  }
     }

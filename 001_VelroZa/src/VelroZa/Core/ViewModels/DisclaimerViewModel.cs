@@ -39,12 +39,14 @@ namespace VelroZa.Core.ViewModels
         /// </summary>
         public override void OnStop()
         {
-            base.OnStop();
             if (!userSettings.IsDisclaimerConfirmed)
             {
                 var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
-                dialogService.OpenDisclaimerMessage(null);
+                // The reopened dialog takes over this one's close callback, so it runs once.
+                dialogService.OpenDisclaimerMessage(() => OnStopAction?.Invoke(this));
+                return;
             }
+            base.OnStop();
         }
 
         private void Confirm()

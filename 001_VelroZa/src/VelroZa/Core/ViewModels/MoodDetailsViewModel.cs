@@ -8,20 +8,21 @@ using VelroZa.Services;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using MvvmCross;
 
 namespace VelroZa.Core.ViewModels
 {
     public class MoodDetailsViewModel : MvxViewModel<string>
     {
-        private readonly Lazy<IToastDisplayer> toastDisplayer;
-        private readonly Lazy<IPurchaseService> purchaseService;
+        private readonly Lazy<IToastDisplayer> toastDisplayer = new Lazy<IToastDisplayer>(() => Mvx.IoCProvider.Resolve<IToastDisplayer>());
+        private readonly Lazy<IPurchaseService> purchaseService = new Lazy<IPurchaseService>(() => Mvx.IoCProvider.Resolve<IPurchaseService>());
 
-        private readonly Lazy<ITrialService> trialService;
-        private readonly Lazy<IUserRequestService> userRequestService;
-        private readonly Lazy<ILanguageSelectionService> languageSelectionService;
-        private readonly Lazy<IMvxNavigationService> navigationService;
-        private readonly Lazy<ICouponService> couponService;
-        public readonly ITourService TourService;
+        private readonly Lazy<ITrialService> trialService = new Lazy<ITrialService>(() => Mvx.IoCProvider.Resolve<ITrialService>());
+        private readonly Lazy<IUserRequestService> userRequestService = new Lazy<IUserRequestService>(() => Mvx.IoCProvider.Resolve<IUserRequestService>());
+        private readonly Lazy<ILanguageSelectionService> languageSelectionService = new Lazy<ILanguageSelectionService>(() => Mvx.IoCProvider.Resolve<ILanguageSelectionService>());
+        private readonly Lazy<IMvxNavigationService> navigationService = new Lazy<IMvxNavigationService>(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>());
+        private readonly Lazy<ICouponService> couponService = new Lazy<ICouponService>(() => Mvx.IoCProvider.Resolve<ICouponService>());
+        public readonly ITourService TourService = Mvx.IoCProvider.Resolve<ITourService>();
         private MoodData data;
         private bool isLoaded;
         private string iconSource;
@@ -234,10 +235,8 @@ namespace VelroZa.Core.ViewModels
         /// </summary>
         public void FastPartialLoad()
         {
-            // Enum.TryParse writes straight into the backing field, so on a failed parse mood
-            // becomes the default value while no change notification fires; the Mood setter below
-            // then compares against the new value and may skip raising if it already matches.
-            if (!String.IsNullOrEmpty(MoodNavigationParam) && Enum.TryParse(MoodNavigationParam, out mood))
+            // Parses into a local, so the Mood setter below sees the change and raises it.
+            if (!String.IsNullOrEmpty(MoodNavigationParam) && Enum.TryParse(MoodNavigationParam, out Mood mood))
             {
                 if (purchaseService.Value.IsTrial)
                 {
@@ -267,6 +266,7 @@ namespace VelroZa.Core.ViewModels
             this.IconSource = this.data.IconFilename;
             this.iconSvgSource = data.IconSvgFilename;
             this.MoodColorKey = this.data.MoodBrush;
+            this.MoodColor = this.data.MoodBrushInt;
             // Advice keys have the form "Mood.{type}.{Solution|Recognition|Prevention}", built by
             // GetResource.
             this.WhatToDo = this.GetResource(mood, "Solution");

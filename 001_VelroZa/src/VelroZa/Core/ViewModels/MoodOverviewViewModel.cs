@@ -12,7 +12,7 @@ using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using System.Windows.Input;
 using MyToolkit.MVVM;
-using VelroZa.Core.WordRecognition.QualityTracker;
+using VelroZa.Core.WordRecognition;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -257,11 +257,11 @@ namespace VelroZa.Core.ViewModels
         public MvxCommand ShowMicrophoneErrorCommand => new MvxCommand(ShowMicrophoneError);
 
         public MvxAsyncCommand OpenAboutCommand => new MvxAsyncCommand(dialogService.Value.OpenAboutMessage);
-        public MvxAsyncCommand OpenDisclaimerCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenDisclaimerMessage());
+        public MvxAsyncCommand OpenDisclaimerCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenDisclaimerMessage(null));
         public MvxAsyncCommand OpenHowitworksCommand => new MvxAsyncCommand(dialogService.Value.OpenHowitWorksMessage);
-        public MvxAsyncCommand OpenHowToUseThisAppCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenHowToUseThisAppMessage());
-        public MvxAsyncCommand OpenLanguageCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenLanguageOptions());
-        public MvxAsyncCommand OpenAppendixCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenAppendix());
+        public MvxAsyncCommand OpenHowToUseThisAppCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenHowToUseThisAppMessage(null));
+        public MvxAsyncCommand OpenLanguageCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenLanguageOptions(null));
+        public MvxAsyncCommand OpenAppendixCommand => new MvxAsyncCommand(async () => await dialogService.Value.OpenAppendix(null));
         public MvxAsyncCommand OpenPurchaseCommand => new MvxAsyncCommand(() => Task.Run((() => {
             purchaseService.StartPurchase();
         })));
@@ -296,27 +296,27 @@ namespace VelroZa.Core.ViewModels
         public MvxAsyncCommand<MenuOptions> OpenOptionCommand => new MvxAsyncCommand<MenuOptions>(OpenMenuOption);
         private MvxSubscriptionToken _isTrialChangedMessageToken;
         private MvxSubscriptionToken _hasMicTrialLockChangedMessage;
-        public readonly ITourService TourService;
-        private readonly Lazy<IFirebaseAnalyticsService> analyticsService;
-        private readonly Lazy<IRateService> rateService;
-        private readonly Lazy<IMailService> mailService;
-        private readonly Lazy<IToastDisplayer> toastDisplayer;
-        private readonly Lazy<IDialogService> dialogService;
-        private readonly Lazy<ITrialService> trialService;
-        private readonly Lazy<IUserRequestService> userRequestService;
-        private readonly Lazy<ILanguageSelectionService> languageSelectionService;
-        private readonly Lazy<IKeepAliveService> keepAliveService;
-        private readonly Lazy<IMvxNavigationService> navigationService;
-        private readonly Lazy<IUiTourService> uiTourService;
-        private readonly Lazy<IMvxMessenger> messenger;
-        private readonly UserSettings userSettings;
-        private readonly IPurchaseService purchaseService;
-        private readonly Lazy<ICouponService> couponService;
+        public readonly ITourService TourService = Mvx.IoCProvider.Resolve<ITourService>();
+        private readonly Lazy<IFirebaseAnalyticsService> analyticsService = new Lazy<IFirebaseAnalyticsService>(() => Mvx.IoCProvider.Resolve<IFirebaseAnalyticsService>());
+        private readonly Lazy<IRateService> rateService = new Lazy<IRateService>(() => Mvx.IoCProvider.Resolve<IRateService>());
+        private readonly Lazy<IMailService> mailService = new Lazy<IMailService>(() => Mvx.IoCProvider.Resolve<IMailService>());
+        private readonly Lazy<IToastDisplayer> toastDisplayer = new Lazy<IToastDisplayer>(() => Mvx.IoCProvider.Resolve<IToastDisplayer>());
+        private readonly Lazy<IDialogService> dialogService = new Lazy<IDialogService>(() => Mvx.IoCProvider.Resolve<IDialogService>());
+        private readonly Lazy<ITrialService> trialService = new Lazy<ITrialService>(() => Mvx.IoCProvider.Resolve<ITrialService>());
+        private readonly Lazy<IUserRequestService> userRequestService = new Lazy<IUserRequestService>(() => Mvx.IoCProvider.Resolve<IUserRequestService>());
+        private readonly Lazy<ILanguageSelectionService> languageSelectionService = new Lazy<ILanguageSelectionService>(() => Mvx.IoCProvider.Resolve<ILanguageSelectionService>());
+        private readonly Lazy<IKeepAliveService> keepAliveService = new Lazy<IKeepAliveService>(() => Mvx.IoCProvider.Resolve<IKeepAliveService>());
+        private readonly Lazy<IMvxNavigationService> navigationService = new Lazy<IMvxNavigationService>(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>());
+        private readonly Lazy<IUiTourService> uiTourService = new Lazy<IUiTourService>(() => Mvx.IoCProvider.Resolve<IUiTourService>());
+        private readonly Lazy<IMvxMessenger> messenger = new Lazy<IMvxMessenger>(() => Mvx.IoCProvider.Resolve<IMvxMessenger>());
+        private readonly UserSettings userSettings = new UserSettings();
+        private readonly IPurchaseService purchaseService = Mvx.IoCProvider.Resolve<IPurchaseService>();
+        private readonly Lazy<ICouponService> couponService = new Lazy<ICouponService>(() => Mvx.IoCProvider.Resolve<ICouponService>());
         private Mood? significantDetectedMoodA;
         private Mood? significantDetectedMoodB;
         #endregion
 
-        private FixedSizedQueue<double> rmsHistoryQueue;
+        private FixedSizedQueue<double> rmsHistoryQueue = new FixedSizedQueue<double>(rmsHistoryThreshold);
         private const int rmsHistoryThreshold = 3;
 
         public override async Task Initialize()
@@ -325,6 +325,7 @@ namespace VelroZa.Core.ViewModels
             // Peripherals are awaited before the base initialization, so they are ready when the
             // view model's setup continues.
             await App.EnsurePeripheralsAreInitializedAsync();
+            InitializeMoods();
             await base.Initialize();
             analyticsService.Value.LogEvent("debug_info", new Dictionary<string, string> {{"action", "MoodOverviewViewModel.Initialize() END" }});
         }
@@ -359,6 +360,7 @@ namespace VelroZa.Core.ViewModels
         {
             analyticsService.Value.LogEvent("debug_info", new Dictionary<string, string> { { "action", "MoodOverviewViewModel.Start()" } });
             base.Start();
+            SetStartupParameters();
             // The purchase check is started without awaiting it, so Start does not block on it.
             // Its result arrives later through the trial-changed message.
             var forgetWaitTask = purchaseService.StartSilentCheckIfPurchasedOrNot();

@@ -1,10 +1,8 @@
 using VelroZa.Common.Diagnostics;
-using VelroZa.Common.Logging;
 using VelroZa.Core.RawAudio;
 using VelroZa.Core.Recorder;
 using VelroZa.Core.Settings;
 using MvvmCross;
-using Serilog;
 
 namespace VelroZa.Core.WordRecognition
 {

@@ -11,7 +11,7 @@ namespace VelroZa.Core.WordRecognition
     /// </summary>
     internal class QualityTracker
     {
-        private readonly TimeSpan heartBeatInterval;
+        private readonly TimeSpan heartBeatInterval = TimeSpan.FromSeconds(1);
         private readonly TimeSpan calibrationTimeSpan;
 
         private DateTime? startedRunningOn;

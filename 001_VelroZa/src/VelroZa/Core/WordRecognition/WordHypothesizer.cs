@@ -1,4 +1,3 @@
-using Android.Util;
 using VelroZa.Core.Common;
 using VelroZa.Core.Diagnostics;
 using VelroZa.Core.Services;

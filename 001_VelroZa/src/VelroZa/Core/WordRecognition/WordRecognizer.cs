@@ -2,6 +2,7 @@ using VelroZa.Common;
 using VelroZa.Core.Common;
 using VelroZa.Core.Settings;
 using Microsoft.Extensions.Logging;
+using MvvmCross;
 using System;
 using System.Collections.Generic;
 
@@ -18,12 +19,12 @@ namespace VelroZa.Core.WordRecognition
         public event EventHandler<WordContainerEventArgs> WordRecognized;
         public event EventHandler<double> RmsUpdated;
 
-        private readonly Lazy<ILoudnessLimitsRegulator> loudnessLimitsRegulator;
+        private readonly Lazy<ILoudnessLimitsRegulator> loudnessLimitsRegulator = new Lazy<ILoudnessLimitsRegulator>(Mvx.IoCProvider.Resolve<ILoudnessLimitsRegulator>);
 
-        private readonly FixedQueueCollection<AudioSampleContainer> previousContainers;
+        private readonly FixedQueueCollection<AudioSampleContainer> previousContainers = new FixedQueueCollection<AudioSampleContainer>(3);
         private WordContainer currentWordContainer;
 
-        private readonly Counter samplesBetweenWordsCounter;
+        private readonly Counter samplesBetweenWordsCounter = new Counter(0);
 
         /// <summary>
         /// Each block is chained to the previous block's RMS and multiplier; the first block uses 0

@@ -1,0 +1,131 @@
+// Stands in for Android.App.Dialog: a window over the activity with its own view tree; the device
+// keeps each shown dialog in its list (so the host can show it and press its buttons) until it
+// is dismissed.
+using System;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace Android.App
+{
+    public class Dialog : Java.Lang.Object
+    {
+        private Window window;
+
+        public Dialog(Context context)
+            : this(context, 0)
+        {
+        }
+
+        public Dialog(Context context, int themeResId)
+        {
+            Context = context;
+            ThemeResId = themeResId;
+            OwnerActivity = context as Activity;
+        }
+
+        public event EventHandler ShowEvent;
+
+        public event EventHandler DismissEvent;
+
+        public event EventHandler CancelEvent;
+
+        public Context Context { get; }
+
+        public int ThemeResId { get; }
+
+        public Activity OwnerActivity { get; set; }
+
+        public Window Window => window ??= new Window(Context);
+
+        public bool IsShowing { get; private set; }
+
+        public bool Cancelable { get; private set; } = true;
+
+        /// <summary>The object that shows this dialog (a DialogFragment), for the host's screen.</summary>
+        internal object Owner { get; set; }
+
+        public void SetCancelable(bool flag)
+        {
+            Cancelable = flag;
+        }
+
+        public void SetCanceledOnTouchOutside(bool cancel)
+        {
+        }
+
+        public virtual void SetContentView(View view)
+        {
+            Window.DecorView.RemoveAllViews();
+            Window.DecorView.AddView(view);
+        }
+
+        public View FindViewById(int id) => Window.DecorView.FindViewById(id);
+
+        public virtual void Show()
+        {
+            if (IsShowing)
+            {
+                return;
+            }
+
+            OnCreateIfNeeded();
+            IsShowing = true;
+            AndroidDevice.Dialogs.Add(this);
+            Window.SetVisible(true);
+            Window.SetFocused(true);
+            ShowEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Dismiss()
+        {
+            if (!IsShowing)
+            {
+                return;
+            }
+
+            IsShowing = false;
+            Window.SetFocused(false);
+            Window.SetVisible(false);
+            AndroidDevice.Dialogs.Remove(this);
+            DismissEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Cancel()
+        {
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            Dismiss();
+        }
+
+        /// <summary>The back key on a shown dialog: cancels it when it is cancelable.</summary>
+        internal void OnBackPressed()
+        {
+            if (Cancelable)
+            {
+                Cancel();
+            }
+            else
+            {
+                Log.Debug("Dialog", $"{this} is not cancelable; back ignored");
+            }
+        }
+
+        private bool created;
+
+        private void OnCreateIfNeeded()
+        {
+            if (!created)
+            {
+                created = true;
+                OnCreateViews();
+            }
+        }
+
+        /// <summary>Builds the dialog's views the first time it is shown.</summary>
+        private protected virtual void OnCreateViews()
+        {
+        }
+
+        public override string ToString() => Owner != null ? $"{Owner.GetType().FullName} ({GetType().Name})" : GetType().FullName;
+    }
+}

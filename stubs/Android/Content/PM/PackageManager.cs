@@ -1,0 +1,62 @@
+// Stands in for Android.Content.PM.PackageManager: the packages installed on the device, which are
+// the app itself, described by its AndroidManifest.xml.
+using System;
+using Android.App;
+
+namespace Android.Content.PM
+{
+    public class PackageManager : Java.Lang.Object
+    {
+        internal PackageManager()
+        {
+        }
+
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+        {
+            if (packageName != AndroidDevice.PackageName)
+            {
+                throw new NameNotFoundException(packageName);
+            }
+
+            return new PackageInfo
+            {
+                PackageName = AndroidDevice.PackageName,
+                VersionName = AndroidDevice.VersionName,
+            };
+        }
+
+        public class NameNotFoundException : Java.Lang.Exception
+        {
+            public NameNotFoundException(string name)
+                : base(name)
+            {
+            }
+        }
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string PackageName { get; set; }
+
+        public string VersionName { get; set; }
+    }
+
+    [Flags]
+    public enum PackageInfoFlags
+    {
+        Activities = 0x1,
+    }
+
+    public enum Permission
+    {
+        Denied = -1,
+        Granted = 0,
+    }
+
+    public enum ScreenOrientation
+    {
+        Unspecified = -1,
+        Landscape = 0,
+        Portrait = 1,
+    }
+}
