@@ -7,7 +7,7 @@ namespace Edu.Zalvenix.Pocketsphinx
 	// Metadata.xml XPath interface reference: path="/api/package[@name='edu.zalvenix.pocketsphinx']/interface[@name='RecognitionListener']"
 	// None of the listener's callbacks is called by the app (it never adds a listener), so none is
 	// bound here.
-	[Register ("edu/zalvenix/pocketsphinx/RecognitionListener", "", "Edu.Zalvenix.Pocketsphinx.IRecognitionListenerInvoker")]
+	[Register ("edu/zalvenix/pocketsphinx/RecognitionListener", "", "")]
 	public partial interface IRecognitionListener : IJavaObject {
 	}
 

@@ -46,15 +46,13 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
-        public bool IsDestroyed => State == ActivityState.Destroyed;
-
         public Window Window => window ??= new Window(this);
 
         public IWindowManager WindowManager => AndroidDevice.WindowManager;
 
         public virtual LayoutInflater LayoutInflater => layoutInflater ??= new LayoutInflater(this);
 
-        public int ThemeResId { get; private set; }
+        internal int ThemeResId { get; private set; }
 
         public override Java.Lang.Object GetSystemService(string name)
         {
@@ -89,18 +87,6 @@ namespace Android.App
             where T : View
         {
             return (T)FindViewById(id);
-        }
-
-        public void RunOnUiThread(Action action)
-        {
-            if (Looper.MyLooper() == Looper.MainLooper)
-            {
-                action();
-            }
-            else
-            {
-                AndroidDevice.Post(action);
-            }
         }
 
         public virtual void Finish()
@@ -155,17 +141,18 @@ namespace Android.App
 
             State = ActivityState.Created;
             OnCreate(savedInstanceState);
+            DispatchFragmentsState();
         }
 
         internal void PerformStart()
         {
             State = ActivityState.Started;
             OnStart();
+            DispatchFragmentsState();
         }
 
         internal void PerformRestart()
         {
-            OnRestart();
             PerformStart();
         }
 
@@ -173,6 +160,7 @@ namespace Android.App
         {
             State = ActivityState.Resumed;
             OnResume();
+            DispatchFragmentsState();
             Window.SetVisible(true);
             BuildOptionsMenu();
             Window.SetFocused(true);
@@ -183,6 +171,7 @@ namespace Android.App
             State = ActivityState.Paused;
             Window.SetFocused(false);
             OnPause();
+            DispatchFragmentsState();
         }
 
         internal void PerformStop()
@@ -195,12 +184,19 @@ namespace Android.App
             State = ActivityState.Stopped;
             Window.SetVisible(false);
             OnStop();
+            DispatchFragmentsState();
         }
 
         internal void PerformDestroy()
         {
             State = ActivityState.Destroyed;
             OnDestroy();
+            DispatchFragmentsState();
+        }
+
+        /// <summary>Brings the activity's fragments to the state that matches the activity's.</summary>
+        private protected virtual void DispatchFragmentsState()
+        {
         }
 
         internal void MarkFinishing()
@@ -210,41 +206,30 @@ namespace Android.App
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
-            Application.DispatchActivityLifecycle(c => c.OnActivityCreated(this, savedInstanceState));
         }
 
         protected virtual void OnStart()
-        {
-            Application.DispatchActivityLifecycle(c => c.OnActivityStarted(this));
-        }
-
-        protected virtual void OnRestart()
         {
         }
 
         protected virtual void OnResume()
         {
-            Application.DispatchActivityLifecycle(c => c.OnActivityResumed(this));
         }
 
         protected virtual void OnPause()
         {
-            Application.DispatchActivityLifecycle(c => c.OnActivityPaused(this));
         }
 
         protected virtual void OnStop()
         {
-            Application.DispatchActivityLifecycle(c => c.OnActivityStopped(this));
         }
 
         protected virtual void OnDestroy()
         {
-            Application.DispatchActivityLifecycle(c => c.OnActivityDestroyed(this));
         }
 
         protected virtual void OnSaveInstanceState(Bundle outState)
         {
-            Application.DispatchActivityLifecycle(c => c.OnActivitySaveInstanceState(this, outState));
         }
 
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState)

@@ -191,6 +191,10 @@ namespace Android.App
             VersionName = (string)manifest.Attribute(android + "versionName");
             VersionCode = int.TryParse((string)manifest.Attribute(android + "versionCode"), out var code) ? code : 1;
             ApplicationLabel = (string)manifest.Element("application")?.Attribute(android + "label");
+            if (ApplicationLabel != null && ApplicationLabel.StartsWith("@", StringComparison.Ordinal))
+            {
+                ApplicationLabel = ResourceTable.Resolve(ApplicationLabel, "String");
+            }
         }
 
         // ---- other apps ----

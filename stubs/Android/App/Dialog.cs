@@ -11,6 +11,7 @@ namespace Android.App
     public class Dialog : Java.Lang.Object
     {
         private Window window;
+        private bool hidden;
 
         public Dialog(Context context)
             : this(context, 0)
@@ -40,19 +41,10 @@ namespace Android.App
 
         public bool IsShowing { get; private set; }
 
-        public bool Cancelable { get; private set; } = true;
+        internal bool Cancelable { get; private set; } = true;
 
         /// <summary>The object that shows this dialog (a DialogFragment), for the host's screen.</summary>
         internal object Owner { get; set; }
-
-        public void SetCancelable(bool flag)
-        {
-            Cancelable = flag;
-        }
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
 
         public virtual void SetContentView(View view)
         {
@@ -66,6 +58,13 @@ namespace Android.App
         {
             if (IsShowing)
             {
+                if (hidden)
+                {
+                    hidden = false;
+                    AndroidDevice.Dialogs.Add(this);
+                    Window.SetVisible(true);
+                }
+
                 return;
             }
 
@@ -85,10 +84,22 @@ namespace Android.App
             }
 
             IsShowing = false;
+            hidden = false;
             Window.SetFocused(false);
             Window.SetVisible(false);
             AndroidDevice.Dialogs.Remove(this);
             DismissEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Hides the shown dialog without dismissing it; Show makes it visible again.</summary>
+        public void Hide()
+        {
+            if (IsShowing && !hidden)
+            {
+                hidden = true;
+                Window.SetVisible(false);
+                AndroidDevice.Dialogs.Remove(this);
+            }
         }
 
         public virtual void Cancel()

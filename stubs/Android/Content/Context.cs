@@ -58,10 +58,19 @@ namespace Android.Content
             AndroidDevice.StartActivity(intent);
         }
 
-        /// <summary>Theme attributes: the device applies no theme, so every entry is undefined.</summary>
+        /// <summary>Theme attributes, as the device's default (Material) theme gives them.</summary>
         public TypedArray ObtainStyledAttributes(int[] attrs)
         {
-            return new TypedArray(this, new string[attrs?.Length ?? 0]);
+            var values = new string[attrs?.Length ?? 0];
+            for (var i = 0; i < values.Length; i++)
+            {
+                if (attrs[i] == Android.Resource.Attribute.SelectableItemBackground)
+                {
+                    values[i] = "@android:drawable/item_background_material";
+                }
+            }
+
+            return new TypedArray(this, values);
         }
 
         /// <summary>

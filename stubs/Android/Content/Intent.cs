@@ -11,6 +11,7 @@ namespace Android.Content
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraText = "android.intent.extra.TEXT";
@@ -82,8 +83,6 @@ namespace Android.Content
         {
             return name != null && extras.TryGetValue(name, out var value) ? value as string : null;
         }
-
-        public bool HasExtra(string name) => name != null && extras.ContainsKey(name);
 
         internal Java.Lang.Object GetParcelableExtra(string name)
         {

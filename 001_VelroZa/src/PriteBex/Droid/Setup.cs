@@ -4,7 +4,6 @@ using MvvmCross;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Core;
 using MvvmCross.IoC;
-using MvvmCross.Localization;
 using MvvmCross.Logging;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.Platforms.Android.Core;

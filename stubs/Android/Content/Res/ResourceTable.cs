@@ -96,6 +96,13 @@ namespace Android.Content.Res
             return name != null && idsByName[kind].TryGetValue(Normalize(name), out var id) ? id : 0;
         }
 
+        /// <summary>The id of that name (Resource.Id, or one made for a layout's @+id/name); 0 when there is none.</summary>
+        public static int ExistingIdOf(string name)
+        {
+            var id = IdOf("Id", name);
+            return id != 0 ? id : dynamicIds.TryGetValue(name, out id) ? id : 0;
+        }
+
         /// <summary>An id for @+id/name: the Resource.Id constant, or a new id for a name the class lacks.</summary>
         public static int IdForNewId(string name)
         {

@@ -45,20 +45,6 @@ namespace Android.Content.Res
             return defType == null ? 0 : ResourceTable.IdOf(ResourceTable.KindOf(defType), name);
         }
 
-        public string GetResourceEntryName(int resid)
-        {
-            foreach (var kind in new[] { "Id", "Layout", "Drawable", "Color", "String", "Style", "Dimension", "Animation" })
-            {
-                var name = ResourceTable.NameOf(kind, resid);
-                if (name != null)
-                {
-                    return name;
-                }
-            }
-
-            throw new NotFoundException($"Unable to find resource ID #0x{resid:x}");
-        }
-
         public int GetColor(int id)
         {
             return ResourceTable.ParseColor(ResourceTable.ValueText("Color", id));

@@ -51,8 +51,10 @@ namespace Java.Lang
 
         static StackTraceElement[] CurrentStackTrace()
         {
-            return new StackTrace(2, true).GetFrames()
+            // The frames from where the throwable is made, without those of its own making.
+            return new StackTrace(1, true).GetFrames()
                 .Where(frame => frame.GetMethod() != null)
+                .SkipWhile(frame => typeof(Throwable).IsAssignableFrom(frame.GetMethod().DeclaringType))
                 .Select(frame => new StackTraceElement(frame.GetMethod().DeclaringType?.FullName ?? "", frame.GetMethod().Name,
                     frame.GetFileName(), frame.GetFileLineNumber()))
                 .ToArray();

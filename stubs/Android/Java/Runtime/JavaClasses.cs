@@ -52,7 +52,7 @@ namespace Android.Runtime
     {
         const string JavaString = "Ljava/lang/String;";
 
-        static readonly Dictionary<string, Type> javaTypes = typeof(JavaClasses).Assembly.GetTypes()
+        static readonly Dictionary<string, Type> javaTypes = GetTypes(typeof(JavaClasses).Assembly)
             .Select(type => (type, attribute: type.GetCustomAttribute<JavaClassAttribute>()))
             .Where(pair => pair.attribute != null)
             .ToDictionary(pair => pair.attribute.Name, pair => pair.type);

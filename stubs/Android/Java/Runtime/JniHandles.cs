@@ -1,7 +1,9 @@
 // Stands in for the Java VM's reference table behind Mono.Android's JNI calls: a handle (IntPtr) is
 // an entry that holds a "Java object" (a string, an array, an instance of a Java class played by a
 // C# class under stubs/Pocketsphinx, or a managed peer that is its own Java object); and each Java
-// object knows its managed peer, if it has one.
+// object knows its managed peer, if it has one. A managed peer that is its own Java object (a view,
+// a handler, a file) is held weakly, so it lives as long as C# code holds it, and its finalizer
+// deletes its handle.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -29,7 +31,7 @@ namespace Android.Runtime
             var handle = new IntPtr(Interlocked.Increment(ref lastHandle) * 8);
             lock (gate)
             {
-                objects.Add(handle, javaObject);
+                objects.Add(handle, javaObject is IJavaPeerable ? new WeakEntry(javaObject) : javaObject);
             }
             return handle;
         }
@@ -44,8 +46,12 @@ namespace Android.Runtime
 
             lock (gate)
             {
-                if (objects.TryGetValue(handle, out object javaObject))
-                    return javaObject;
+                if (objects.TryGetValue(handle, out object entry))
+                {
+                    object javaObject = entry is WeakEntry weak ? weak.Target : entry;
+                    if (javaObject != null)
+                        return javaObject;
+                }
             }
             throw new ArgumentException($"JNI ERROR: invalid or deleted reference 0x{handle.ToInt64():x}", nameof(handle));
         }
@@ -85,7 +91,11 @@ namespace Android.Runtime
         {
             lock (gate)
             {
-                if (!objects.Remove(handle, out object javaObject))
+                if (!objects.Remove(handle, out object entry))
+                    return;
+
+                object javaObject = entry is WeakEntry weak ? weak.Target : entry;
+                if (javaObject == null)
                     return;
 
                 if (peers.TryGetValue(javaObject, out var reference)
@@ -94,6 +104,18 @@ namespace Android.Runtime
                     peers.Remove(javaObject);
                 }
             }
+        }
+
+        sealed class WeakEntry
+        {
+            readonly WeakReference<object> reference;
+
+            public WeakEntry(object target)
+            {
+                reference = new WeakReference<object>(target);
+            }
+
+            public object Target => reference.TryGetTarget(out object target) ? target : null;
         }
     }
 }

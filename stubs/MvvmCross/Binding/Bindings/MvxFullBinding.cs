@@ -1,7 +1,6 @@
 // Stands in for MvvmCross's full binding (MvvmCross.Binding.Bindings): follows a dotted source path
 // from the data context through INotifyPropertyChanged, sets the target on the first value and on
 // every change, and for two-way targets writes the view's changes back to the source property.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;

@@ -6,7 +6,6 @@ using Android.Widget;
 using PriteBex.Droid.Helpers;
 using MvvmCross;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.DroidX.Material;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views;
 using MvvmCross.Platforms.Android.Views.Fragments;

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using VelroZa.Core.Diagnostics;
 using Microsoft.Extensions.Logging;
 using MvvmCross;
-using MvvmCross.DroidX.Material;
 using Environment = System.Environment;
 
 namespace PriteBex.Droid.Services

@@ -1,6 +1,5 @@
 using Android.Views;
 using Android.Widget;
-using Xamarin.MarkdownParser.Android.Services;
 using Xamarin.MarkdownParser.Core;
 using Activity = Android.App.Activity;
 using PriteBex.Droid.Helpers;

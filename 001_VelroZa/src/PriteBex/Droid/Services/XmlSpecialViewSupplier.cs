@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using Android.Graphics.Drawables;
 using PriteBex.Droid.Helpers;
-using Xamarin.MarkdownParser.Android.Services;
 using Xamarin.MarkdownParser.Core;
 
 namespace PriteBex.Droid.Services

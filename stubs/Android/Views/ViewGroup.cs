@@ -1,0 +1,277 @@
+// Stands in for Android.Views.ViewGroup and its layout parameters: a view with children.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+
+namespace Android.Views
+{
+    public interface IViewParent : IJavaObject
+    {
+    }
+
+    public class ViewGroup : View, IViewParent
+    {
+        private readonly List<View> children = new List<View>();
+
+        public ViewGroup(Context context)
+            : base(context)
+        {
+        }
+
+        public ViewGroup(Context context, IAttributeSet attrs)
+            : base(context, attrs)
+        {
+        }
+
+        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr)
+            : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
+            : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
+
+        public int ChildCount => children.Count;
+
+        public View GetChildAt(int index)
+        {
+            return index >= 0 && index < children.Count ? children[index] : null;
+        }
+
+        public int IndexOfChild(View child) => children.IndexOf(child);
+
+        public void AddView(View child)
+        {
+            AddView(child, -1);
+        }
+
+        public void AddView(View child, int index)
+        {
+            AddView(child, index, child?.LayoutParameters ?? GenerateDefaultLayoutParams());
+        }
+
+        public void AddView(View child, int width, int height)
+        {
+            var lp = GenerateDefaultLayoutParams();
+            lp.Width = width;
+            lp.Height = height;
+            AddView(child, -1, lp);
+        }
+
+        public void AddView(View child, LayoutParams @params)
+        {
+            AddView(child, -1, @params);
+        }
+
+        public virtual void AddView(View child, int index, LayoutParams @params)
+        {
+            if (child == null)
+            {
+                throw new ArgumentNullException(nameof(child), "Cannot add a null child view to a ViewGroup");
+            }
+
+            if (child.ParentInternal != null)
+            {
+                throw new InvalidOperationException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+            }
+
+            child.LayoutParameters = @params ?? GenerateDefaultLayoutParams();
+            child.ParentInternal = this;
+            if (index < 0 || index > children.Count)
+            {
+                children.Add(child);
+            }
+            else
+            {
+                children.Insert(index, child);
+            }
+
+            if (AttachedWindow != null)
+            {
+                child.DispatchAttached(AttachedWindow);
+            }
+        }
+
+        public void RemoveView(View view)
+        {
+            var index = children.IndexOf(view);
+            if (index >= 0)
+            {
+                RemoveViewAt(index);
+            }
+        }
+
+        public void RemoveViewAt(int index)
+        {
+            var child = children[index];
+            children.RemoveAt(index);
+            child.ParentInternal = null;
+            if (child.AttachedWindow != null)
+            {
+                child.DispatchDetached();
+            }
+        }
+
+        public void RemoveAllViews()
+        {
+            while (children.Count > 0)
+            {
+                RemoveViewAt(children.Count - 1);
+            }
+        }
+
+        /// <summary>The layout parameters a child inflated into this group reads from its layout_* attributes.</summary>
+        public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs)
+        {
+            var lp = new MarginLayoutParams(Context, attrs);
+            return lp;
+        }
+
+        protected virtual LayoutParams GenerateDefaultLayoutParams()
+        {
+            return new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+        }
+
+        internal IReadOnlyList<View> Children => children;
+
+        internal override View FindViewTraversal(int id)
+        {
+            if (Id == id)
+            {
+                return this;
+            }
+
+            foreach (var child in children.ToArray())
+            {
+                var found = child.FindViewTraversal(id);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
+
+        internal override void DispatchAttached(Window window)
+        {
+            base.DispatchAttached(window);
+            foreach (var child in children.ToArray())
+            {
+                child.DispatchAttached(window);
+            }
+        }
+
+        internal override void DispatchDetached()
+        {
+            base.DispatchDetached();
+            foreach (var child in children.ToArray())
+            {
+                child.DispatchDetached();
+            }
+        }
+
+        internal override void DispatchWindowVisibilityChanged(ViewStates visibility)
+        {
+            base.DispatchWindowVisibilityChanged(visibility);
+            foreach (var child in children.ToArray())
+            {
+                child.DispatchWindowVisibilityChanged(visibility);
+            }
+        }
+
+        internal override void DispatchWindowFocusChanged(bool hasFocus)
+        {
+            base.DispatchWindowFocusChanged(hasFocus);
+            foreach (var child in children.ToArray())
+            {
+                child.DispatchWindowFocusChanged(hasFocus);
+            }
+        }
+
+        public class LayoutParams : Java.Lang.Object
+        {
+            public const int MatchParent = -1;
+            public const int FillParent = -1;
+            public const int WrapContent = -2;
+
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            public LayoutParams(Context c, IAttributeSet attrs)
+            {
+                if (attrs is AttributeSet xml)
+                {
+                    Width = (int)Android.Content.Res.ResourceTable.ParseDimension(xml.Android("layout_width") ?? "wrap_content");
+                    Height = (int)Android.Content.Res.ResourceTable.ParseDimension(xml.Android("layout_height") ?? "wrap_content");
+                }
+            }
+
+            public LayoutParams(LayoutParams source)
+            {
+                Width = source.Width;
+                Height = source.Height;
+            }
+
+            public int Width { get; set; }
+
+            public int Height { get; set; }
+        }
+
+        public class MarginLayoutParams : LayoutParams
+        {
+            public MarginLayoutParams(int width, int height)
+                : base(width, height)
+            {
+            }
+
+            public MarginLayoutParams(LayoutParams source)
+                : base(source)
+            {
+            }
+
+            public MarginLayoutParams(Context c, IAttributeSet attrs)
+                : base(c, attrs)
+            {
+                if (attrs is AttributeSet xml)
+                {
+                    var margin = Dimension(xml, "layout_margin");
+                    var horizontal = Dimension(xml, "layout_marginHorizontal") ?? margin;
+                    var vertical = Dimension(xml, "layout_marginVertical") ?? margin;
+                    LeftMargin = Dimension(xml, "layout_marginLeft") ?? Dimension(xml, "layout_marginStart") ?? horizontal ?? 0;
+                    TopMargin = Dimension(xml, "layout_marginTop") ?? vertical ?? 0;
+                    RightMargin = Dimension(xml, "layout_marginRight") ?? Dimension(xml, "layout_marginEnd") ?? horizontal ?? 0;
+                    BottomMargin = Dimension(xml, "layout_marginBottom") ?? vertical ?? 0;
+                }
+            }
+
+            public int LeftMargin { get; set; }
+
+            public int TopMargin { get; set; }
+
+            public int RightMargin { get; set; }
+
+            public int BottomMargin { get; set; }
+
+            public void SetMargins(int left, int top, int right, int bottom)
+            {
+                LeftMargin = left;
+                TopMargin = top;
+                RightMargin = right;
+                BottomMargin = bottom;
+            }
+        }
+    }
+}
