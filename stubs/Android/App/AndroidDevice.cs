@@ -44,7 +44,7 @@ namespace Android.App
 
         public static string VersionName { get; private set; }
 
-        public static int VersionCode { get; private set; }
+        internal static int VersionCode { get; private set; }
 
         public static string ApplicationLabel { get; private set; }
 

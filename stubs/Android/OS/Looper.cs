@@ -108,7 +108,7 @@ namespace Android.OS
         /// while async void methods started on the looper are still pending), at most
         /// <paramref name="maxMillis"/>.
         /// </summary>
-        public void WaitIdle(int quietMillis = 300, int horizonMillis = 1000, int maxMillis = 5000)
+        internal void WaitIdle(int quietMillis = 300, int horizonMillis = 1000, int maxMillis = 5000)
         {
             var start = Now;
             while (Now - start < maxMillis)
