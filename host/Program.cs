@@ -2,7 +2,7 @@
 // device, launches its MainLauncher activity with the intent data given as the first argument,
 // runs the main looper on this thread and passes the user's commands from standard input on to
 // the device, one a line:
-//   screen | tap <id-name> | item <n> | button positive|negative|neutral | list <id-name> <position>
+//   screen | tap <id-name> [<times>] | item <n> | button positive|negative|neutral | list <id-name> <position>
 //   | back | wait <ms> | quit
 using System;
 using System.Threading;
@@ -43,7 +43,15 @@ namespace Host
                         AndroidDevice.Run(() => Console.Out.Write(AndroidDevice.Screen()));
                         break;
                     case "tap":
-                        AndroidDevice.Run(() => error = AndroidDevice.Tap(argument));
+                        // "tap <id-name> <n>": n quick taps in a row, as one gesture of the user.
+                        var taps = words.Length > 2 && int.TryParse(words[2], out var count) && count > 0 ? count : 1;
+                        AndroidDevice.Run(() =>
+                        {
+                            for (var i = 0; i < taps && error == null; i++)
+                            {
+                                error = AndroidDevice.Tap(argument);
+                            }
+                        });
                         break;
                     case "item":
                         AndroidDevice.Run(() => error = AndroidDevice.SelectMenuItem(argument));

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace VelroZa.Tests
@@ -17,6 +18,30 @@ namespace VelroZa.Tests
             }
 
             Assert.Contains("#coach_message_textview \"TAP THE MICROPHONE TO START\"", screen);
+        }
+
+        [Fact]
+        public void FirstStartAsksLanguageDisclaimerAndHowToUseAndASecondStartSkipsThem()
+        {
+            var session = new HostSession();
+            var screens = session.Start(null, "screen", "list LanguageSelectionList 0", "screen", "back", "screen", "button positive", "screen")
+                .Split("activity: ");
+
+            Assert.Equal(5, screens.Length);
+            Assert.StartsWith("PriteBex.Droid.Views.LanguageSelectionView", Assert.Single(Dialogs(screens[1])));
+            Assert.Contains("TextView \"Disclaimer\"", Assert.Single(Dialogs(screens[2])));
+            Assert.Contains("TextView \"Disclaimer\"", Assert.Single(Dialogs(screens[3])));
+            Assert.Contains("TextView \"Welcome\"", Assert.Single(Dialogs(screens[4])));
+            Assert.DoesNotContain("Exception", session.Log);
+
+            var second = session.Start(null, "screen");
+            Assert.Contains("activity: PriteBex.Droid.Views.MoodOverviewView", second);
+            Assert.Empty(Dialogs(second));
+        }
+
+        private static string[] Dialogs(string screen)
+        {
+            return screen.Split("\ndialog: ").Skip(1).ToArray();
         }
     }
 }

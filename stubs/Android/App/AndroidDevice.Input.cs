@@ -37,7 +37,7 @@ namespace Android.App
                 if (actionBar != null)
                 {
                     var options = actionBar.DisplayOptions;
-                    text.AppendLine($"action bar: title=\"{actionBar.Title}\"{((options & AndroidX.AppCompat.App.ActionBar.DisplayHomeAsUp) != 0 ? " up" : string.Empty)}{((options & AndroidX.AppCompat.App.ActionBar.DisplayShowCustom) != 0 ? " custom" : string.Empty)}");
+                    text.AppendLine($"action bar: title=\"{actionBar.Title}\"{((options & AndroidX.AppCompat.App.ActionBar.DisplayHomeAsUp) != 0 ? " up" : string.Empty)}{((options & AndroidX.AppCompat.App.ActionBar.DisplayShowCustom) != 0 ? " custom" : string.Empty)}{(actionBar.Background is Android.Graphics.Drawables.ColorDrawable background ? $" background={background.Color}" : string.Empty)}");
                     if (actionBar.CustomView != null && (options & AndroidX.AppCompat.App.ActionBar.DisplayShowCustom) != 0)
                     {
                         PrintTree(text, actionBar.CustomView, 1);
@@ -231,14 +231,9 @@ namespace Android.App
 
             foreach (var name in idName.Split('/', StringSplitOptions.RemoveEmptyEntries))
             {
+                // A name that is no id names the view's type (the first visible view of that type).
                 var id = IdOfName(name);
-                if (id == 0)
-                {
-                    error = $"no id named {name}";
-                    return null;
-                }
-
-                found = Descendants(found).FirstOrDefault(v => v.Id == id && v.IsShown);
+                found = Descendants(found).FirstOrDefault(v => (id != 0 ? v.Id == id : v.GetType().Name == name) && v.IsShown);
                 if (found == null)
                 {
                     error = $"no visible view {idName} in {(dialog != null ? "the dialog " + dialog : TopActivity.GetType().Name)}";
@@ -317,6 +312,11 @@ namespace Android.App
             if (!view.Enabled)
             {
                 line.Append(" (disabled)");
+            }
+
+            if (view.LayoutDirection == LayoutDirection.Rtl)
+            {
+                line.Append(" (rtl)");
             }
 
             if (view is AndroidX.ViewPager.Widget.ViewPager pager)

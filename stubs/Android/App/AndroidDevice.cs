@@ -82,6 +82,16 @@ namespace Android.App
                 Looper.PrepareMainLooper();
             }
 
+            // As on the phone, the app's personal folder (Environment.SpecialFolder.Personal) is the
+            // files folder of its data folder; .NET on Linux takes that folder from XDG_DOCUMENTS_DIR.
+            var dataFolder = Environment.GetEnvironmentVariable("ANDROID_DATA");
+            if (string.IsNullOrEmpty(dataFolder))
+            {
+                dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "PriteBex");
+            }
+
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(dataFolder, "files")).FullName);
+
             Resources = new Resources();
             Assets = new AssetManager(Path.Combine(AppDir, "Assets"));
             PackageManager = new PackageManager();

@@ -1,6 +1,7 @@
 // Stands in for Android.Content.PM.PackageManager: the packages installed on the device, which are
-// the app itself, described by its AndroidManifest.xml.
+// the app itself, described by its AndroidManifest.xml, and the other apps named in ANDROID_APPS.
 using System;
+using System.Linq;
 using Android.App;
 
 namespace Android.Content.PM
@@ -15,7 +16,13 @@ namespace Android.Content.PM
         {
             if (packageName != AndroidDevice.PackageName)
             {
-                throw new NameNotFoundException(packageName);
+                var otherApps = (Environment.GetEnvironmentVariable("ANDROID_APPS") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                if (!otherApps.Contains(packageName))
+                {
+                    throw new NameNotFoundException(packageName);
+                }
+
+                return new PackageInfo { PackageName = packageName };
             }
 
             return new PackageInfo

@@ -14,6 +14,7 @@ namespace Android.Content.Res
     internal static class ResourceTable
     {
         private static readonly Dictionary<string, Dictionary<string, int>> idsByName = new Dictionary<string, Dictionary<string, int>>();
+        private static readonly Dictionary<string, Dictionary<string, int>> idsByExactName = new Dictionary<string, Dictionary<string, int>>();
         private static readonly Dictionary<string, Dictionary<int, string>> namesById = new Dictionary<string, Dictionary<int, string>>();
         private static readonly Dictionary<string, int> dynamicIds = new Dictionary<string, int>();
         private static Dictionary<string, XElement> values;
@@ -43,6 +44,7 @@ namespace Android.Content.Res
             }
 
             var byName = new Dictionary<string, int>();
+            var byExactName = new Dictionary<string, int>();
             var byId = new Dictionary<int, string>();
             var nested = AndroidDevice.ResourceClass?.GetNestedType(kind, BindingFlags.Public | BindingFlags.NonPublic);
             if (nested != null)
@@ -51,6 +53,7 @@ namespace Android.Content.Res
                 {
                     var id = (int)field.GetValue(null);
                     byName[Normalize(field.Name)] = id;
+                    byExactName[field.Name] = id;
                     if (!byId.ContainsKey(id))
                     {
                         byId[id] = field.Name;
@@ -59,6 +62,7 @@ namespace Android.Content.Res
             }
 
             idsByName[kind] = byName;
+            idsByExactName[kind] = byExactName;
             namesById[kind] = byId;
         }
 
@@ -89,10 +93,19 @@ namespace Android.Content.Res
             return null;
         }
 
-        /// <summary>The id of the named resource of the given kind, 0 when there is none.</summary>
+        /// <summary>
+        /// The id of the named resource of the given kind, 0 when there is none. Names are told apart
+        /// by case as aapt does (ids `ImageView` and `imageView` are two ids); a name in another case
+        /// or with dots (file names that the build lower-cases) falls back to the lower-case match.
+        /// </summary>
         public static int IdOf(string kind, string name)
         {
             Load(kind);
+            if (name != null && idsByExactName[kind].TryGetValue(name, out var exactId))
+            {
+                return exactId;
+            }
+
             return name != null && idsByName[kind].TryGetValue(Normalize(name), out var id) ? id : 0;
         }
 

@@ -368,7 +368,7 @@ namespace PriteBex.Droid.Controls
             uiComponentSupplierSettings.TextViewLayoutResourceId = Resource.Layout.Idpf2020TextViewLayout;
             uiComponentSupplierSettings.BlockQuoteViewLayoutResourceId = Resource.Layout.Idpf2020BlockQuoteViewLayout;
             uiComponentSupplierSettings.ImageViewLayoutResourceId = Resource.Layout.Idpf2020ImageLayout;
-            uiComponentSupplierSettings.ImageViewSubcriptionStyleResourceId = Resource.Style.SubcriptionStyle_chapter;
+            uiComponentSupplierSettings.ImageViewSubcriptionStyleResourceId = Resource.Layout.view_markdown_moodDetailsSubcription;
             uiComponentSupplierSettings.ListViewLayoutResourceId = Resource.Layout.Idpf2020ListLayout;
             uiComponentSupplierSettings.ListItemViewLayoutResourceId = Resource.Layout.Idpf2020ListItemLayout;
             uiComponentSupplierSettings.ListItemBulletTextViewLayoutResourceId = Resource.Layout.Idpf2020ListItemBulletTextViewLayout;
@@ -403,7 +403,7 @@ namespace PriteBex.Droid.Controls
             // layout.
             if (ViewModel.IsTooltip)
             {
-                uiComponentSupplierSettings.ImageViewSubcriptionStyleResourceId = Resource.Style.SubcriptionStyle_tooltip;
+                uiComponentSupplierSettings.ImageViewSubcriptionStyleResourceId = Resource.Layout.view_markdown_moodDetailsSubcription;
                 uiComponentSupplierSettings.HeaderLevelLayoutResourceIds[2] = Resource.Layout.Idpf2020TooltipHeader2Layout;
                 uiComponentSupplierSettings.ListViewLayoutResourceId = Resource.Layout.Idpf2020TooltipListLayout;
                 uiComponentSupplierSettings.ListItemBulletTextViewLayoutResourceId = Resource.Layout.Idpf2020TooltipListItemBulletTextViewLayout;

@@ -1006,6 +1006,7 @@ namespace PriteBex.Droid.Views
                 {
                     // Permission denied.
                     Toast.MakeText(this, StringResources.Values["NoneMicrophonePermissionError"], ToastLength.Long).Show();
+                    TryAlignRecordingStateAndButton();
                 }
                 else
                 {

@@ -1,0 +1,304 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Android.App;
+using MvvmCross.IoC;
+using Plugin.InAppBilling;
+using VelroZa.Core.Data;
+using VelroZa.Core.Services;
+using VelroZa.Core.Settings;
+using VelroZa.Services;
+using Xunit;
+
+namespace VelroZa.Tests
+{
+    /// <summary>
+    /// The overview's options menu and the dialogs and services behind it, used as a user would.
+    /// </summary>
+    public class MenuJobTests
+    {
+        internal const string FullVersion = "full_version_2523496b1720";
+        private const string Seen = "{\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\",\"IsHowToUseTheAppShown\":\"True\",\"IsTourCompleted\":\"True\"";
+
+        [Fact]
+        public void InfoDialogsShowTheManifestVersionAndTheirTexts()
+        {
+            var manifest = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Host.Program).Assembly.Location), "Properties", "AndroidManifest.xml")).Root;
+            var version = (string)manifest.Attribute(XName.Get("versionName", "http://schemas.android.com/apk/res/android"));
+
+            var screens = Screens(Seeded(string.Empty).Start(null, "item 1", "screen", "button positive", "item 2", "screen", "button positive",
+                "item 9", "screen", "button positive", "item 3", "screen", "button positive", "screen"));
+
+            Assert.Contains($"TextView \"PriteBex  v{version}\"", Dialog(screens[0]));
+            Assert.Contains("TextView \"Privacy\"", Dialog(screens[0]));
+            Assert.Contains("TextView \"How it works\"", Dialog(screens[1]));
+            Assert.Contains("TextView \"Tap the microphone to start listening.\"", Dialog(screens[2]));
+            Assert.Contains("The app is no medical device and gives no medical advice.", Dialog(screens[3]));
+            Assert.Contains("Button #android:id/button1 \"I understand\"", Dialog(screens[3]));
+            Assert.DoesNotContain("dialog:", screens[4]);
+        }
+
+        [Fact]
+        public void LanguageListRestartsTheOverviewInGermanAndWritesArabicRightToLeft()
+        {
+            // The list shows the chosen language first, then the phone's (English here), then the rest.
+            var session = Seeded(string.Empty);
+            session.Settings["LANG"] = session.Settings["LC_ALL"] = "en_US.UTF-8";
+            var others = StringResources.Languages.Keys.Where(code => code != "en" && code != "de").ToList();
+            var german = StringResources.Languages.Keys.Where(code => code != "en").ToList().IndexOf("de") + 1;
+            var arabic = others.IndexOf("ar") + 2;
+
+            var screens = Screens(session.Start(null, "item 10", $"list LanguageSelectionList {german}", "wait 2500", "screen",
+                "item 10", $"list LanguageSelectionList {arabic}", "wait 2500", "item 1", "screen"));
+
+            Assert.StartsWith("PriteBex.Droid.Views.MoodOverviewView (resumed)", screens[0]);
+            Assert.DoesNotContain("stack:", screens[0]);
+            Assert.Contains("item 9 \"Anleitung\"", screens[0]);
+            Assert.Contains("item 4 \"Vollversion kaufen\"", screens[0]);
+            Assert.Contains("#coach_message_textview \"TIPPE AUF DAS MIKROFON, UM ZU STARTEN\"", screens[0]);
+            Assert.Contains("{action: RestartActivity() - Finish()}", session.Log);
+            Assert.Contains("LinearLayout #dialog_markdown_content_placeholder (rtl)", Dialog(screens[1]));
+            Assert.Contains("\"languageCode\":\"ar\"", File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")));
+        }
+
+        [Fact]
+        public void UnpaidUserSeesTheCancelledPurchaseFindsNothingToRecoverAndCanExtendTheTrialOnce()
+        {
+            var session = Seeded($",\"FirstStartupUtcTimeInTicks\":\"{DateTime.UtcNow.AddDays(-2).Ticks}\"");
+
+            var output = session.Start(null, "item 4", "wait 500", "screen", "button positive", "item 7", "wait 500", "screen",
+                "tap hungry_layout/touchView", "screen", "button negative", "screen",
+                "tap hungry_layout/touchView", "button positive", "wait 500", "screen", "button positive",
+                "tap hungry_layout/touchView", "button neutral", "screen");
+            var screens = Screens(output);
+
+            Assert.Contains("#dialog_message \"The purchase was cancelled or not finished.\"", Dialog(screens[0]));
+            Assert.Contains("[toast] No earlier purchase was found.", output);
+            Assert.Contains("item 4 \"Buy the full version\"", screens[1]);
+            Assert.Contains("item 7 \"Restore purchase\"", screens[1]);
+            Assert.DoesNotContain("item 5 ", screens[1]);
+            Assert.Contains("IsMicBtnLocked=True", screens[1]);
+            Assert.Contains("Your free trial time is used up. You can extend it once", Dialog(screens[2]));
+            Assert.Contains("Button #android:id/button3 \"Extend trial\"", Dialog(screens[2]));
+            Assert.Contains("Button #android:id/button2 \"Close\"", Dialog(screens[2]));
+            Assert.Contains("Button #android:id/button1 \"Buy\"", Dialog(screens[2]));
+            Assert.DoesNotContain("dialog:", screens[3]);
+            Assert.Contains("#dialog_message \"The purchase was cancelled or not finished.\"", Dialog(screens[4]));
+            Assert.DoesNotContain("dialog:", screens[5]);
+            Assert.Contains("IsMicBtnLocked=False", screens[5]);
+            Assert.DoesNotContain(FullVersion, File.ReadAllText(Path.Combine(session.DataFolder, "accounts.json")));
+        }
+
+        [Fact]
+        public void FeedbackOpensTheMailAndEachShareThanksBeforeItOpensItsTarget()
+        {
+            var output = Seeded(string.Empty).Start(null, "item 6", "wait 500",
+                "item 8", "screen", "tap share_facebook_button", "wait 800", "screen", "button positive", "button negative",
+                "item 8", "tap share_twitter_button", "wait 800", "screen", "button positive", "button negative",
+                "item 8", "tap share_other_button", "wait 800", "screen");
+            var screens = Screens(output);
+            var facebookApp = Seeded(string.Empty);
+            facebookApp.Settings["ANDROID_APPS"] = "com.facebook.katana";
+            var installed = facebookApp.Start(null, "item 8", "tap share_facebook_button", "wait 800");
+
+            Assert.Contains("[intent] android.intent.action.SENDTO mailto:", output);
+            Assert.Contains("Button #share_twitter_button \"Twitter\"", Dialog(screens[0]));
+            var thanks = "TextView \"Thank you for supporting PriteBex.";
+            Assert.Contains(thanks, screens[1]);
+            Assert.Contains("[intent] android.intent.action.VIEW https://www.facebook.com/sharer/sharer.php?u=https%3A%2F%2Fwww.app-site.example", screens[0]);
+            Assert.Contains(thanks, screens[2]);
+            Assert.Contains("[intent] android.intent.action.VIEW https://twitter.com/intent/tweet?url=", screens[1]);
+            Assert.Contains(thanks, screens[3]);
+            Assert.Contains("[intent] android.intent.action.SEND text/plain android.intent.extra.SUBJECT=An app that tells why a baby cries", screens[2]);
+            Assert.Contains("[intent] android.intent.action.SEND text/plain android.intent.extra.TEXT=https://www.app-site.example", installed);
+            Assert.DoesNotContain("facebook.com/sharer", installed);
+        }
+
+        [Fact]
+        public void CouponLinkAndScannedCouponAreRefusedWithTheLicenceHostsMessage()
+        {
+            var camera = Path.GetTempFileName();
+            File.WriteAllText(camera, "http://app.example/coupon?code=12x9AB");
+            var session = Seeded(string.Empty);
+            session.Settings["ANDROID_CAMERA"] = camera;
+
+            var output = session.Start("http://app.example/coupon?code=12x9AB", "wait 2500", "screen", "button positive",
+                "item 1", "tap dialog_markdown_content_placeholder/TextView 5", "wait 1000", "screen");
+            var screens = Screens(output);
+            File.Delete(camera);
+
+            var refusal = "#dialog_message \"The store cannot be reached. Please check your internet connection and try again.\"";
+            Assert.Contains("[toast] Buy the full version", output);
+            Assert.Contains(refusal, Dialog(screens[0]));
+            Assert.Contains("TextView \"PriteBex  v", screens[1]);
+            Assert.Contains(refusal, Dialog(screens[1]));
+            Assert.Equal(2, output.Split("(licenses.example:443)").Length - 1);
+            var preferences = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")));
+            Assert.Equal(string.Empty, preferences["startedFromUrl"]);
+            Assert.False(preferences.ContainsKey("couponCode") && preferences["couponCode"].Length > 0);
+            Assert.Contains("item 4 \"Buy the full version\"", screens[1]);
+        }
+
+        [Fact]
+        public async Task BuyingWhatTheStoreAlreadyOwnsRestoresItQuietlyAndRecoverThenConfirmsIt()
+        {
+            TestApp.Reset();
+            TestApp.Register<ICouponService>();
+            CrossInAppBilling.AddOwnedProductForTest(FullVersion);
+            new UserSettings { IsPurchaseConfirmed = false };
+            var keys = new KeyStore();
+            var type = typeof(PriteBex.Droid.SplashScreen).Assembly.GetType("PriteBex.Droid.Services.PurchaseService");
+            var purchase = (IPurchaseService)Activator.CreateInstance(type, null, keys);
+            await purchase.Init();
+            Assert.True(purchase.IsTrial);
+
+            await purchase.StartPurchase();
+
+            Assert.False(purchase.IsTrial);
+            Assert.False(string.IsNullOrEmpty(keys.RetrieveKey(FullVersion)));
+            Assert.True(new UserSettings().IsPurchaseConfirmed);
+            Assert.Empty(TestApp.Get<IToastDisplayer>().Calls);
+            Assert.Empty(TestApp.Get<IDialogService>().Calls);
+
+            await purchase.StartCheckIfPurchased();
+
+            Assert.Equal(nameof(IDialogService.OpenPurchasedMessage), Assert.Single(TestApp.Get<IDialogService>().Calls).Name);
+            Assert.Empty(TestApp.Get<IToastDisplayer>().Calls);
+        }
+
+        private static HostSession Seeded(string settings)
+        {
+            var session = new HostSession();
+            File.WriteAllText(Path.Combine(session.DataFolder, "preferences.json"), Seen + settings + "}");
+            return session;
+        }
+
+        /// <summary>Each `screen` of the output with what the device printed after it.</summary>
+        internal static string[] Screens(string output) => output.Split("activity: ").Skip(1).ToArray();
+
+        /// <summary>The top dialog of a screen.</summary>
+        internal static string Dialog(string screen)
+        {
+            var start = screen.LastIndexOf("\ndialog:", StringComparison.Ordinal);
+            Assert.True(start >= 0, "no dialog on the screen:\n" + screen);
+            return screen.Substring(start);
+        }
+
+        private sealed class KeyStore : IKeyService
+        {
+            private readonly Dictionary<string, string> keys = new Dictionary<string, string>();
+
+            public void SaveKey(string name, string value) => keys[name] = value;
+
+            public string RetrieveKey(string name) => keys.TryGetValue(name, out var value) ? value : string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// The purchased user: the app starts in this process the way host/ starts it, so that the
+    /// test's own call gives the store stand-in the full version. One app start per test process.
+    /// </summary>
+    public class MenuPurchasedJobTests
+    {
+        [Fact]
+        public async Task PurchasedUserIsAskedToRateThenToShareAtTheirStartCountsKeepsDoNotAskAgainAndRatesFromTheMenu()
+        {
+            new UserSettings
+            {
+                LanguageCode = "en", AskedPreferredLanguageWhenDeviceLanguageWasAvailable = true, IsDisclaimerConfirmed = true,
+                IsHowToUseTheAppShown = true, IsTourCompleted = true, IsFinalNotesShown = true, AppAsPurchasedStartCounter = 14,
+                HasAppRateQuestionEverBeenAsked = false, HasAppRatePageEverBeenOpened = false, DoNotAskForRatingAgain = false,
+                IsAppShareQuestionAsked = false, UserNotLikedApp = false, CouponCode = string.Empty, StartedFromUrl = string.Empty
+            };
+            // Rule tests of this process may have left their container, run flags and texts behind.
+            MvxIoCProvider.Initialize();
+            CurrentAppInstanceSettings.Instance.SetDefaultValues();
+            if (StringResources.FilesAreInitialized)
+            {
+                await StringResources.ReloadResourcesAsync();
+            }
+
+            CrossInAppBilling.AddOwnedProductForTest(MenuJobTests.FullVersion);
+            var output = new StringBuilder();
+            AndroidDevice.Out = TextWriter.Synchronized(new StringWriter(output));
+            var launched = new ManualResetEventSlim();
+            var device = new Thread(() =>
+            {
+                AndroidDevice.Create(typeof(PriteBex.Droid.SplashScreen).Assembly);
+                AndroidDevice.Launch(null);
+                launched.Set();
+                AndroidDevice.Loop();
+            }) { IsBackground = true, Name = "main" };
+            device.Start();
+            try
+            {
+                launched.Wait();
+                Wait(1000);
+                var question = Screen();
+                string error = null;
+                AndroidDevice.Run(() => error = AndroidDevice.Tap("dialog_checkbox"));
+                var checkedBox = Screen();
+                AndroidDevice.Run(() => error ??= AndroidDevice.PressDialogButton("positive"));
+                var rateRequest = Screen();
+                var doNotAskAgain = new UserSettings().DoNotAskForRatingAgain;
+                AndroidDevice.Run(() => error ??= AndroidDevice.PressDialogButton("negative"));
+                AndroidDevice.Run(() => error ??= AndroidDevice.SelectMenuItem("10"));
+                var german = Screen().Split('\n').Where(l => l.Contains("#language_name \"")).ToList().FindIndex(l => l.Contains("\"Deutsch\""));
+                AndroidDevice.Run(() => error ??= AndroidDevice.ClickListItem("LanguageSelectionList", german));
+                Wait(2500);
+                var shareRequest = Screen();
+                AndroidDevice.Run(() => error ??= AndroidDevice.PressDialogButton("negative"));
+                var printedBefore = output.ToString().Length;
+                AndroidDevice.Run(() => error ??= AndroidDevice.SelectMenuItem("5"));
+                Wait(500);
+                var thanks = Screen();
+
+                Assert.Null(error);
+                Assert.Contains("item 5 \"Rate us\"", question);
+                Assert.DoesNotContain("item 4 ", question);
+                Assert.DoesNotContain("item 7 ", question);
+                Assert.Contains("#dialog_message \"Do you like the app?\"", question);
+                Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", question);
+                Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [checked]", checkedBox);
+                Assert.True(doNotAskAgain);
+                Assert.Contains("#dialog_message \"Glad to hear it!", rateRequest);
+                Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", rateRequest);
+                Assert.Contains("#dialog_message \"Hilft dir die App? Erzähl anderen Eltern davon.\"", MenuJobTests.Dialog(shareRequest));
+                Assert.Contains("Button #share_facebook_button", MenuJobTests.Dialog(shareRequest));
+                Assert.Contains("item 5 \"Bewerten\"", thanks);
+                Assert.Contains("TextView \"Thank you for supporting PriteBex.", MenuJobTests.Dialog(thanks));
+                Assert.Contains("[intent] android.intent.action.VIEW market://details?id=", output.ToString().Substring(printedBefore));
+                var settings = new UserSettings();
+                Assert.True(settings.DoNotAskForRatingAgain);
+                Assert.True(settings.IsAppShareQuestionAsked);
+                Assert.True(settings.HasAppRatePageEverBeenOpened);
+                Assert.Equal(15, settings.AppAsPurchasedStartCounter);
+            }
+            finally
+            {
+                AndroidDevice.Quit();
+                device.Join(5000);
+                AndroidDevice.Out = Console.Out;
+            }
+        }
+
+        private static string Screen()
+        {
+            string screen = null;
+            AndroidDevice.Run(() => screen = AndroidDevice.Screen());
+            return screen;
+        }
+
+        private static void Wait(int milliseconds)
+        {
+            Thread.Sleep(milliseconds);
+            AndroidDevice.WaitIdle();
+        }
+    }
+}
