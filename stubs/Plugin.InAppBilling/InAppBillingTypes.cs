@@ -45,6 +45,5 @@ namespace Plugin.InAppBilling
 
     public interface IInAppBillingVerifyPurchase
     {
-        Task<bool> VerifyPurchase(string signedData, string signature, string productId = null, string transactionId = null);
     }
 }

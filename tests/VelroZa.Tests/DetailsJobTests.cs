@@ -11,21 +11,6 @@ using VelroZa.Core.ViewModels;
 using VelroZa.Services;
 using Xunit;
 
-/// <summary>
-/// Run in the host's process (DOTNET_STARTUP_HOOKS) for the purchased user of the details job: the
-/// test's own call gives the store stand-in the full version. This assembly's module initializer
-/// points ANDROID_DATA at a folder of its own, so it is set back to the session's data folder,
-/// which HostSession makes the working directory.
-/// </summary>
-internal static class StartupHook
-{
-    public static void Initialize()
-    {
-        Environment.SetEnvironmentVariable("ANDROID_DATA", Environment.CurrentDirectory);
-        Plugin.InAppBilling.CrossInAppBilling.AddOwnedProductForTest("full_version_2523496b1720");
-    }
-}
-
 namespace VelroZa.Tests
 {
     /// <summary>
@@ -42,7 +27,7 @@ namespace VelroZa.Tests
         public void HungryBarOpensItsThreeTabsOfAdviceWithZoomSoundsAndTheRatingCheck()
         {
             var session = Seeded("{" + Dialogs + TourDone + ",\"AppAsPurchasedStartCounter\":\"2\"}");
-            session.Settings["DOTNET_STARTUP_HOOKS"] = typeof(StartupHook).Assembly.Location;
+            session.Purchased = true;
 
             var screens = Screens(session.Start(null, "tap hungry_layout/touchView", "wait 1500", "screen",
                 "tap touchHighlightImageButton", "wait 500", "screen", "tap moodDetailsImage", "wait 500", "tap play_button_layout",

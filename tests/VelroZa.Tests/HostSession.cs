@@ -4,6 +4,23 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
 
+/// <summary>
+/// Run in the host's process (DOTNET_STARTUP_HOOKS) for a session's purchased user: the test's own
+/// call gives the store stand-in the full version. This assembly's module initializer points
+/// ANDROID_DATA at a folder of its own, so it is set back to the session's data folder, which
+/// HostSession makes the working directory.
+/// </summary>
+internal static class StartupHook
+{
+    internal const string FullVersion = "full_version_2523496b1720";
+
+    public static void Initialize()
+    {
+        Environment.SetEnvironmentVariable("ANDROID_DATA", Environment.CurrentDirectory);
+        Plugin.InAppBilling.CrossInAppBilling.AddOwnedProductForTest(FullVersion);
+    }
+}
+
 namespace VelroZa.Tests
 {
     /// <summary>
@@ -16,6 +33,9 @@ namespace VelroZa.Tests
         public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "velroza-host-" + Guid.NewGuid().ToString("N"));
 
         public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
+
+        /// <summary>The user has bought the full version: StartupHook runs in the host before the app.</summary>
+        public bool Purchased { get; set; }
 
         public string Log { get; private set; }
 
@@ -41,6 +61,11 @@ namespace VelroZa.Tests
             }
 
             start.Environment["ANDROID_DATA"] = DataFolder;
+            if (Purchased)
+            {
+                start.Environment["DOTNET_STARTUP_HOOKS"] = typeof(StartupHook).Assembly.Location;
+            }
+
             foreach (var setting in Settings)
             {
                 start.Environment[setting.Key] = setting.Value;

@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Android.App;
-using MvvmCross.IoC;
 using Plugin.InAppBilling;
 using VelroZa.Core.Data;
 using VelroZa.Core.Services;
@@ -23,7 +19,6 @@ namespace VelroZa.Tests
     /// </summary>
     public class MenuJobTests
     {
-        internal const string FullVersion = "full_version_2523496b1720";
         private const string Seen = "{\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\",\"IsHowToUseTheAppShown\":\"True\",\"IsTourCompleted\":\"True\"";
 
         [Fact]
@@ -92,7 +87,7 @@ namespace VelroZa.Tests
             Assert.Contains("#dialog_message \"The purchase was cancelled or not finished.\"", Dialog(screens[4]));
             Assert.DoesNotContain("dialog:", screens[5]);
             Assert.Contains("IsMicBtnLocked=False", screens[5]);
-            Assert.DoesNotContain(FullVersion, File.ReadAllText(Path.Combine(session.DataFolder, "accounts.json")));
+            Assert.DoesNotContain(StartupHook.FullVersion, File.ReadAllText(Path.Combine(session.DataFolder, "accounts.json")));
         }
 
         [Fact]
@@ -150,7 +145,7 @@ namespace VelroZa.Tests
         {
             TestApp.Reset();
             TestApp.Register<ICouponService>();
-            CrossInAppBilling.AddOwnedProductForTest(FullVersion);
+            CrossInAppBilling.AddOwnedProductForTest(StartupHook.FullVersion);
             new UserSettings { IsPurchaseConfirmed = false };
             var keys = new KeyStore();
             var type = typeof(PriteBex.Droid.SplashScreen).Assembly.GetType("PriteBex.Droid.Services.PurchaseService");
@@ -161,7 +156,7 @@ namespace VelroZa.Tests
             await purchase.StartPurchase();
 
             Assert.False(purchase.IsTrial);
-            Assert.False(string.IsNullOrEmpty(keys.RetrieveKey(FullVersion)));
+            Assert.False(string.IsNullOrEmpty(keys.RetrieveKey(StartupHook.FullVersion)));
             Assert.True(new UserSettings().IsPurchaseConfirmed);
             Assert.Empty(TestApp.Get<IToastDisplayer>().Calls);
             Assert.Empty(TestApp.Get<IDialogService>().Calls);
@@ -201,104 +196,50 @@ namespace VelroZa.Tests
     }
 
     /// <summary>
-    /// The purchased user: the app starts in this process the way host/ starts it, so that the
-    /// test's own call gives the store stand-in the full version. One app start per test process.
+    /// The purchased user (HostSession.Purchased): asked to rate at one start and to share at a later
+    /// one, and rating from the menu.
     /// </summary>
     public class MenuPurchasedJobTests
     {
         [Fact]
-        public async Task PurchasedUserIsAskedToRateThenToShareAtTheirStartCountsKeepsDoNotAskAgainAndRatesFromTheMenu()
+        public void PurchasedUserIsAskedToRateThenToShareAtTheirStartCountsKeepsDoNotAskAgainAndRatesFromTheMenu()
         {
-            new UserSettings
-            {
-                LanguageCode = "en", AskedPreferredLanguageWhenDeviceLanguageWasAvailable = true, IsDisclaimerConfirmed = true,
-                IsHowToUseTheAppShown = true, IsTourCompleted = true, IsFinalNotesShown = true, AppAsPurchasedStartCounter = 14,
-                HasAppRateQuestionEverBeenAsked = false, HasAppRatePageEverBeenOpened = false, DoNotAskForRatingAgain = false,
-                IsAppShareQuestionAsked = false, UserNotLikedApp = false, CouponCode = string.Empty, StartedFromUrl = string.Empty
-            };
-            // Rule tests of this process may have left their container, run flags and texts behind.
-            MvxIoCProvider.Initialize();
-            CurrentAppInstanceSettings.Instance.SetDefaultValues();
-            if (StringResources.FilesAreInitialized)
-            {
-                await StringResources.ReloadResourcesAsync();
-            }
+            // Never asked; the first start counts as trial until the store's answer, the second is the 15th purchased one.
+            var session = new HostSession { Purchased = true };
+            File.WriteAllText(Path.Combine(session.DataFolder, "preferences.json"),
+                "{\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\","
+                + "\"IsHowToUseTheAppShown\":\"True\",\"IsTourCompleted\":\"True\",\"IsFinalNotesShown\":\"True\",\"AppAsPurchasedStartCounter\":\"14\"}");
 
-            CrossInAppBilling.AddOwnedProductForTest(MenuJobTests.FullVersion);
-            var output = new StringBuilder();
-            AndroidDevice.Out = TextWriter.Synchronized(new StringWriter(output));
-            var launched = new ManualResetEventSlim();
-            var device = new Thread(() =>
-            {
-                AndroidDevice.Create(typeof(PriteBex.Droid.SplashScreen).Assembly);
-                AndroidDevice.Launch(null);
-                launched.Set();
-                AndroidDevice.Loop();
-            }) { IsBackground = true, Name = "main" };
-            device.Start();
-            try
-            {
-                launched.Wait();
-                Wait(1000);
-                var question = Screen();
-                string error = null;
-                AndroidDevice.Run(() => error = AndroidDevice.Tap("dialog_checkbox"));
-                var checkedBox = Screen();
-                AndroidDevice.Run(() => error ??= AndroidDevice.PressDialogButton("positive"));
-                var rateRequest = Screen();
-                var doNotAskAgain = new UserSettings().DoNotAskForRatingAgain;
-                AndroidDevice.Run(() => error ??= AndroidDevice.PressDialogButton("negative"));
-                AndroidDevice.Run(() => error ??= AndroidDevice.SelectMenuItem("10"));
-                var german = Screen().Split('\n').Where(l => l.Contains("#language_name \"")).ToList().FindIndex(l => l.Contains("\"Deutsch\""));
-                AndroidDevice.Run(() => error ??= AndroidDevice.ClickListItem("LanguageSelectionList", german));
-                Wait(2500);
-                var shareRequest = Screen();
-                AndroidDevice.Run(() => error ??= AndroidDevice.PressDialogButton("negative"));
-                var printedBefore = output.ToString().Length;
-                AndroidDevice.Run(() => error ??= AndroidDevice.SelectMenuItem("5"));
-                Wait(500);
-                var thanks = Screen();
+            var first = MenuJobTests.Screens(session.Start(null, "wait 1000", "screen", "tap dialog_checkbox", "screen", "button positive", "screen", "button negative"));
+            var doNotAskAgain = Preferences(session)["DoNotAskForRatingAgain"];
+            var second = MenuJobTests.Screens(session.Start(null, "wait 1000", "screen", "button negative", "screen", "item 5", "wait 500", "screen"));
 
-                Assert.Null(error);
-                Assert.Contains("item 5 \"Rate us\"", question);
-                Assert.DoesNotContain("item 4 ", question);
-                Assert.DoesNotContain("item 7 ", question);
-                Assert.Contains("#dialog_message \"Do you like the app?\"", question);
-                Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", question);
-                Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [checked]", checkedBox);
-                Assert.True(doNotAskAgain);
-                Assert.Contains("#dialog_message \"Glad to hear it!", rateRequest);
-                Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", rateRequest);
-                Assert.Contains("#dialog_message \"Hilft dir die App? Erzähl anderen Eltern davon.\"", MenuJobTests.Dialog(shareRequest));
-                Assert.Contains("Button #share_facebook_button", MenuJobTests.Dialog(shareRequest));
-                Assert.Contains("item 5 \"Bewerten\"", thanks);
-                Assert.Contains("TextView \"Thank you for supporting PriteBex.", MenuJobTests.Dialog(thanks));
-                Assert.Contains("[intent] android.intent.action.VIEW market://details?id=", output.ToString().Substring(printedBefore));
-                var settings = new UserSettings();
-                Assert.True(settings.DoNotAskForRatingAgain);
-                Assert.True(settings.IsAppShareQuestionAsked);
-                Assert.True(settings.HasAppRatePageEverBeenOpened);
-                Assert.Equal(15, settings.AppAsPurchasedStartCounter);
-            }
-            finally
-            {
-                AndroidDevice.Quit();
-                device.Join(5000);
-                AndroidDevice.Out = Console.Out;
-            }
+            Assert.Contains("item 5 \"Rate us\"", first[0]);
+            Assert.DoesNotContain("item 4 ", first[0]);
+            Assert.DoesNotContain("item 7 ", first[0]);
+            Assert.Contains("#dialog_message \"Do you like the app?\"", MenuJobTests.Dialog(first[0]));
+            Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", first[0]);
+            Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [checked]", first[1]);
+            Assert.Equal("True", doNotAskAgain);
+            Assert.Contains("#dialog_message \"Glad to hear it!", MenuJobTests.Dialog(first[2]));
+            Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", first[2]);
+            Assert.Single(second[0].Split("\ndialog: ").Skip(1));
+            Assert.Contains("#dialog_message \"Does the app help you? Please tell other parents about it.\"", MenuJobTests.Dialog(second[0]));
+            Assert.Contains("Button #share_facebook_button", MenuJobTests.Dialog(second[0]));
+            Assert.DoesNotContain("dialog:", second[1]);
+            Assert.Contains("[intent] android.intent.action.VIEW market://details?id=", second[1]);
+            Assert.Contains("TextView \"Thank you for supporting PriteBex.", MenuJobTests.Dialog(second[2]));
+            var settings = Preferences(session);
+            Assert.Equal("True", settings["DoNotAskForRatingAgain"]);
+            Assert.Equal("True", settings["IsAppShareQuestionAsked"]);
+            Assert.Equal("True", settings["IsAppRatePageOpened"]);
+            Assert.Equal("15", settings["AppAsPurchasedStartCounter"]);
+            Assert.DoesNotContain("Exception", session.Log);
         }
 
-        private static string Screen()
+        private static Dictionary<string, string> Preferences(HostSession session)
         {
-            string screen = null;
-            AndroidDevice.Run(() => screen = AndroidDevice.Screen());
-            return screen;
-        }
-
-        private static void Wait(int milliseconds)
-        {
-            Thread.Sleep(milliseconds);
-            AndroidDevice.WaitIdle();
+            return JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")));
         }
     }
 }

@@ -102,8 +102,6 @@ namespace Android.Animation
             void OnAnimationEnd(Animator animation);
 
             void OnAnimationCancel(Animator animation);
-
-            void OnAnimationRepeat(Animator animation);
         }
     }
 
@@ -118,10 +116,6 @@ namespace Android.Animation
         }
 
         public virtual void OnAnimationCancel(Animator animation)
-        {
-        }
-
-        public virtual void OnAnimationRepeat(Animator animation)
         {
         }
     }

@@ -52,8 +52,6 @@ namespace Android.App
             Window.DecorView.AddView(view);
         }
 
-        public View FindViewById(int id) => Window.DecorView.FindViewById(id);
-
         public virtual void Show()
         {
             if (IsShowing)

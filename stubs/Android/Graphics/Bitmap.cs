@@ -99,11 +99,6 @@ namespace Android.Graphics
             return new Bitmap(width, height, opts?.InPreferredConfig ?? Bitmap.Config.Argb8888);
         }
 
-        public static Bitmap DecodeStream(Stream stream)
-        {
-            return DecodeStream(stream, null, null);
-        }
-
         /// <summary>Decodes a bitmap drawable of the app (Resources/drawable*/name.png); null for vector drawables.</summary>
         public static Bitmap DecodeResource(Resources res, int id)
         {

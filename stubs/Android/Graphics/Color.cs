@@ -17,13 +17,7 @@ namespace Android.Graphics
 
         public static Color Gray => new Color(unchecked((int)0xFF888888));
 
-        public byte A => (byte)(argb >> 24);
-
         public byte R => (byte)(argb >> 16);
-
-        public byte G => (byte)(argb >> 8);
-
-        public byte B => (byte)argb;
 
         public static Color Argb(int alpha, int red, int green, int blue)
         {

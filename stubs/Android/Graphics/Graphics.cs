@@ -13,12 +13,6 @@ namespace Android.Graphics
         public Point()
         {
         }
-
-        public Point(int x, int y)
-        {
-            X = x;
-            Y = y;
-        }
     }
 
     public class Rect : Java.Lang.Object
@@ -30,11 +24,6 @@ namespace Android.Graphics
 
         public Rect()
         {
-        }
-
-        public Rect(int left, int top, int right, int bottom)
-        {
-            Set(left, top, right, bottom);
         }
 
         public void Set(int left, int top, int right, int bottom)
@@ -61,9 +50,6 @@ namespace Android.Graphics
     public enum TypefaceStyle
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldItalic = 3,
     }
 
     public class Typeface : Java.Lang.Object
@@ -104,10 +90,6 @@ namespace Android.Graphics
     public class Canvas : Java.Lang.Object
     {
         private int saveCount = 1;
-
-        public Canvas()
-        {
-        }
 
         public int Save() => saveCount++;
 

@@ -12,14 +12,11 @@ namespace Android.Media
 {
     public enum AudioSource
     {
-        Default = 0,
         Mic = 1,
     }
 
     public enum ChannelIn
     {
-        Default = 1,
-        Stereo = 12,
         Mono = 16,
     }
 
@@ -31,9 +28,7 @@ namespace Android.Media
 
     public enum Encoding
     {
-        Default = 1,
         Pcm16bit = 2,
-        Pcm8bit = 3,
     }
 
     public enum State
@@ -50,7 +45,6 @@ namespace Android.Media
 
     public enum TrackStatus
     {
-        Success = 0,
         Error = -1,
         ErrorBadValue = -2,
         ErrorInvalidOperation = -3,

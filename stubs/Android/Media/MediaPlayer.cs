@@ -12,7 +12,6 @@ namespace Android.Media
 
     public enum AudioTrackMode
     {
-        Static = 0,
         Stream = 1,
     }
 

@@ -84,20 +84,6 @@ namespace Android.OS
             }
         }
 
-        internal void RemoveAll(Func<Action, bool> match)
-        {
-            lock (queue)
-            {
-                for (var i = queue.Count - 1; i >= 0; i--)
-                {
-                    if (match(queue.Values[i]))
-                    {
-                        queue.RemoveAt(i);
-                    }
-                }
-            }
-        }
-
         internal void OperationStarted() => Interlocked.Increment(ref pendingOperations);
 
         internal void OperationCompleted() => Interlocked.Decrement(ref pendingOperations);
@@ -240,11 +226,6 @@ namespace Android.OS
     public class Handler : Java.Lang.Object
     {
         private readonly Looper looper;
-
-        public Handler()
-            : this(Looper.MyLooper() ?? throw new InvalidOperationException("Can't create handler inside thread that has not called Looper.prepare()"))
-        {
-        }
 
         public Handler(Looper looper)
         {

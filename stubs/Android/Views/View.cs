@@ -252,13 +252,6 @@ namespace Android.Views
             return clickable;
         }
 
-        /// <summary>The device's touch: a down and an up event on this view.</summary>
-        internal void DispatchTap()
-        {
-            OnTouchEvent(new MotionEvent(MotionEventActions.Down));
-            OnTouchEvent(new MotionEvent(MotionEventActions.Up));
-        }
-
         public void RequestLayout()
         {
         }

@@ -59,14 +59,6 @@ namespace Android.Views
             AddView(child, index, child?.LayoutParameters ?? GenerateDefaultLayoutParams());
         }
 
-        public void AddView(View child, int width, int height)
-        {
-            var lp = GenerateDefaultLayoutParams();
-            lp.Width = width;
-            lp.Height = height;
-            AddView(child, -1, lp);
-        }
-
         public void AddView(View child, LayoutParams @params)
         {
             AddView(child, -1, @params);
@@ -141,8 +133,6 @@ namespace Android.Views
             return new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         }
 
-        internal IReadOnlyList<View> Children => children;
-
         internal override View FindViewTraversal(int id)
         {
             if (Id == id)
@@ -201,7 +191,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
@@ -219,12 +208,6 @@ namespace Android.Views
                 }
             }
 
-            public LayoutParams(LayoutParams source)
-            {
-                Width = source.Width;
-                Height = source.Height;
-            }
-
             public int Width { get; set; }
 
             public int Height { get; set; }
@@ -234,11 +217,6 @@ namespace Android.Views
         {
             public MarginLayoutParams(int width, int height)
                 : base(width, height)
-            {
-            }
-
-            public MarginLayoutParams(LayoutParams source)
-                : base(source)
             {
             }
 
@@ -264,14 +242,6 @@ namespace Android.Views
             public int RightMargin { get; set; }
 
             public int BottomMargin { get; set; }
-
-            public void SetMargins(int left, int top, int right, int bottom)
-            {
-                LeftMargin = left;
-                TopMargin = top;
-                RightMargin = right;
-                BottomMargin = bottom;
-            }
         }
     }
 }

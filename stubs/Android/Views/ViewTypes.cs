@@ -17,31 +17,20 @@ namespace Android.Views
     {
         Ltr = 0,
         Rtl = 1,
-        Inherit = 2,
-        Locale = 3,
     }
 
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0x0,
-        CenterHorizontal = 0x1,
-        Left = 0x3,
-        Right = 0x5,
-        CenterVertical = 0x10,
         Top = 0x30,
-        Bottom = 0x50,
         Center = 0x11,
         Start = 0x800003,
-        End = 0x800005,
     }
 
     public enum MotionEventActions
     {
         Down = 0,
         Up = 1,
-        Move = 2,
-        Cancel = 3,
     }
 
     public class MotionEvent : Java.Lang.Object

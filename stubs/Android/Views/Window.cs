@@ -18,8 +18,6 @@ namespace Android.Views
             this.context = context;
         }
 
-        public Context Context => context;
-
         /// <summary>The root of the window's view tree; it is also the content frame (android:id/content).</summary>
         public ViewGroup DecorView
         {

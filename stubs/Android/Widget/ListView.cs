@@ -25,8 +25,6 @@ namespace Android.Widget
     {
         int Count { get; }
 
-        Java.Lang.Object GetItem(int position);
-
         long GetItemId(int position);
 
         View GetView(int position, View convertView, ViewGroup parent);
@@ -48,14 +46,7 @@ namespace Android.Widget
         {
         }
 
-        protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
-        {
-        }
-
         public abstract int Count { get; }
-
-        public abstract Java.Lang.Object GetItem(int position);
 
         public abstract long GetItemId(int position);
 
@@ -83,11 +74,6 @@ namespace Android.Widget
 
     public abstract class AdapterView : ViewGroup
     {
-        protected AdapterView(Context context)
-            : base(context)
-        {
-        }
-
         protected AdapterView(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -221,7 +207,6 @@ namespace Android.Widget
 
     public enum ToastLength
     {
-        Short = 0,
         Long = 1,
     }
 

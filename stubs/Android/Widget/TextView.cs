@@ -153,8 +153,6 @@ namespace Android.Widget
     public interface ICheckable : IJavaObject
     {
         bool Checked { get; set; }
-
-        void Toggle();
     }
 
     public abstract class CompoundButton : Button, ICheckable
@@ -222,11 +220,6 @@ namespace Android.Widget
 
     public class CheckBox : CompoundButton
     {
-        public CheckBox(Context context)
-            : base(context)
-        {
-        }
-
         public CheckBox(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {

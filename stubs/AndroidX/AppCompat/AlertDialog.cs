@@ -17,11 +17,6 @@ namespace AndroidX.AppCompat.App
         private string message;
         private View view;
 
-        protected AlertDialog(Context context)
-            : this(context, 0)
-        {
-        }
-
         protected AlertDialog(Context context, int themeResId)
             : base(context, themeResId)
         {

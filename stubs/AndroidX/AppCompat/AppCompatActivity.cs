@@ -112,11 +112,6 @@ namespace AndroidX.AppCompat.Widget
         {
         }
 
-        public Toolbar(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-
         public int ContentInsetStartWithNavigation { get; set; }
 
         public int ContentInsetLeft { get; private set; }

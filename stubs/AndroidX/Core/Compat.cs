@@ -14,11 +14,6 @@ namespace AndroidX.Core.Content
             return context.Resources.GetColor(id);
         }
 
-        public static Drawable GetDrawable(Context context, int id)
-        {
-            return Drawable.FromResource(context, id);
-        }
-
         public static Permission CheckSelfPermission(Context context, string permission)
         {
             return AndroidDevice.CheckPermission(permission);

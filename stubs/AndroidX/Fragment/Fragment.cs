@@ -40,8 +40,6 @@ namespace AndroidX.Fragment.App
 
         public FragmentActivity Activity => FragmentManager?.Host;
 
-        public Context Context => Activity;
-
         public Resources Resources => (Activity ?? throw new InvalidOperationException($"Fragment {this} not attached to a context.")).Resources;
 
         public FragmentManager FragmentManager { get; internal set; }
@@ -290,11 +288,6 @@ namespace AndroidX.Fragment.App
         {
             operations.Add(() => manager.Add(fragment, 0, tag));
             return this;
-        }
-
-        public FragmentTransaction Add(int containerViewId, Fragment fragment)
-        {
-            return Add(containerViewId, fragment, null);
         }
 
         public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)

@@ -48,8 +48,6 @@ namespace AndroidX.ViewPager.Widget
         {
         }
 
-        public abstract bool IsViewFromObject(View view, Java.Lang.Object @object);
-
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position)
         {
             return null;
@@ -58,11 +56,6 @@ namespace AndroidX.ViewPager.Widget
         public string GetPageTitle(int position)
         {
             return GetPageTitleFormatted(position)?.ToString();
-        }
-
-        public virtual void NotifyDataSetChanged()
-        {
-            Changed?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -157,11 +150,6 @@ namespace AndroidX.ViewPager.Widget
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
 
-        public void AddOnPageChangeListener(IOnPageChangeListener listener)
-        {
-            listeners.Add(listener);
-        }
-
         private void OnAdapterChanged(object sender, EventArgs e)
         {
             Populate();
@@ -213,10 +201,6 @@ namespace AndroidX.ViewPager.Widget
 
         public interface IOnPageChangeListener : IJavaObject
         {
-            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
-
-            void OnPageScrollStateChanged(int state);
-
             void OnPageSelected(int position);
         }
     }

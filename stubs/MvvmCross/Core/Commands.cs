@@ -9,7 +9,6 @@ namespace MvvmCross.Commands
 {
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
     }
 
     public abstract class MvxCommandBase : IMvxCommand

@@ -18,19 +18,13 @@ namespace MvvmCross.IoC
     public interface IMvxIoCProvider
     {
         bool CanResolve<T>() where T : class;
-        bool CanResolve(Type type);
         T Resolve<T>() where T : class;
-        object Resolve(Type type);
         bool TryResolve<T>(out T resolved) where T : class;
-        bool TryResolve(Type type, out object resolved);
         T GetSingleton<T>() where T : class;
         T IoCConstruct<T>() where T : class;
         object IoCConstruct(Type type);
         void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class;
-        void RegisterSingleton<TInterface>(Func<TInterface> theConstructor) where TInterface : class;
-        void RegisterSingleton(Type tInterface, object theObject);
         void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom;
-        void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class;
         void RegisterType(Type tFrom, Type tTo);
         void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
         void ConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
@@ -157,16 +151,10 @@ namespace MvvmCross.IoC
 
         public void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class => RegisterSingleton(typeof(TInterface), theObject);
 
-        public void RegisterSingleton<TInterface>(Func<TInterface> theConstructor) where TInterface : class
-            => Register(typeof(TInterface), new Registration { Create = _ => theConstructor(), IsSingleton = true });
-
         public void RegisterSingleton(Type tInterface, object theObject)
             => Register(tInterface, new Registration { Create = _ => theObject, IsSingleton = true, Instance = theObject });
 
         public void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom => RegisterType(typeof(TFrom), typeof(TTo));
-
-        public void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class
-            => Register(typeof(TInterface), new Registration { Create = _ => constructor() });
 
         /// <summary>
         /// An open generic pair (e.g. ILogger&lt;&gt; → Logger&lt;&gt;) is closed with the requested type's

@@ -55,9 +55,6 @@ namespace MvvmCross.Plugin.Messenger
         MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
             where TMessage : MvxMessage;
 
-        void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionToken)
-            where TMessage : MvxMessage;
-
         void Publish<TMessage>(TMessage message)
             where TMessage : MvxMessage;
     }
@@ -85,10 +82,6 @@ namespace MvvmCross.Plugin.Messenger
         public MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak, string tag = null)
             where TMessage : MvxMessage
             => Add(deliveryAction, reference, true);
-
-        public void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionToken)
-            where TMessage : MvxMessage
-            => Remove(subscriptionToken.Id);
 
         public void Publish<TMessage>(TMessage message)
             where TMessage : MvxMessage

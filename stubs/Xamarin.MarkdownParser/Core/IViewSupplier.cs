@@ -10,8 +10,6 @@ namespace Xamarin.MarkdownParser.Core
     /// </summary>
     public interface IViewSupplier<T>
     {
-        ViewSupplierSettings Settings { get; set; }
-
         T GetTextView(string content);
 
         T GetBlockquotesView(T childView);

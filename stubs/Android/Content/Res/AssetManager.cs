@@ -36,17 +36,6 @@ namespace Android.Content.Res
             var path = PathOf(fileName);
             return new AssetFileDescriptor(path, new FileInfo(path).Length);
         }
-
-        public string[] List(string path)
-        {
-            var dir = Path.Combine(root, path ?? string.Empty);
-            if (!Directory.Exists(dir))
-            {
-                return Array.Empty<string>();
-            }
-
-            return Directory.GetFileSystemEntries(dir).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray();
-        }
     }
 
     public class AssetFileDescriptor : Java.Lang.Object

@@ -70,11 +70,6 @@ namespace Android.Content.Res
             return int.Parse(ResourceTable.Resolve(ResourceTable.ValueText("Integer", id), "Integer"), System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        public string GetString(int id)
-        {
-            return ResourceTable.Resolve(ResourceTable.ValueText("String", id), "String");
-        }
-
         /// <summary>Opens Resources/raw/&lt;name&gt;.* of the app.</summary>
         public Stream OpenRawResource(int id)
         {
@@ -105,7 +100,6 @@ namespace Android.Content.Res
     [Flags]
     public enum UiMode
     {
-        NightUndefined = 0x00,
         TypeNormal = 0x01,
         NightNo = 0x10,
         NightYes = 0x20,

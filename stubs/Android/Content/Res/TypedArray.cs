@@ -15,8 +15,6 @@ namespace Android.Content.Res
             this.values = values;
         }
 
-        public int Length() => values.Length;
-
         public bool HasValue(int index) => index >= 0 && index < values.Length && values[index] != null;
 
         public string GetString(int index)

@@ -156,7 +156,6 @@ namespace Android.Graphics.Drawables
 
     public enum ShapeType
     {
-        Rectangle = 0,
         Oval = 1,
     }
 

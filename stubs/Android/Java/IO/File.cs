@@ -26,8 +26,6 @@ namespace Java.IO
 
         public string Path { get; }
 
-        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-
         public bool Exists()
         {
             return System.IO.File.Exists(Path) || Directory.Exists(Path);

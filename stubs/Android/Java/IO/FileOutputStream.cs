@@ -54,13 +54,6 @@ namespace Java.IO
         public FileDescriptor()
         {
         }
-
-        internal FileDescriptor(string path)
-        {
-            Path = path;
-        }
-
-        internal string Path { get; }
     }
 
     public class IOException : Java.Lang.Exception

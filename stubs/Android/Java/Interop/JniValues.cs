@@ -13,8 +13,6 @@ namespace Java.Interop
         }
 
         public IntPtr Handle { get; }
-
-        public bool IsValid => Handle != IntPtr.Zero;
     }
 
     [StructLayout(LayoutKind.Explicit)]
@@ -70,7 +68,5 @@ namespace Java.Interop
     public interface IJavaPeerable : IDisposable
     {
         JniObjectReference PeerReference { get; }
-
-        JniPeerMembers JniPeerMembers { get; }
     }
 }

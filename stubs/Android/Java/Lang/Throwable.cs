@@ -68,11 +68,6 @@ namespace Java.Lang
         {
         }
 
-        public Exception(string message, Throwable cause)
-            : base(message, cause)
-        {
-        }
-
         internal Exception(string message, System.Exception inner)
             : base(message, inner)
         {

@@ -8,8 +8,6 @@ namespace MvvmCross.Binding.BindingContext
     {
         object DataContext { get; set; }
 
-        void RegisterBinding(object target, IMvxUpdateableBinding binding);
-
         void ClearAllBindings();
     }
 

@@ -7,8 +7,6 @@ namespace MvvmCross.Binding.Bindings.Target
 {
     public interface IMvxTargetBinding : IDisposable
     {
-        Type TargetType { get; }
-
         MvxBindingMode DefaultMode { get; }
 
         void SetValue(object value);

@@ -11,8 +11,6 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
         IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
 
         View BindingInflate(int resourceId, ViewGroup viewGroup);
-
-        View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
 
     public interface IMvxLayoutInflaterHolder

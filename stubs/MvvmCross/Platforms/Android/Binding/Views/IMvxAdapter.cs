@@ -7,8 +7,6 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 {
     public interface IMvxAdapter : IListAdapter
     {
-        int ItemTemplateId { get; set; }
-
         IEnumerable ItemsSource { get; set; }
 
         object GetRawItem(int position);

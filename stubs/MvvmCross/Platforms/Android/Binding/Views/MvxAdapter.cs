@@ -59,11 +59,6 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             return itemsSource?.Cast<object>().ElementAtOrDefault(position);
         }
 
-        public override Java.Lang.Object GetItem(int position)
-        {
-            return new MvxJavaContainer(GetRawItem(position));
-        }
-
         public override long GetItemId(int position)
         {
             return position;
@@ -88,18 +83,5 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         {
             NotifyDataSetChanged();
         }
-    }
-
-    /// <summary>
-    /// A Java-side holder for a managed list item.
-    /// </summary>
-    public class MvxJavaContainer : Java.Lang.Object
-    {
-        public MvxJavaContainer(object item)
-        {
-            Object = item;
-        }
-
-        public object Object { get; }
     }
 }

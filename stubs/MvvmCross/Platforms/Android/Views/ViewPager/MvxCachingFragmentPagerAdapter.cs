@@ -61,10 +61,5 @@ namespace MvvmCross.Platforms.Android.Views.ViewPager
                 transaction.CommitNowAllowingStateLoss();
             }
         }
-
-        public override bool IsViewFromObject(View view, Java.Lang.Object @object)
-        {
-            return ((Fragment)@object).View == view;
-        }
     }
 }
