@@ -34,8 +34,8 @@ namespace Android.App
 
         public static Application Application { get; private set; }
 
-        /// <summary>Where the device prints its [intent] and [toast] lines and the screen.</summary>
-        public static TextWriter Out { get; set; } = Console.Out;
+        /// <summary>Where the device prints its [intent] and [toast] lines.</summary>
+        private static TextWriter Out => Console.Out;
 
         /// <summary>Whether the phone is in night (dark) mode.</summary>
         public static bool NightMode { get; set; }
