@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Threading.Tasks;
 using MvvmCross.Navigation;
 using VelroZa.Core.MoodRecognition;
@@ -10,6 +7,7 @@ using VelroZa.Core.Services;
 using VelroZa.Core.ViewModels;
 using VelroZa.Services;
 using Xunit;
+using static VelroZa.Tests.HostSession;
 
 namespace VelroZa.Tests
 {
@@ -19,21 +17,19 @@ namespace VelroZa.Tests
     /// </summary>
     public class DetailsJobTests
     {
-        private const string Dialogs = "\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\",\"IsHowToUseTheAppShown\":\"True\",\"IsFinalNotesShown\":\"True\"";
-        private const string TourDone = ",\"IsTourCompleted\":\"True\",\"TourStep\":\"255\"";
         private static readonly string[] FirstStartDialogs = { "list LanguageSelectionList 0", "wait 300", "button positive", "wait 300", "button positive", "wait 800" };
 
         [Fact]
         public void HungryBarOpensItsThreeTabsOfAdviceWithZoomSoundsAndTheRatingCheck()
         {
-            var session = Seeded("{" + Dialogs + TourDone + ",\"AppAsPurchasedStartCounter\":\"2\"}");
+            var session = HostSession.Answered(",\"AppAsPurchasedStartCounter\":\"2\"");
             session.Purchased = true;
 
             var screens = Screens(session.Start(null, "tap hungry_layout/touchView", "wait 1500", "screen",
                 "tap touchHighlightImageButton", "wait 500", "screen", "tap moodDetailsImage", "wait 500", "tap play_button_layout",
                 "list tablayout 1", "wait 1000", "screen", "back", "back", "wait 500", "screen"));
 
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodDetailsView", screens[0]);
+            Assert.StartsWith("PriteBex.Droid.Views.MoodDetailsView", screens[0]);
             Assert.Contains("custom background=#FFE2F8C6", screens[0]);
             Assert.Contains("TextView #title \"HUNGRY\"", screens[0]);
             foreach (var text in new[] { "WHAT TO DO", "HOW TO HEAR IT", "HOW TO PREVENT IT", "Feeding is the quickest way", "Offer a feed", "\"neh\" sound", "Feed your baby before the hunger gets strong" })
@@ -48,7 +44,7 @@ namespace VelroZa.Tests
             Assert.DoesNotContain("ImageView #moodDetailsImage\n", screens[2]);
             Assert.Contains("TabLayout #tablayout selected=1", screens[2]);
             Assert.Contains("\"Do you like the app?\"", screens[2]);
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodOverviewView (resumed)", screens[3]);
+            Assert.StartsWith("PriteBex.Droid.Views.MoodOverviewView (resumed)", screens[3]);
             Assert.DoesNotContain("dialog:", screens[3]);
             Assert.DoesNotContain("Exception", session.Log);
         }
@@ -57,22 +53,22 @@ namespace VelroZa.Tests
         public void InTrialOnlyTheTrialMoodOpensAndTheOthersShowTheTrialDialog()
         {
             // The trial's day is over, so the microphone and with it the tooltips are locked.
-            var session = Seeded("{" + Dialogs + TourDone + $",\"FirstStartupUtcTimeInTicks\":\"{DateTime.UtcNow.AddDays(-2).Ticks}\"}}");
+            var session = HostSession.Answered($",\"FirstStartupUtcTimeInTicks\":\"{DateTime.UtcNow.AddDays(-2).Ticks}\"");
 
             var screens = Screens(session.Start(null, "tap sleep_layout/toolTipButton", "wait 300", "tap hungry_layout/touchView", "wait 500", "screen",
                 "button negative", "tap windy_layout/touchView", "wait 1500", "screen"));
 
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodOverviewView", screens[0]);
-            Assert.Single(screens[0].Split("dialog: ").Skip(1));
+            Assert.StartsWith("PriteBex.Droid.Views.MoodOverviewView", screens[0]);
+            Assert.Single(Dialogs(screens[0]));
             Assert.Contains("TextView \"Trial version\"", screens[0]);
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodDetailsView", screens[1]);
+            Assert.StartsWith("PriteBex.Droid.Views.MoodDetailsView", screens[1]);
             Assert.Contains("TextView #title \"WINDY\"", screens[1]);
         }
 
         [Fact]
         public void TooltipButtonOpensTheMoodsTooltipWithItsIcon()
         {
-            var session = Seeded("{" + Dialogs + TourDone + "}");
+            var session = HostSession.Answered();
 
             var screens = Screens(session.Start(null, "tap sleep_layout/toolTipButton", "wait 500", "screen", "button positive", "wait 300", "screen"));
 
@@ -97,12 +93,12 @@ namespace VelroZa.Tests
                 "tap AppShowcaseView", "wait 300", "screen" }).ToArray()));
 
             Assert.Contains("AppShowcaseView\n      TextView \"This short tour shows how the app works.", screens[0]);
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodDetailsView", screens[1]);
+            Assert.StartsWith("PriteBex.Droid.Views.MoodDetailsView", screens[1]);
             Assert.Contains("TextView \"This tab gives tips to calm your baby.\"", screens[1]);
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodOverviewView", screens[2]);
+            Assert.StartsWith("PriteBex.Droid.Views.MoodOverviewView", screens[2]);
             Assert.Contains("TextView \"Tap the microphone and hold the phone near your crying baby.\"", screens[2]);
             Assert.DoesNotContain("AppShowcaseView", screens[3]);
-            Assert.Equal("True", Preferences(session)["IsTourCompleted"]);
+            Assert.Equal("True", session.Preferences()["IsTourCompleted"]);
         }
 
         [Fact]
@@ -116,30 +112,13 @@ namespace VelroZa.Tests
                 "back", "wait 300", "button negative", "wait 1000", "screen" }).ToArray()));
 
             Assert.Contains("TextView #dialog_message \"Do you want to go on with the tour?\"", screens[0]);
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodDetailsView", screens[1]);
+            Assert.StartsWith("PriteBex.Droid.Views.MoodDetailsView", screens[1]);
             Assert.Contains("AppShowcaseView", screens[1]);
             Assert.DoesNotContain("dialog:", screens[1]);
-            Assert.StartsWith("activity: PriteBex.Droid.Views.MoodOverviewView (resumed)", screens[2]);
+            Assert.StartsWith("PriteBex.Droid.Views.MoodOverviewView (resumed)", screens[2]);
             Assert.DoesNotContain("AppShowcaseView", screens[2]);
             Assert.DoesNotContain("dialog:", screens[2]);
-            Assert.Equal("True", Preferences(session)["IsTourCompleted"]);
-        }
-
-        private static HostSession Seeded(string preferences)
-        {
-            var session = new HostSession();
-            File.WriteAllText(Path.Combine(session.DataFolder, "preferences.json"), preferences);
-            return session;
-        }
-
-        private static Dictionary<string, string> Preferences(HostSession session)
-        {
-            return JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")));
-        }
-
-        private static string[] Screens(string output)
-        {
-            return output.Split("activity: ").Skip(1).Select(s => "activity: " + s).ToArray();
+            Assert.Equal("True", session.Preferences()["IsTourCompleted"]);
         }
     }
 

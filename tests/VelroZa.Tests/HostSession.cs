@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.Json;
 using System.Threading.Tasks;
+using Xunit;
 
 /// <summary>
 /// Run in the host's process (DOTNET_STARTUP_HOOKS) for a session's purchased user: the test's own
@@ -30,6 +33,12 @@ namespace VelroZa.Tests
     /// </summary>
     internal sealed class HostSession
     {
+        /// <summary>
+        /// The first start's questions answered and the tour done, as after a first day's use.
+        /// </summary>
+        private const string AnsweredSettings = "\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\","
+            + "\"IsHowToUseTheAppShown\":\"True\",\"IsFinalNotesShown\":\"True\",\"IsFirstTryMessageShown\":\"True\",\"IsTourCompleted\":\"True\",\"TourStep\":\"255\"";
+
         public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "velroza-host-" + Guid.NewGuid().ToString("N"));
 
         public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
@@ -42,6 +51,37 @@ namespace VelroZa.Tests
         public HostSession()
         {
             Directory.CreateDirectory(DataFolder);
+        }
+
+        /// <summary>
+        /// A session whose first day is behind it: preferences.json holds the first start's answers,
+        /// the tour done, and the given settings (JSON members, each after a comma).
+        /// </summary>
+        public static HostSession Answered(string settings = "")
+        {
+            var session = new HostSession();
+            File.WriteAllText(Path.Combine(session.DataFolder, "preferences.json"), "{" + AnsweredSettings + settings + "}");
+            return session;
+        }
+
+        /// <summary>The app's preferences as the session's data folder holds them now.</summary>
+        public Dictionary<string, string> Preferences()
+        {
+            return JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(DataFolder, "preferences.json")));
+        }
+
+        /// <summary>Each `screen` of the output with what the device printed after it.</summary>
+        public static string[] Screens(string output) => output.Split("activity: ").Skip(1).ToArray();
+
+        /// <summary>The dialogs of a screen, the top one last.</summary>
+        public static string[] Dialogs(string screen) => screen.Split("\ndialog: ").Skip(1).ToArray();
+
+        /// <summary>The top dialog of a screen.</summary>
+        public static string Dialog(string screen)
+        {
+            var start = screen.LastIndexOf("\ndialog:", StringComparison.Ordinal);
+            Assert.True(start >= 0, "no dialog on the screen:\n" + screen);
+            return screen.Substring(start);
         }
 
         public string Start(string intentData, params string[] commands)

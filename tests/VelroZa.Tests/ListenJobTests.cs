@@ -12,6 +12,7 @@ using VelroZa.Core.SpeechRecognition;
 using VelroZa.Core.WordRecognition;
 using VelroZa.Services;
 using Xunit;
+using static VelroZa.Tests.HostSession;
 
 namespace VelroZa.Tests
 {
@@ -21,19 +22,6 @@ namespace VelroZa.Tests
     /// </summary>
     public class ListenJobTests
     {
-        /// <summary>
-        /// The first start's questions answered and the tour done, as after a first day's use.
-        /// </summary>
-        private const string Answered = "\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\","
-            + "\"IsHowToUseTheAppShown\":\"True\",\"IsTourCompleted\":\"True\",\"TourStep\":\"255\",\"IsFirstTryMessageShown\":\"True\"";
-
-        private static HostSession Session(string preferences = "")
-        {
-            var session = new HostSession();
-            File.WriteAllText(Path.Combine(session.DataFolder, "preferences.json"), "{" + Answered + preferences + "}");
-            return session;
-        }
-
         private static void Run(string folder, string tool, string arguments)
         {
             using var process = Process.Start(new ProcessStartInfo(tool, arguments) { WorkingDirectory = folder, RedirectStandardError = true });
@@ -77,11 +65,10 @@ namespace VelroZa.Tests
         [Fact]
         public void TheBarsFollowTheCrySoundsWhileTheMicrophoneListens()
         {
-            var session = Session();
+            var session = HostSession.Answered();
             session.Settings["ANDROID_MIC"] = CryFile(session.DataFolder);
 
-            var screens = session.Start(null, "tap micButton", "wait 3000", "screen", "wait 12000", "screen", "wait 10000", "screen", "tap micButton", "wait 300", "screen")
-                .Split("activity: ").Skip(1).ToArray();
+            var screens = Screens(session.Start(null, "tap micButton", "wait 3000", "screen", "wait 12000", "screen", "wait 10000", "screen", "tap micButton", "wait 300", "screen"));
 
             // Listening, calibrated on the hum, nothing heard yet; the screen is kept on.
             Assert.Contains("#micButton [checked]", screens[0]);
@@ -96,14 +83,13 @@ namespace VelroZa.Tests
             Assert.Equal(0, Volume(screens[3]));
             Assert.Contains("\"STOPPED\"", screens[3]);
             Assert.DoesNotContain("KeepScreenOn", screens[3]);
-            var usage = Regex.Match(File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")), "\"TrialToolUsageCounter\":\"(\\d+)\"");
-            Assert.InRange(int.Parse(usage.Groups[1].Value), 20, 60);
+            Assert.InRange(int.Parse(session.Preferences()["TrialToolUsageCounter"]), 20, 60);
         }
 
         [Fact]
         public void ADayAfterTheFirstStartTheMicrophoneIsLockedAndOpensTheTrialDialog()
         {
-            var session = Session($",\"FirstStartupUtcTimeInTicks\":\"{DateTime.UtcNow.AddDays(-2).Ticks}\"");
+            var session = HostSession.Answered($",\"FirstStartupUtcTimeInTicks\":\"{DateTime.UtcNow.AddDays(-2).Ticks}\"");
 
             var output = session.Start(null, "tap micButton", "wait 500", "screen");
 
@@ -116,7 +102,7 @@ namespace VelroZa.Tests
         [Fact]
         public void ARefusedMicrophoneGivesThePermissionMessages()
         {
-            var session = Session();
+            var session = HostSession.Answered();
             session.Settings["ANDROID_DENY"] = "android.permission.RECORD_AUDIO";
 
             var output = session.Start(null, "tap micButton", "wait 300", "screen", "button positive", "wait 1000", "screen");

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Plugin.InAppBilling;
@@ -11,6 +10,7 @@ using VelroZa.Core.Services;
 using VelroZa.Core.Settings;
 using VelroZa.Services;
 using Xunit;
+using static VelroZa.Tests.HostSession;
 
 namespace VelroZa.Tests
 {
@@ -19,15 +19,13 @@ namespace VelroZa.Tests
     /// </summary>
     public class MenuJobTests
     {
-        private const string Seen = "{\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\",\"IsHowToUseTheAppShown\":\"True\",\"IsTourCompleted\":\"True\"";
-
         [Fact]
         public void InfoDialogsShowTheManifestVersionAndTheirTexts()
         {
             var manifest = XDocument.Load(Path.Combine(Path.GetDirectoryName(typeof(Host.Program).Assembly.Location), "Properties", "AndroidManifest.xml")).Root;
             var version = (string)manifest.Attribute(XName.Get("versionName", "http://schemas.android.com/apk/res/android"));
 
-            var screens = Screens(Seeded(string.Empty).Start(null, "item 1", "screen", "button positive", "item 2", "screen", "button positive",
+            var screens = Screens(HostSession.Answered().Start(null, "item 1", "screen", "button positive", "item 2", "screen", "button positive",
                 "item 9", "screen", "button positive", "item 3", "screen", "button positive", "screen"));
 
             Assert.Contains($"TextView \"PriteBex  v{version}\"", Dialog(screens[0]));
@@ -43,7 +41,7 @@ namespace VelroZa.Tests
         public void LanguageListRestartsTheOverviewInGermanAndWritesArabicRightToLeft()
         {
             // The list shows the chosen language first, then the phone's (English here), then the rest.
-            var session = Seeded(string.Empty);
+            var session = HostSession.Answered();
             session.Settings["LANG"] = session.Settings["LC_ALL"] = "en_US.UTF-8";
             var others = StringResources.Languages.Keys.Where(code => code != "en" && code != "de").ToList();
             var german = StringResources.Languages.Keys.Where(code => code != "en").ToList().IndexOf("de") + 1;
@@ -59,13 +57,13 @@ namespace VelroZa.Tests
             Assert.Contains("#coach_message_textview \"TIPPE AUF DAS MIKROFON, UM ZU STARTEN\"", screens[0]);
             Assert.Contains("{action: RestartActivity() - Finish()}", session.Log);
             Assert.Contains("LinearLayout #dialog_markdown_content_placeholder (rtl)", Dialog(screens[1]));
-            Assert.Contains("\"languageCode\":\"ar\"", File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")));
+            Assert.Equal("ar", session.Preferences()["languageCode"]);
         }
 
         [Fact]
         public void UnpaidUserSeesTheCancelledPurchaseFindsNothingToRecoverAndCanExtendTheTrialOnce()
         {
-            var session = Seeded($",\"FirstStartupUtcTimeInTicks\":\"{DateTime.UtcNow.AddDays(-2).Ticks}\"");
+            var session = HostSession.Answered($",\"FirstStartupUtcTimeInTicks\":\"{DateTime.UtcNow.AddDays(-2).Ticks}\"");
 
             var output = session.Start(null, "item 4", "wait 500", "screen", "button positive", "item 7", "wait 500", "screen",
                 "tap hungry_layout/touchView", "screen", "button negative", "screen",
@@ -93,12 +91,12 @@ namespace VelroZa.Tests
         [Fact]
         public void FeedbackOpensTheMailAndEachShareThanksBeforeItOpensItsTarget()
         {
-            var output = Seeded(string.Empty).Start(null, "item 6", "wait 500",
+            var output = HostSession.Answered().Start(null, "item 6", "wait 500",
                 "item 8", "screen", "tap share_facebook_button", "wait 800", "screen", "button positive", "button negative",
                 "item 8", "tap share_twitter_button", "wait 800", "screen", "button positive", "button negative",
                 "item 8", "tap share_other_button", "wait 800", "screen");
             var screens = Screens(output);
-            var facebookApp = Seeded(string.Empty);
+            var facebookApp = HostSession.Answered();
             facebookApp.Settings["ANDROID_APPS"] = "com.facebook.katana";
             var installed = facebookApp.Start(null, "item 8", "tap share_facebook_button", "wait 800");
 
@@ -120,7 +118,7 @@ namespace VelroZa.Tests
         {
             var camera = Path.GetTempFileName();
             File.WriteAllText(camera, "http://app.example/coupon?code=12x9AB");
-            var session = Seeded(string.Empty);
+            var session = HostSession.Answered();
             session.Settings["ANDROID_CAMERA"] = camera;
 
             var output = session.Start("http://app.example/coupon?code=12x9AB", "wait 2500", "screen", "button positive",
@@ -134,7 +132,7 @@ namespace VelroZa.Tests
             Assert.Contains("TextView \"PriteBex  v", screens[1]);
             Assert.Contains(refusal, Dialog(screens[1]));
             Assert.Equal(2, output.Split("(licenses.example:443)").Length - 1);
-            var preferences = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")));
+            var preferences = session.Preferences();
             Assert.Equal(string.Empty, preferences["startedFromUrl"]);
             Assert.False(preferences.ContainsKey("couponCode") && preferences["couponCode"].Length > 0);
             Assert.Contains("item 4 \"Buy the full version\"", screens[1]);
@@ -167,24 +165,6 @@ namespace VelroZa.Tests
             Assert.Empty(TestApp.Get<IToastDisplayer>().Calls);
         }
 
-        private static HostSession Seeded(string settings)
-        {
-            var session = new HostSession();
-            File.WriteAllText(Path.Combine(session.DataFolder, "preferences.json"), Seen + settings + "}");
-            return session;
-        }
-
-        /// <summary>Each `screen` of the output with what the device printed after it.</summary>
-        internal static string[] Screens(string output) => output.Split("activity: ").Skip(1).ToArray();
-
-        /// <summary>The top dialog of a screen.</summary>
-        internal static string Dialog(string screen)
-        {
-            var start = screen.LastIndexOf("\ndialog:", StringComparison.Ordinal);
-            Assert.True(start >= 0, "no dialog on the screen:\n" + screen);
-            return screen.Substring(start);
-        }
-
         private sealed class KeyStore : IKeyService
         {
             private readonly Dictionary<string, string> keys = new Dictionary<string, string>();
@@ -205,41 +185,34 @@ namespace VelroZa.Tests
         public void PurchasedUserIsAskedToRateThenToShareAtTheirStartCountsKeepsDoNotAskAgainAndRatesFromTheMenu()
         {
             // Never asked; the first start counts as trial until the store's answer, the second is the 15th purchased one.
-            var session = new HostSession { Purchased = true };
-            File.WriteAllText(Path.Combine(session.DataFolder, "preferences.json"),
-                "{\"languageCode\":\"en\",\"AskedPreferredLanguageWhenDeviceLanguageWasAvailable\":\"True\",\"IsDisclaimerConfirmed\":\"True\","
-                + "\"IsHowToUseTheAppShown\":\"True\",\"IsTourCompleted\":\"True\",\"IsFinalNotesShown\":\"True\",\"AppAsPurchasedStartCounter\":\"14\"}");
+            var session = HostSession.Answered(",\"AppAsPurchasedStartCounter\":\"14\"");
+            session.Purchased = true;
 
-            var first = MenuJobTests.Screens(session.Start(null, "wait 1000", "screen", "tap dialog_checkbox", "screen", "button positive", "screen", "button negative"));
-            var doNotAskAgain = Preferences(session)["DoNotAskForRatingAgain"];
-            var second = MenuJobTests.Screens(session.Start(null, "wait 1000", "screen", "button negative", "screen", "item 5", "wait 500", "screen"));
+            var first = Screens(session.Start(null, "wait 1000", "screen", "tap dialog_checkbox", "screen", "button positive", "screen", "button negative"));
+            var doNotAskAgain = session.Preferences()["DoNotAskForRatingAgain"];
+            var second = Screens(session.Start(null, "wait 1000", "screen", "button negative", "screen", "item 5", "wait 500", "screen"));
 
             Assert.Contains("item 5 \"Rate us\"", first[0]);
             Assert.DoesNotContain("item 4 ", first[0]);
             Assert.DoesNotContain("item 7 ", first[0]);
-            Assert.Contains("#dialog_message \"Do you like the app?\"", MenuJobTests.Dialog(first[0]));
+            Assert.Contains("#dialog_message \"Do you like the app?\"", Dialog(first[0]));
             Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", first[0]);
             Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [checked]", first[1]);
             Assert.Equal("True", doNotAskAgain);
-            Assert.Contains("#dialog_message \"Glad to hear it!", MenuJobTests.Dialog(first[2]));
+            Assert.Contains("#dialog_message \"Glad to hear it!", Dialog(first[2]));
             Assert.Contains("CheckBox #dialog_checkbox \"Do not ask again\" [unchecked]", first[2]);
-            Assert.Single(second[0].Split("\ndialog: ").Skip(1));
-            Assert.Contains("#dialog_message \"Does the app help you? Please tell other parents about it.\"", MenuJobTests.Dialog(second[0]));
-            Assert.Contains("Button #share_facebook_button", MenuJobTests.Dialog(second[0]));
+            Assert.Single(Dialogs(second[0]));
+            Assert.Contains("#dialog_message \"Does the app help you? Please tell other parents about it.\"", Dialog(second[0]));
+            Assert.Contains("Button #share_facebook_button", Dialog(second[0]));
             Assert.DoesNotContain("dialog:", second[1]);
             Assert.Contains("[intent] android.intent.action.VIEW market://details?id=", second[1]);
-            Assert.Contains("TextView \"Thank you for supporting PriteBex.", MenuJobTests.Dialog(second[2]));
-            var settings = Preferences(session);
+            Assert.Contains("TextView \"Thank you for supporting PriteBex.", Dialog(second[2]));
+            var settings = session.Preferences();
             Assert.Equal("True", settings["DoNotAskForRatingAgain"]);
             Assert.Equal("True", settings["IsAppShareQuestionAsked"]);
             Assert.Equal("True", settings["IsAppRatePageOpened"]);
             Assert.Equal("15", settings["AppAsPurchasedStartCounter"]);
             Assert.DoesNotContain("Exception", session.Log);
-        }
-
-        private static Dictionary<string, string> Preferences(HostSession session)
-        {
-            return JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(session.DataFolder, "preferences.json")));
         }
     }
 }

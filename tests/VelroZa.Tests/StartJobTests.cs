@@ -1,5 +1,5 @@
-using System.Linq;
 using Xunit;
+using static VelroZa.Tests.HostSession;
 
 namespace VelroZa.Tests
 {
@@ -24,24 +24,18 @@ namespace VelroZa.Tests
         public void FirstStartAsksLanguageDisclaimerAndHowToUseAndASecondStartSkipsThem()
         {
             var session = new HostSession();
-            var screens = session.Start(null, "screen", "list LanguageSelectionList 0", "screen", "back", "screen", "button positive", "screen")
-                .Split("activity: ");
+            var screens = Screens(session.Start(null, "screen", "list LanguageSelectionList 0", "screen", "back", "screen", "button positive", "screen"));
 
-            Assert.Equal(5, screens.Length);
-            Assert.StartsWith("PriteBex.Droid.Views.LanguageSelectionView", Assert.Single(Dialogs(screens[1])));
+            Assert.Equal(4, screens.Length);
+            Assert.StartsWith("PriteBex.Droid.Views.LanguageSelectionView", Assert.Single(Dialogs(screens[0])));
+            Assert.Contains("TextView \"Disclaimer\"", Assert.Single(Dialogs(screens[1])));
             Assert.Contains("TextView \"Disclaimer\"", Assert.Single(Dialogs(screens[2])));
-            Assert.Contains("TextView \"Disclaimer\"", Assert.Single(Dialogs(screens[3])));
-            Assert.Contains("TextView \"Welcome\"", Assert.Single(Dialogs(screens[4])));
+            Assert.Contains("TextView \"Welcome\"", Assert.Single(Dialogs(screens[3])));
             Assert.DoesNotContain("Exception", session.Log);
 
             var second = session.Start(null, "screen");
             Assert.Contains("activity: PriteBex.Droid.Views.MoodOverviewView", second);
             Assert.Empty(Dialogs(second));
-        }
-
-        private static string[] Dialogs(string screen)
-        {
-            return screen.Split("\ndialog: ").Skip(1).ToArray();
         }
     }
 }

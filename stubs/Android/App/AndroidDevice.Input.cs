@@ -288,10 +288,9 @@ namespace Android.App
         {
             var line = new StringBuilder(new string(' ', depth * 2));
             line.Append(view.GetType().Name);
-            var idName = view.Id != -1 ? ResourceTable.NameOf("Id", view.Id) : null;
-            if (idName != null)
+            if (view.IdName != null)
             {
-                line.Append(" #").Append(idName);
+                line.Append(" #").Append(view.IdName);
             }
 
             if (view is TextView textView && !string.IsNullOrEmpty(textView.Text))

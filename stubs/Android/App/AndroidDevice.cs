@@ -141,7 +141,7 @@ namespace Android.App
         public static void Run(Action action)
         {
             Post(action);
-            Looper.MainLooper.WaitIdle();
+            WaitIdle();
         }
 
         /// <summary>Waits until the looper is idle without doing anything.</summary>

@@ -52,27 +52,21 @@ namespace Android.Views
                 return root;
             }
 
-            var attrs = new AttributeSet(element, file);
-            var view = CreateView(element, attrs);
-            ViewGroup.LayoutParams lp = null;
-            if (root != null)
+            var view = InflateElement(element, file, (v, attrs) =>
             {
-                lp = root.GenerateLayoutParams(attrs);
-                if (attachToRoot)
+                if (root != null)
                 {
-                    root.AddView(view, lp);
+                    var lp = root.GenerateLayoutParams(attrs);
+                    if (attachToRoot)
+                    {
+                        root.AddView(v, lp);
+                    }
+                    else
+                    {
+                        v.LayoutParameters = lp;
+                    }
                 }
-                else
-                {
-                    view.LayoutParameters = lp;
-                }
-            }
-
-            ViewInflated?.Invoke(view, attrs);
-            if (view is ViewGroup group)
-            {
-                InflateChildren(element, group, file);
-            }
+            });
 
             return attachToRoot && root != null ? root : view;
         }
@@ -82,10 +76,7 @@ namespace Android.Views
             var name = ResourceTable.NameOf("Layout", resource) ?? throw new Resources.NotFoundException($"Resource ID #0x{resource:x} is not a layout");
             if (!layouts.TryGetValue(name, out var document))
             {
-                var dir = Path.Combine(AndroidDevice.AppDir, "Resources", "layout");
-                var file = Directory.Exists(dir)
-                    ? Directory.GetFiles(dir, "*.xml").FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase))
-                    : null;
+                var file = ResourceTable.FileOf("layout", name, "*.xml");
                 if (file == null)
                 {
                     throw new Resources.NotFoundException($"Resource ID #0x{resource:x} (layout/{name}): no file Resources/layout/{name}.xml");
@@ -113,15 +104,26 @@ namespace Android.Views
                         continue;
                 }
 
-                var attrs = new AttributeSet(element, file);
-                var view = CreateView(element, attrs);
-                parent.AddView(view, parent.GenerateLayoutParams(attrs));
-                ViewInflated?.Invoke(view, attrs);
-                if (view is ViewGroup group)
-                {
-                    InflateChildren(element, group, file);
-                }
+                InflateElement(element, file, (view, attrs) => parent.AddView(view, parent.GenerateLayoutParams(attrs)));
             }
+        }
+
+        /// <summary>
+        /// Creates the view of <paramref name="element"/>, lets <paramref name="place"/> put it into its
+        /// parent, raises ViewInflated and inflates the element's children into it.
+        /// </summary>
+        private View InflateElement(XElement element, string file, Action<View, AttributeSet> place)
+        {
+            var attrs = new AttributeSet(element, file);
+            var view = CreateView(element, attrs);
+            place(view, attrs);
+            ViewInflated?.Invoke(view, attrs);
+            if (view is ViewGroup group)
+            {
+                InflateChildren(element, group, file);
+            }
+
+            return view;
         }
 
         private void Include(XElement include, ViewGroup parent, string file)
@@ -140,36 +142,24 @@ namespace Android.Views
                 return;
             }
 
-            var attrs = new AttributeSet(element, includedFile);
-            var view = CreateView(element, attrs);
-            var lp = includeAttrs.Android("layout_width") != null && includeAttrs.Android("layout_height") != null
-                ? parent.GenerateLayoutParams(includeAttrs)
-                : parent.GenerateLayoutParams(attrs);
-            var id = includeAttrs.Android("id");
-            if (id != null)
+            InflateElement(element, includedFile, (view, attrs) =>
             {
-                view.Id = ResourceTable.IdOfReference(id);
-            }
+                var lp = includeAttrs.Android("layout_width") != null && includeAttrs.Android("layout_height") != null
+                    ? parent.GenerateLayoutParams(includeAttrs)
+                    : parent.GenerateLayoutParams(attrs);
+                var id = includeAttrs.Android("id");
+                if (id != null)
+                {
+                    view.Id = ResourceTable.IdOfReference(id);
+                }
 
-            switch (includeAttrs.Android("visibility"))
-            {
-                case "visible":
-                    view.Visibility = ViewStates.Visible;
-                    break;
-                case "invisible":
-                    view.Visibility = ViewStates.Invisible;
-                    break;
-                case "gone":
-                    view.Visibility = ViewStates.Gone;
-                    break;
-            }
+                if (View.VisibilityOf(includeAttrs.Android("visibility")) is ViewStates visibility)
+                {
+                    view.Visibility = visibility;
+                }
 
-            parent.AddView(view, lp);
-            ViewInflated?.Invoke(view, attrs);
-            if (view is ViewGroup group)
-            {
-                InflateChildren(element, group, includedFile);
-            }
+                parent.AddView(view, lp);
+            });
         }
 
         private View CreateView(XElement element, AttributeSet attrs)

@@ -20,8 +20,6 @@ namespace Android.Views
 
         private IOnClickListener onClickListener;
         private ViewGroup.LayoutParams layoutParameters;
-        private Drawable background;
-        private ViewStates visibility = ViewStates.Visible;
 
         internal IViewParent ParentInternal;
         internal Window AttachedWindow;
@@ -64,11 +62,7 @@ namespace Android.Views
 
         public virtual int Id { get; set; } = -1;
 
-        public virtual ViewStates Visibility
-        {
-            get => visibility;
-            set => visibility = value;
-        }
+        public virtual ViewStates Visibility { get; set; } = ViewStates.Visible;
 
         public virtual bool Enabled { get; set; } = true;
 
@@ -104,11 +98,7 @@ namespace Android.Views
 
         public int PaddingBottom { get; private set; }
 
-        public Drawable Background
-        {
-            get => background;
-            set => background = value;
-        }
+        public Drawable Background { get; set; }
 
         public IViewParent Parent => ParentInternal;
 
@@ -371,14 +361,9 @@ namespace Android.Views
                 Id = ResourceTable.IdOfReference(id);
             }
 
-            switch (attrs.Android("visibility"))
+            if (VisibilityOf(attrs.Android("visibility")) is ViewStates visibility)
             {
-                case "invisible":
-                    Visibility = ViewStates.Invisible;
-                    break;
-                case "gone":
-                    Visibility = ViewStates.Gone;
-                    break;
+                Visibility = visibility;
             }
 
             var alpha = attrs.Android("alpha");
@@ -396,14 +381,8 @@ namespace Android.Views
             Enabled = attrs.Android("enabled") != "false";
             Clickable = attrs.Android("clickable") == "true";
 
-            var padding = Dimension(attrs, "padding");
-            var horizontal = Dimension(attrs, "paddingHorizontal") ?? padding;
-            var vertical = Dimension(attrs, "paddingVertical") ?? padding;
-            SetPadding(
-                Dimension(attrs, "paddingLeft") ?? Dimension(attrs, "paddingStart") ?? horizontal ?? 0,
-                Dimension(attrs, "paddingTop") ?? vertical ?? 0,
-                Dimension(attrs, "paddingRight") ?? Dimension(attrs, "paddingEnd") ?? horizontal ?? 0,
-                Dimension(attrs, "paddingBottom") ?? vertical ?? 0);
+            var (left, top, right, bottom) = Sides(attrs, "padding");
+            SetPadding(left, top, right, bottom);
 
             var backgroundValue = attrs.Android("background");
             if (backgroundValue != null)
@@ -428,10 +407,40 @@ namespace Android.Views
             return value == null ? (int?)null : (int)ResourceTable.ParseDimension(value);
         }
 
+        /// <summary>
+        /// The left, top, right and bottom of a box attribute ("padding", "layout_margin"): each side's
+        /// own value, else its start/end one, else the horizontal/vertical one, else the one for all sides, else 0.
+        /// </summary>
+        internal static (int Left, int Top, int Right, int Bottom) Sides(AttributeSet attrs, string prefix)
+        {
+            var all = Dimension(attrs, prefix);
+            var horizontal = Dimension(attrs, prefix + "Horizontal") ?? all;
+            var vertical = Dimension(attrs, prefix + "Vertical") ?? all;
+            return (
+                Dimension(attrs, prefix + "Left") ?? Dimension(attrs, prefix + "Start") ?? horizontal ?? 0,
+                Dimension(attrs, prefix + "Top") ?? vertical ?? 0,
+                Dimension(attrs, prefix + "Right") ?? Dimension(attrs, prefix + "End") ?? horizontal ?? 0,
+                Dimension(attrs, prefix + "Bottom") ?? vertical ?? 0);
+        }
+
+        /// <summary>The visibility an android:visibility value names, or null.</summary>
+        internal static ViewStates? VisibilityOf(string value)
+        {
+            switch (value)
+            {
+                case "visible": return ViewStates.Visible;
+                case "invisible": return ViewStates.Invisible;
+                case "gone": return ViewStates.Gone;
+                default: return null;
+            }
+        }
+
+        /// <summary>The name of the view's id, or null.</summary>
+        internal string IdName => Id != -1 ? ResourceTable.NameOf("Id", Id) : null;
+
         public override string ToString()
         {
-            var idName = Id != -1 ? ResourceTable.NameOf("Id", Id) : null;
-            return idName != null ? $"{GetType().FullName}{{{idName}}}" : GetType().FullName;
+            return IdName != null ? $"{GetType().FullName}{{{IdName}}}" : GetType().FullName;
         }
 
         public interface IOnClickListener : IJavaObject

@@ -155,36 +155,33 @@ namespace Android.Views
         internal override void DispatchAttached(Window window)
         {
             base.DispatchAttached(window);
-            foreach (var child in children.ToArray())
-            {
-                child.DispatchAttached(window);
-            }
+            ForEachChild(child => child.DispatchAttached(window));
         }
 
         internal override void DispatchDetached()
         {
             base.DispatchDetached();
-            foreach (var child in children.ToArray())
-            {
-                child.DispatchDetached();
-            }
+            ForEachChild(child => child.DispatchDetached());
         }
 
         internal override void DispatchWindowVisibilityChanged(ViewStates visibility)
         {
             base.DispatchWindowVisibilityChanged(visibility);
-            foreach (var child in children.ToArray())
-            {
-                child.DispatchWindowVisibilityChanged(visibility);
-            }
+            ForEachChild(child => child.DispatchWindowVisibilityChanged(visibility));
         }
 
         internal override void DispatchWindowFocusChanged(bool hasFocus)
         {
             base.DispatchWindowFocusChanged(hasFocus);
+            ForEachChild(child => child.DispatchWindowFocusChanged(hasFocus));
+        }
+
+        /// <summary>Runs <paramref name="action"/> on each child (a copy of the list, so it may add or remove children).</summary>
+        private void ForEachChild(Action<View> action)
+        {
             foreach (var child in children.ToArray())
             {
-                child.DispatchWindowFocusChanged(hasFocus);
+                action(child);
             }
         }
 
@@ -225,13 +222,7 @@ namespace Android.Views
             {
                 if (attrs is AttributeSet xml)
                 {
-                    var margin = Dimension(xml, "layout_margin");
-                    var horizontal = Dimension(xml, "layout_marginHorizontal") ?? margin;
-                    var vertical = Dimension(xml, "layout_marginVertical") ?? margin;
-                    LeftMargin = Dimension(xml, "layout_marginLeft") ?? Dimension(xml, "layout_marginStart") ?? horizontal ?? 0;
-                    TopMargin = Dimension(xml, "layout_marginTop") ?? vertical ?? 0;
-                    RightMargin = Dimension(xml, "layout_marginRight") ?? Dimension(xml, "layout_marginEnd") ?? horizontal ?? 0;
-                    BottomMargin = Dimension(xml, "layout_marginBottom") ?? vertical ?? 0;
+                    (LeftMargin, TopMargin, RightMargin, BottomMargin) = Sides(xml, "layout_margin");
                 }
             }
 

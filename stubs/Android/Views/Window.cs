@@ -85,12 +85,12 @@ namespace Android.Views
             }
 
             IsVisible = visible;
-            ((View)DecorView).DispatchWindowVisibilityChanged(visible ? ViewStates.Visible : ViewStates.Gone);
+            DecorView.DispatchWindowVisibilityChanged(visible ? ViewStates.Visible : ViewStates.Gone);
         }
 
         internal void SetFocused(bool focused)
         {
-            ((View)DecorView).DispatchWindowFocusChanged(focused);
+            DecorView.DispatchWindowFocusChanged(focused);
         }
     }
 }

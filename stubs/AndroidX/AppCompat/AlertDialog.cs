@@ -28,8 +28,6 @@ namespace AndroidX.AppCompat.App
             return buttons.TryGetValue(whichButton, out var button) ? button : null;
         }
 
-        internal string Title => title;
-
         private protected override void OnCreateViews()
         {
             var context = Context;

@@ -34,12 +34,10 @@ namespace AndroidX.AppCompat.App
         public const int DisplayShowCustom = 0x10;
         public const int DisplayUseLogo = 0x1;
 
-        private View customView;
-
         internal ActionBar(Activity activity)
         {
             Toolbar = new Toolbar(activity);
-            Toolbar.DispatchAttachedTo(activity.Window);
+            Toolbar.DispatchAttached(activity.Window);
             var label = activity.GetType().GetCustomAttribute<ActivityAttribute>()?.Label;
             Title = label != null ? Android.Content.Res.ResourceTable.Resolve(label, "String") : AndroidDevice.ApplicationLabel;
             DisplayOptions = DisplayShowTitle;
@@ -55,16 +53,16 @@ namespace AndroidX.AppCompat.App
 
         public Drawable Background { get; private set; }
 
-        public View CustomView => customView;
+        public View CustomView { get; private set; }
 
         public void SetCustomView(View view, LayoutParams layoutParams)
         {
-            if (customView != null)
+            if (CustomView != null)
             {
-                Toolbar.RemoveView(customView);
+                Toolbar.RemoveView(CustomView);
             }
 
-            customView = view;
+            CustomView = view;
             if (view != null)
             {
                 Toolbar.AddView(view, layoutParams);
@@ -122,11 +120,6 @@ namespace AndroidX.AppCompat.Widget
         {
             ContentInsetLeft = contentInsetLeft;
             ContentInsetRight = contentInsetRight;
-        }
-
-        internal void DispatchAttachedTo(Window window)
-        {
-            DispatchAttached(window);
         }
     }
 

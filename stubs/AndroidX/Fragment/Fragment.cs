@@ -218,11 +218,11 @@ namespace AndroidX.Fragment.App
             {
                 switch (Host.State)
                 {
-                    case ActivityState.Created: return FragmentState.ViewCreated;
+                    case ActivityState.Created:
+                    case ActivityState.Stopped: return FragmentState.ViewCreated;
                     case ActivityState.Started:
                     case ActivityState.Paused: return FragmentState.Started;
                     case ActivityState.Resumed: return FragmentState.Resumed;
-                    case ActivityState.Stopped: return FragmentState.ViewCreated;
                     case ActivityState.Destroyed: return FragmentState.Initializing;
                     default: return FragmentState.Created;
                 }

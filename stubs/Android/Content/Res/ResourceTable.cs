@@ -119,13 +119,8 @@ namespace Android.Content.Res
         /// <summary>An id for @+id/name: the Resource.Id constant, or a new id for a name the class lacks.</summary>
         public static int IdForNewId(string name)
         {
-            var id = IdOf("Id", name);
-            if (id != 0)
-            {
-                return id;
-            }
-
-            if (!dynamicIds.TryGetValue(name, out id))
+            var id = ExistingIdOf(name);
+            if (id == 0)
             {
                 id = nextDynamicId++;
                 dynamicIds[name] = id;
@@ -165,6 +160,15 @@ namespace Android.Content.Res
             }
 
             return type == "id" ? IdForNewId(name) : IdOf(KindOf(type), name);
+        }
+
+        /// <summary>The app's file Resources/<paramref name="folder"/>/<paramref name="name"/>.* (name in any case) among those matching <paramref name="pattern"/>, or null.</summary>
+        public static string FileOf(string folder, string name, string pattern)
+        {
+            var dir = Path.Combine(AndroidDevice.AppDir, "Resources", folder);
+            return Directory.Exists(dir)
+                ? Directory.GetFiles(dir, pattern).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase))
+                : null;
         }
 
         // ---- values ----

@@ -2,7 +2,6 @@
 // Resources/values*/*.xml, raw files, the display metrics and the night mode of the device.
 using System;
 using System.IO;
-using System.Linq;
 using Android.App;
 using Android.Util;
 
@@ -74,10 +73,7 @@ namespace Android.Content.Res
         public Stream OpenRawResource(int id)
         {
             var name = ResourceTable.NameOf("Raw", id) ?? throw new NotFoundException($"Resource ID #0x{id:x}");
-            var dir = Path.Combine(AndroidDevice.AppDir, "Resources", "raw");
-            var file = Directory.Exists(dir)
-                ? Directory.GetFiles(dir).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase))
-                : null;
+            var file = ResourceTable.FileOf("raw", name, "*");
             return file != null ? File.OpenRead(file) : throw new NotFoundException($"File res/raw/{name} from drawable resource ID #0x{id:x}");
         }
 

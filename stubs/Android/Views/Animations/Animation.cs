@@ -1,10 +1,8 @@
 // Stands in for Android.Views.Animations: view animations run on the main looper; with no frames
 // drawn, an animation applies its start at once and its end when its duration has passed.
 using System;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
@@ -116,10 +114,7 @@ namespace Android.Views.Animations
         public static Animation LoadAnimation(Context context, int id)
         {
             var name = ResourceTable.NameOf("Animation", id) ?? throw new Resources.NotFoundException($"Resource ID #0x{id:x}");
-            var dir = Path.Combine(AndroidDevice.AppDir, "Resources", "anim");
-            var file = Directory.Exists(dir)
-                ? Directory.GetFiles(dir, "*.xml").FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase))
-                : null;
+            var file = ResourceTable.FileOf("anim", name, "*.xml");
             if (file == null)
             {
                 throw new Resources.NotFoundException($"Resource ID #0x{id:x} (anim/{name}): no file Resources/anim/{name}.xml");
