@@ -188,8 +188,8 @@ namespace VelroZa.Tests
         }
 
         /// <summary>
-        /// The recorder's buffers are cut into 0.1 s blocks of 3200 bytes in order; the rest, and a
-        /// last whole block, wait for the next buffer.
+        /// The recorder's buffers are cut into 0.1 s blocks of 3200 bytes in order, a last whole
+        /// block included; the rest waits for the next buffer.
         /// </summary>
         [Fact]
         public void RecordedAudioIsCutIntoTenthSecondBlocksInOrder()
@@ -206,7 +206,7 @@ namespace VelroZa.Tests
             recorder.Hear(7000, 5800);
             recorder.Hear(12800, 1);
 
-            Assert.Equal(new[] { 2, 1, 1 }, events.Select(e => e.Count));
+            Assert.Equal(new[] { 2, 2 }, events.Select(e => e.Count));
             var blocks = events.SelectMany(e => e).ToArray();
             Assert.All(blocks, block => Assert.Equal(3200, block.Length));
             // Each block starts where the one before ended: bytes 0, 3200, 6400 and 9600.

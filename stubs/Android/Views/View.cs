@@ -339,6 +339,11 @@ namespace Android.Views
         internal virtual void DispatchDetached()
         {
             AttachedWindow = null;
+            OnDetachedFromWindow();
+        }
+
+        protected virtual void OnDetachedFromWindow()
+        {
         }
 
         internal virtual void DispatchWindowVisibilityChanged(ViewStates visibility)

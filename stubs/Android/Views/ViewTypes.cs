@@ -31,6 +31,7 @@ namespace Android.Views
     {
         Down = 0,
         Up = 1,
+        Cancel = 3,
     }
 
     public class MotionEvent : Java.Lang.Object

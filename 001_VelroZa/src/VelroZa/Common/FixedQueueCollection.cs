@@ -45,14 +45,17 @@ namespace VelroZa.Common
 
         public void Clear()
         {
-            for (var i = 0; i < innerCollection.Length; i++)
+            lock (syncRoot)
             {
-                innerCollection[i] = default(T);
-            }
+                for (var i = 0; i < innerCollection.Length; i++)
+                {
+                    innerCollection[i] = default(T);
+                }
 
-            LastItem = default(T);
-            SecondlyLastItem = default(T);
-            ThirdLastItem = default(T);
+                LastItem = default(T);
+                SecondlyLastItem = default(T);
+                ThirdLastItem = default(T);
+            }
         }
 
         public T this[int i]

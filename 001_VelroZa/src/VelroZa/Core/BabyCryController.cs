@@ -67,7 +67,16 @@ namespace VelroZa.Core
             // cleared on every start.
             IsRunning = true;
             moodController.Reset();
-            await wordProvider.Start();
+            try
+            {
+                await wordProvider.Start();
+            }
+            catch
+            {
+                // A start that failed leaves it stopped, so a later Start tries again.
+                IsRunning = false;
+                throw;
+            }
         }
 
         public void Stop()

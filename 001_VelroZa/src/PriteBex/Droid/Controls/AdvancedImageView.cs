@@ -80,6 +80,12 @@ namespace PriteBex.Droid.Controls
                 SetPercentRatio();
             }
 
+            // With no image yet, or with it cleared, the base measurement stands.
+            if (Drawable == null)
+            {
+                return;
+            }
+
             // Get the dimensions of the view
             int originalHeight = Drawable.IntrinsicHeight;
             int originalWidth = Drawable.IntrinsicWidth;

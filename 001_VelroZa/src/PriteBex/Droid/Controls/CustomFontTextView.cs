@@ -112,9 +112,13 @@ namespace PriteBex.Droid.Controls
         public float DefaultTextSize;
         protected bool AutoSize;
 
+        /// <summary>
+        /// A rebuilt peer of an existing view starts from its current size, which the language
+        /// adjustment has already been applied to.
+        /// </summary>
         public LemonFontTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-            Init();
+            DefaultTextSize = this.TextSize;
         }
 
         public LemonFontTextView(Context context) : this(context, null)
@@ -158,8 +162,8 @@ namespace PriteBex.Droid.Controls
             if (this.Layout != null)
             {
                 int ellipsisCount = 0;
-                // Each pass shrinks by 2 px and remeasures until no line is ellipsized; with no
-                // ellipsizing it ends after one pass.
+                // Each pass shrinks by 2 px and remeasures until no line is ellipsized or the size is
+                // down to 2 px; with no ellipsizing it ends after one pass.
                 do
                 {
                     ellipsisCount = 0;
@@ -175,7 +179,7 @@ namespace PriteBex.Droid.Controls
                         SetTextSize(ComplexUnitType.Px, currentSize - 2);
                         base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
                     }
-                } while (ellipsisCount > 0);
+                } while (ellipsisCount > 0 && this.TextSize > 2);
             }
         }
 

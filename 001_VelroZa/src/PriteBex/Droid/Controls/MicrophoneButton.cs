@@ -51,7 +51,7 @@ namespace PriteBex.Droid.Controls
 
         protected MicrophoneButton(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-            Initialize(Application.Context);
+            Initialize(Context);
         }
 
         public MicrophoneButton(Context context) : base(context)
@@ -159,7 +159,8 @@ namespace PriteBex.Droid.Controls
         {
             if (e != null
                 && (e.Action == MotionEventActions.Down
-                    || e.Action == MotionEventActions.Up))
+                    || e.Action == MotionEventActions.Up
+                    || e.Action == MotionEventActions.Cancel))
             {
                 SetTapVisuals(e.Action);
             }
@@ -223,8 +224,12 @@ namespace PriteBex.Droid.Controls
 
             context = incommingContext;
             var inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
-            contentView = inflater.Inflate(Resource.Layout.widget_mood_menu_record, null);
-            AddView(contentView);
+            // A rebuilt peer finds its layout already added and only looks it up again.
+            contentView = ChildCount > 0 ? GetChildAt(0) : inflater.Inflate(Resource.Layout.widget_mood_menu_record, null);
+            if (contentView.Parent == null)
+            {
+                AddView(contentView);
+            }
 
             whiteBackgroundColor = new Color(ContextCompat.GetColor(context, Resource.Color.white));
             grayBackgroundColor = new Color(ContextCompat.GetColor(context, Resource.Color.mainGray));

@@ -188,7 +188,7 @@ namespace PriteBex.Droid.Controls
                 var defaultViewID = Resources.GetIdentifier(defaultView.ToLower(), "layout", Activity.PackageName);
                 if (defaultViewID == 0)
                 {
-                    VelroZa.Core.Services.Logs.Logger(this).LogError("MvxDialogFragmentView - Resources not found : " + usedViewName);
+                    VelroZa.Core.Services.Logs.Logger(this).LogError("MvxDialogFragmentView - Resources not found : " + defaultView);
                     // After process recreation the view model type can differ from the one that
                     // picked the layout, so the name saved by OnSaveInstanceState is tried next.
                     if (!string.IsNullOrEmpty(restoredViewName))
@@ -199,11 +199,11 @@ namespace PriteBex.Droid.Controls
 
                     if (defaultViewID == 0)
                     {
-                        VelroZa.Core.Services.Logs.Logger(this).LogError("MvxDialogFragmentView - Resources not found : " + usedViewName);
+                        VelroZa.Core.Services.Logs.Logger(this).LogError("MvxDialogFragmentView - Resources not found : " + defaultView);
                     }
                     else
                     {
-                        VelroZa.Core.Services.Logs.Logger(this).LogError("MvxDialogFragmentView - Resources used from restoredViewName : " + usedViewName);
+                        VelroZa.Core.Services.Logs.Logger(this).LogError("MvxDialogFragmentView - Resources used from restoredViewName : " + defaultView);
                     }
                 }
                 
@@ -422,10 +422,9 @@ namespace PriteBex.Droid.Controls
             // target for the scanner.
             var allChildren = markdownLayout?.GetAllOffspring();
 
-            if (ViewModel.UseScannerPopup)
+            // Markdown that produced no views gets no scanner gesture.
+            if (ViewModel.UseScannerPopup && allChildren?.Any() == true)
             {
-                // Throws when the markdown produced no views. allChildren is also used here before
-                // the null check further down.
                 View secretScannerGesture = allChildren.First();
                 secretScannerGesture.Click += async (object sender, EventArgs args) =>
                 {

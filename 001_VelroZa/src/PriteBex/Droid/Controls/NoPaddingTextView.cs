@@ -9,7 +9,7 @@ namespace PriteBex.Droid.Controls
 {
     /// <summary>
     /// A TextView with font padding removed. It draws its text shifted upward by half the gap
-    /// between its parent's bottom and its own height. It expects its parent to be a
+    /// between its parent's height and its own height. It expects its parent to be a
     /// RelativeLayout, because OnDraw throws when the cast returns null.
     /// </summary>
     public class NoPaddingTextView : TextView
@@ -42,13 +42,12 @@ namespace PriteBex.Droid.Controls
 
             var parent = base.Parent as RelativeLayout;
 
-            // This is the parent's bottom coordinate in its own parent, not the parent's height.
-            // The offset therefore depends on where the parent sits.
-            int viewBottom = parent.Bottom;
+            // The parent's height, so the offset does not depend on where the parent sits.
+            int viewBottom = parent.Height;
 
             int textSize = this.Height;
             int difference = viewBottom - textSize;
-            // For example, a parent bottom of 120 and a view height of 80 give a difference of 40,
+            // For example, a parent height of 120 and a view height of 80 give a difference of 40,
             // so the text is drawn 20 pixels higher.
             int translationY = -difference / 2;
 

@@ -128,7 +128,8 @@ namespace PriteBex.Droid.Controls
         {
             base.DrawableStateChanged();
 
-            if (this.foregroundDrawable.IsStateful)
+            // The base constructor may refresh the state before Init has set the drawable.
+            if (this.foregroundDrawable != null && this.foregroundDrawable.IsStateful)
             {
                 this.foregroundDrawable.SetState(this.GetDrawableState());
             }

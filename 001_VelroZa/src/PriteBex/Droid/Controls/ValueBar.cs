@@ -60,12 +60,12 @@ namespace PriteBex.Droid.Controls
         private View tooltipLockView;
 
         /// <summary>
-        /// Called when the runtime rebuilds the managed peer of an existing Java view; no Context
-        /// is given, so the application context is used.
+        /// Called when the runtime rebuilds the managed peer of an existing Java view; the view's
+        /// own context is used and its layout, already added, is only looked up again.
         /// </summary>
         protected ValueBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-            Initialize(Android.App.Application.Context);
+            Initialize(Context);
         }
 
         public ValueBar(Context context) : base(context)
@@ -216,8 +216,11 @@ namespace PriteBex.Droid.Controls
             var inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
             // Inflated without a parent and then added, so the layout's own root becomes the
             // single child of this frame.
-            var view = inflater.Inflate(Resource.Layout.control_value_bar2, null);
-            AddView(view);
+            if (ChildCount == 0)
+            {
+                var view = inflater.Inflate(Resource.Layout.control_value_bar2, null);
+                AddView(view);
+            }
 
             toolTipButton = FindViewById<View>(Resource.Id.toolTipButton);
             touchView = FindViewById<View>(Resource.Id.touchView);
@@ -397,6 +400,8 @@ namespace PriteBex.Droid.Controls
                 var indicatorMargin = hiddenBarStool.Height + barContainer.PaddingBottom;
 
                 (indicatorView.LayoutParameters as ViewGroup.MarginLayoutParams).BottomMargin = indicatorMargin;
+                // A score set before the bar was laid out got a zero height; it is sized now.
+                indicatorView.LayoutParameters.Height = CalculateIndicatorScoreHeight();
             }
         }
 

@@ -50,7 +50,7 @@ namespace PriteBex.Droid.Helpers
                         Log.WriteLine(LogPriority.Error, "PriteBex", "++++++++++++++++ MissingMethodException ++++++++++++++++");
                     }
 
-                    throw ex;
+                    throw;
                 }
             }
         }

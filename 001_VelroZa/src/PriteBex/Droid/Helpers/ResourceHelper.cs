@@ -17,11 +17,11 @@ namespace PriteBex.Droid.Helpers
 
         /// <summary>
         /// Every "/&gt;" gets the attribute, so each self-closing tag in the text receives it. The
-        /// content is inserted verbatim inside double quotes.
+        /// content is escaped for XML inside double quotes.
         /// </summary>
         public static string AddContentToTextView(string textview, string content)
         {
-            return textview.Replace("/>", "android:text=\"" + content + "\" />");
+            return textview.Replace("/>", "android:text=\"" + System.Security.SecurityElement.Escape(content) + "\" />");
         }
 
         /// <summary>
@@ -37,16 +37,22 @@ namespace PriteBex.Droid.Helpers
         }
 
         /// <summary>
-        /// Expects an android:text="..." attribute; its value up to the next quote is carried into
-        /// the new style's TextView.
+        /// Expects an android:text="..." attribute; its value up to the next quote, unescaped, is
+        /// carried into the new style's TextView.
         /// </summary>
         public static string RecreateTextViewWithNewStyle(Activity activity, string textview, int resourceId)
         {
+            // With no layout set for the new style, the text view is kept as it is.
+            if (resourceId <= 0)
+            {
+                return textview;
+            }
+
             var startTag = @"android:text=""";
             int start = startTag.Length + textview.IndexOf(startTag, StringComparison.Ordinal);
             int end = textview.IndexOf(@"""", start, StringComparison.Ordinal);
 
-            var oldContent = textview.Substring(start, end - start);
+            var oldContent = System.Net.WebUtility.HtmlDecode(textview.Substring(start, end - start));
 
             return CreateTextViewFromRawResource(activity, resourceId, oldContent);
         }
@@ -76,9 +82,10 @@ namespace PriteBex.Droid.Helpers
                     if (excludeNamespaces && line.Contains(namespaceTag))
                     {
                         int start = line.IndexOf(namespaceTag, StringComparison.Ordinal);
-                        int end = line.IndexOf(" ", start, StringComparison.Ordinal);
-                        // A namespace attribute at the end of a line has no following space.
-                        if (end < 0)
+                        // The attribute ends at the quote closing its value, so a ">" right after it
+                        // stays; one without a closing quote runs to the end of the line.
+                        int end = line.IndexOf("\"", line.IndexOf("\"", start, StringComparison.Ordinal) + 1, StringComparison.Ordinal) + 1;
+                        if (end <= start)
                         {
                             end = line.Length;
                         }

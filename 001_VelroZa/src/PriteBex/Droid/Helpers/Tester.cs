@@ -108,11 +108,8 @@ namespace PriteBex.Droid.Helpers
 
                 audioTrack.Write(shortsToWrite, 0, numShortsWritten);
             }
-            if (!shouldContinue)
-            {
-                audioTrack.Release();
-
-            }
+            // Released after a full playback as well as after an early stop.
+            audioTrack.Release();
 
             shouldContinue = false;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Android.Animation;
 using Android.Graphics;
 using Android.Views.Animations;
@@ -19,7 +20,14 @@ namespace PriteBex.Droid.Helpers
             public View ThumbView;
             public ImageView ExpandedImageView;
             public RelativeLayout FullscreenImageBackground { get; set; }
+            public EventHandler ZoomOutClick;
         }
+
+        /// <summary>
+        /// One container per expanded image view, so a new zoom finds the animation still running
+        /// and the handler of the zoom before.
+        /// </summary>
+        private static readonly ConditionalWeakTable<ImageView, AnimationContainer> Containers = new ConditionalWeakTable<ImageView, AnimationContainer>();
 
         /// <summary>
         /// imageUrl is an asset path, not a web address. The layout must contain constraintLayout2
@@ -27,16 +35,14 @@ namespace PriteBex.Droid.Helpers
         /// </summary>
         public static void ZoomImageFromThumb(View thumbView, ImageView expandedImageView, RelativeLayout imageBackground, string imageUrl, int shortAnimationDuration)
         {
-            var container = new AnimationContainer()
-            {
-                ThumbView = thumbView,
-                ExpandedImageView = expandedImageView,
-                FullscreenImageBackground = imageBackground,
-                ShortAnimationDuration = shortAnimationDuration
-            };
+            var container = Containers.GetValue(expandedImageView, view => new AnimationContainer());
 
             //Holds current animation (Animator object) per container.
             container.CurrentAnimator?.Cancel();
+            container.ThumbView = thumbView;
+            container.ExpandedImageView = expandedImageView;
+            container.FullscreenImageBackground = imageBackground;
+            container.ShortAnimationDuration = shortAnimationDuration;
 
             // Both stream and bitmap are disposed after the image view takes the bitmap.
             using (var imageStream = expandedImageView.Context.Assets.Open(imageUrl))
@@ -173,9 +179,10 @@ namespace PriteBex.Droid.Helpers
             //The expanded image.
 
             float startScaleFinal = startScale;
-            // A new handler is added on each call, so repeated zooms on the same view stack
-            // handlers.
-            expandedImageView.Click += delegate
+            // The handler of the zoom before is replaced, so one click runs one reverse animation
+            // with this zoom's bounds.
+            expandedImageView.Click -= container.ZoomOutClick;
+            container.ZoomOutClick = delegate
             {
                 // Cancelling the running animation fires its cancel listener, which clears
                 // CurrentAnimator before the new one is stored.
@@ -196,6 +203,7 @@ namespace PriteBex.Droid.Helpers
                 zoomInAnimator.Start();
                 container.CurrentAnimator = zoomInAnimator;
             };
+            expandedImageView.Click += container.ZoomOutClick;
         }
 
         /// <summary>

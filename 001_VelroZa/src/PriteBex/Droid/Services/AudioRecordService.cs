@@ -97,7 +97,9 @@ namespace PriteBex.Droid.Services
             }
             else
             {
-                this.readAudioDataThread = new Thread(() => AudioRecordService.ReadAudioData(this.recorder, bufferSize, this.OnBufferReady));
+                // The thread gets this recorder, not the field, which a quick StopRecording clears.
+                var recorder = this.recorder;
+                this.readAudioDataThread = new Thread(() => AudioRecordService.ReadAudioData(recorder, bufferSize, this.OnBufferReady));
                 // Recording starts before the thread does, so the reader's first Read already has
                 // a running source.
                 this.recorder.StartRecording();

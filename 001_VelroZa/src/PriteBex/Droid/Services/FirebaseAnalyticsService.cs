@@ -87,8 +87,8 @@ namespace PriteBex.Droid.Services
                 return;
             }
 
-            // Only UnhandledException and UnobservedTaskException args supply an exception; for
-            // others a null is passed on and is replaced with "Unknown".
+            // UnhandledException, UnobservedTaskException and raised throwable args supply an
+            // exception; for others a null is passed on and is replaced with "Unknown".
             Exception exceptionToTrace = null;
             var exceptionMode = "UnhandledException";
             if (exceptionArgs is UnhandledExceptionEventArgs unhException)
@@ -110,6 +110,7 @@ namespace PriteBex.Droid.Services
             else if (exceptionArgs is RaiseThrowableEventArgs raise)
             {
                 exceptionMode = "UnhandledThrowableException";
+                exceptionToTrace = raise.Exception;
             }
 
             this.LogCrash(exceptionToTrace, exceptionMode);

@@ -104,10 +104,11 @@ namespace PriteBex.Droid.Services
             {
                 view = new ImageView(Activity);
                 view.LayoutParameters = DefaultLayout;
+                view.Id = Resource.Id.imageView;
             }
 
             // The image is looked up by id, so an inflated layout must contain
-            // Resource.Id.imageView.
+            // Resource.Id.imageView; the plain image view carries that id itself.
             var image = view.FindViewById<ImageView>(Resource.Id.imageView);
 
             // Names ending in ".svg" load as a vector drawable resource. All others load from

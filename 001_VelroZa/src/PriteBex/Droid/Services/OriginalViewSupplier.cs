@@ -176,8 +176,6 @@ namespace PriteBex.Droid.Services
 
             if (childView is TextView)
             {
-                // The list item style id is used without a positive check, so it must be set
-                // whenever list items contain text.
                 childView = RecreateTextViewWithNewStyle((TextView)childView, Settings.ListItemTextViewLayoutResourceId);
             }
             else if (childView is ViewGroup)
@@ -256,6 +254,12 @@ namespace PriteBex.Droid.Services
         /// </summary>
         private TextView RecreateTextViewWithNewStyle(TextView view, int resourceId)
         {
+            // With no list item text layout set, the text view is kept as it is.
+            if (resourceId <= 0)
+            {
+                return view;
+            }
+
             TextView newTextView = (TextView)_activity.LayoutInflater.Inflate(resourceId, null);
             newTextView.Text = view.Text;
             return newTextView;            

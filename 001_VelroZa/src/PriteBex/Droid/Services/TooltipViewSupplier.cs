@@ -28,7 +28,7 @@ namespace PriteBex.Droid.Services
 
 		public override View GetImageView(string url, string subscription, string imageId)
 		{
-			var v = Settings.ImageViewLayoutResourceId > 0 ? Activity.LayoutInflater.Inflate(Settings.ImageViewLayoutResourceId, null) : new ImageView(Activity) { LayoutParameters = DefaultLayout };
+			var v = Settings.ImageViewLayoutResourceId > 0 ? Activity.LayoutInflater.Inflate(Settings.ImageViewLayoutResourceId, null) : new ImageView(Activity) { LayoutParameters = DefaultLayout, Id = Resource.Id.ImageView };
 
 			var imageView = v.FindViewById<ImageView>(Resource.Id.ImageView);
 

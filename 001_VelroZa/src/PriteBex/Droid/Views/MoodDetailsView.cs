@@ -238,8 +238,9 @@ namespace PriteBex.Droid.Views
         public async Task LoadContent()
         {
             // MoodColorKey is stored without the leading '#'. For example, "FF8800" becomes
-            // "#FF8800". ParseColor accepts only RRGGBB or AARRGGBB hex digits.
-            Color color = Color.ParseColor("#" + MoodDetailsViewModel.MoodColorKey);
+            // "#FF8800". ParseColor accepts only RRGGBB or AARRGGBB hex digits, so a blank key
+            // leaves the default colour, as the toolbar does.
+            Color color = string.IsNullOrWhiteSpace(MoodDetailsViewModel.MoodColorKey) ? default(Color) : Color.ParseColor("#" + MoodDetailsViewModel.MoodColorKey);
 
             DebugService.WriteDebugMemmory();
             LayoutDirection layoutDirection = MoodDetailsViewModel.WriteSelectedLanguageRightToLeft ? LayoutDirection.Rtl : LayoutDirection.Ltr;

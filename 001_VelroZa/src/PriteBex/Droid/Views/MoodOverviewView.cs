@@ -182,8 +182,9 @@ namespace PriteBex.Droid.Views
             SetCoachMessageStyling();
             SetCoachMessageColors();
             // Subscribed on every resume and unsubscribed in OnPause. The two must stay paired, or
-            // the handler would be attached several times.
-            if(OverviewViewModel != null)
+            // the handler would be attached several times, so a pause during the await above
+            // leaves it off until the next resume.
+            if(OverviewViewModel != null && IsOnScreen)
                 OverviewViewModel.PropertyChanged += OverviewViewModelPropertyChanged;
 
             // The first resume plays the full intro bar animation. Later resumes only re-zero the
@@ -1001,8 +1002,8 @@ namespace PriteBex.Droid.Views
             // implementation.
             if (requestCode == PermissionsRequestId)
             {
-                // Note: If request is cancelled, the result arrays are empty.
-                if (grantResults.Any(g => g == Permission.Denied))
+                // Note: If request is cancelled, the result arrays are empty, which counts as denied.
+                if (grantResults.Length == 0 || grantResults.Any(g => g == Permission.Denied))
                 {
                     // Permission denied.
                     Toast.MakeText(this, StringResources.Values["NoneMicrophonePermissionError"], ToastLength.Long).Show();

@@ -62,8 +62,11 @@ namespace PriteBex.Droid.Views
         private void Initialize()
         {
             // Inflating must come first, because the play button looked up next only exists once
-            // the layout is attached to this view.
-            View.Inflate(Context, Resource.Layout.play_button_layout, this);
+            // the layout is attached to this view; a rebuilt peer finds it attached already.
+            if (ChildCount == 0)
+            {
+                View.Inflate(Context, Resource.Layout.play_button_layout, this);
+            }
 
             ImageButton playButton = FindViewById<ImageButton>(Resource.Id.play_button_layout);
             playButton.Click += PlayButton_Click;
@@ -90,6 +93,16 @@ namespace PriteBex.Droid.Views
                 this.player.Release();
                 this.player = null;
             }
+        }
+
+        /// <summary>
+        /// A view taken off its screen frees the native player too, as it may not lose focus first.
+        /// </summary>
+        protected override void OnDetachedFromWindow()
+        {
+            base.OnDetachedFromWindow();
+            this.player?.Release();
+            this.player = null;
         }
 
         /// <summary>

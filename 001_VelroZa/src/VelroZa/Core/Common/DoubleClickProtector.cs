@@ -19,14 +19,19 @@ namespace VelroZa.Core.Common
 
 			this.isExecuting = true;
 
-			// If the action throws, the reset below never runs and every later call is ignored.
-			action();
-
-			Task.Run(async () =>
+			// The reset is scheduled even when the action throws, so later calls are not ignored.
+			try
 			{
-				await Task.Delay(1000);
-				this.isExecuting = false;
-			});
+				action();
+			}
+			finally
+			{
+				Task.Run(async () =>
+				{
+					await Task.Delay(1000);
+					this.isExecuting = false;
+				});
+			}
 		}
 	}
 }

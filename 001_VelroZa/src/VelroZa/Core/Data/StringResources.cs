@@ -288,7 +288,8 @@ namespace VelroZa.Core.Data
                     }
                 }
 
-                if (last)
+                // A word running up to the end is counted here, a one-character one included.
+                if (prevLast)
                 {
                     wordCount++;
                 }
@@ -339,85 +340,90 @@ namespace VelroZa.Core.Data
             {
                 return;
             }
-            // An exception below leaves this flag true, and later callers then wait forever.
+            // The finally below clears this flag even when a step throws, so later callers do not
+            // wait forever and the next one loads again.
             filesAreInitializing = true;
+            try
+            {
+                LoadedLanguageCode = GetLanguageCode();
+                // Small resources go first because the writes below need values to be non-null.
+                Values.LoadSmallResourceValues(LoadedLanguageCode);
 
-            LoadedLanguageCode = GetLanguageCode();
-            // Small resources go first because the writes below need values to be non-null.
-            Values.LoadSmallResourceValues(LoadedLanguageCode);
+                var trialMessageAndDisclaimer = FileResources.Value.GetTextResourceFromFile("hungry.whattodo.md", LoadedLanguageCode);
+                Values["Mood.Hungry.Solution"] = trialMessageAndDisclaimer;
 
-            var trialMessageAndDisclaimer = FileResources.Value.GetTextResourceFromFile("hungry.whattodo.md", LoadedLanguageCode);
-            Values["Mood.Hungry.Solution"] = trialMessageAndDisclaimer;
+                var coachMessage = FileResources.Value.GetTextResourceFromFile("windy.whattodo.md", LoadedLanguageCode);
+                Values["Mood.Windy.Solution"] = coachMessage;
 
-            var coachMessage = FileResources.Value.GetTextResourceFromFile("windy.whattodo.md", LoadedLanguageCode);
-            Values["Mood.Windy.Solution"] = coachMessage;
+                var potentialDamageMessage = FileResources.Value.GetTextResourceFromFile("burpy.whattodo.md", LoadedLanguageCode);
+                Values["Mood.Burpy.Solution"] = potentialDamageMessage;
 
-            var potentialDamageMessage = FileResources.Value.GetTextResourceFromFile("burpy.whattodo.md", LoadedLanguageCode);
-            Values["Mood.Burpy.Solution"] = potentialDamageMessage;
+                var discardMessage = FileResources.Value.GetTextResourceFromFile("sleepy.whattodo.md", LoadedLanguageCode);
+                Values["Mood.Sleepy.Solution"] = discardMessage;
 
-            var discardMessage = FileResources.Value.GetTextResourceFromFile("sleepy.whattodo.md", LoadedLanguageCode);
-            Values["Mood.Sleepy.Solution"] = discardMessage;
+                var discardMessage2 = FileResources.Value.GetTextResourceFromFile("irritated.whattodo.md", LoadedLanguageCode);
+                Values["Mood.Irritated.Solution"] = discardMessage2;
 
-            var discardMessage2 = FileResources.Value.GetTextResourceFromFile("irritated.whattodo.md", LoadedLanguageCode);
-            Values["Mood.Irritated.Solution"] = discardMessage2;
+                var upgradeMessage = FileResources.Value.GetTextResourceFromFile("hungry.howtorecognize.md", LoadedLanguageCode);
+                Values["Mood.Hungry.Recognition"] = upgradeMessage;
 
-            var upgradeMessage = FileResources.Value.GetTextResourceFromFile("hungry.howtorecognize.md", LoadedLanguageCode);
-            Values["Mood.Hungry.Recognition"] = upgradeMessage;
+                var upgradeResultMessage = FileResources.Value.GetTextResourceFromFile("windy.howtorecognize.md", LoadedLanguageCode);
+                Values["Mood.Windy.Recognition"] = upgradeResultMessage;
 
-            var upgradeResultMessage = FileResources.Value.GetTextResourceFromFile("windy.howtorecognize.md", LoadedLanguageCode);
-            Values["Mood.Windy.Recognition"] = upgradeResultMessage;
+                var upgradeNotPerformedMessage = FileResources.Value.GetTextResourceFromFile("burpy.howtorecognize.md", LoadedLanguageCode);
+                Values["Mood.Burpy.Recognition"] = upgradeNotPerformedMessage;
 
-            var upgradeNotPerformedMessage = FileResources.Value.GetTextResourceFromFile("burpy.howtorecognize.md", LoadedLanguageCode);
-            Values["Mood.Burpy.Recognition"] = upgradeNotPerformedMessage;
+                var upgradeDoneMessage = FileResources.Value.GetTextResourceFromFile("sleepy.howtorecognize.md", LoadedLanguageCode);
+                Values["Mood.Sleepy.Recognition"] = upgradeDoneMessage;
 
-            var upgradeDoneMessage = FileResources.Value.GetTextResourceFromFile("sleepy.howtorecognize.md", LoadedLanguageCode);
-            Values["Mood.Sleepy.Recognition"] = upgradeDoneMessage;
+                var upgradeDoneMessage2 = FileResources.Value.GetTextResourceFromFile("irritated.howtorecognize.md", LoadedLanguageCode);
+                Values["Mood.Irritated.Recognition"] = upgradeDoneMessage2;
 
-            var upgradeDoneMessage2 = FileResources.Value.GetTextResourceFromFile("irritated.howtorecognize.md", LoadedLanguageCode);
-            Values["Mood.Irritated.Recognition"] = upgradeDoneMessage2;
+                var productPackagesHelp = FileResources.Value.GetTextResourceFromFile("hungry.howtoprevent.md", LoadedLanguageCode);
+                Values["Mood.Hungry.Prevention"] = productPackagesHelp;
 
-            var productPackagesHelp = FileResources.Value.GetTextResourceFromFile("hungry.howtoprevent.md", LoadedLanguageCode);
-            Values["Mood.Hungry.Prevention"] = productPackagesHelp;
+                var whatToTrainHelp = FileResources.Value.GetTextResourceFromFile("windy.howtoprevent.md", LoadedLanguageCode);
+                Values["Mood.Windy.Prevention"] = whatToTrainHelp;
 
-            var whatToTrainHelp = FileResources.Value.GetTextResourceFromFile("windy.howtoprevent.md", LoadedLanguageCode);
-            Values["Mood.Windy.Prevention"] = whatToTrainHelp;
+                var whatNotToTrainHelp = FileResources.Value.GetTextResourceFromFile("burpy.howtoprevent.md", LoadedLanguageCode);
+                Values["Mood.Burpy.Prevention"] = whatNotToTrainHelp;
 
-            var whatNotToTrainHelp = FileResources.Value.GetTextResourceFromFile("burpy.howtoprevent.md", LoadedLanguageCode);
-            Values["Mood.Burpy.Prevention"] = whatNotToTrainHelp;
+                var exercisesHelp = FileResources.Value.GetTextResourceFromFile("sleepy.howtoprevent.md", LoadedLanguageCode);
+                Values["Mood.Sleepy.Prevention"] = exercisesHelp;
 
-            var exercisesHelp = FileResources.Value.GetTextResourceFromFile("sleepy.howtoprevent.md", LoadedLanguageCode);
-            Values["Mood.Sleepy.Prevention"] = exercisesHelp;
+                var exercisesHelp2 = FileResources.Value.GetTextResourceFromFile("irritated.howtoprevent.md", LoadedLanguageCode);
+                Values["Mood.Irritated.Prevention"] = exercisesHelp2;
 
-            var exercisesHelp2 = FileResources.Value.GetTextResourceFromFile("irritated.howtoprevent.md", LoadedLanguageCode);
-            Values["Mood.Irritated.Prevention"] = exercisesHelp2;
+                Values["Mood.Hungry.Tooltip"] = FileResources.Value.GetTextResourceFromFile("hungry.tooltip.md", LoadedLanguageCode);
+                Values["Mood.Windy.Tooltip"] = FileResources.Value.GetTextResourceFromFile("windy.tooltip.md", LoadedLanguageCode);
+                Values["Mood.Burpy.Tooltip"] = FileResources.Value.GetTextResourceFromFile("burpy.tooltip.md", LoadedLanguageCode);
+                Values["Mood.Sleepy.Tooltip"] = FileResources.Value.GetTextResourceFromFile("sleepy.tooltip.md", LoadedLanguageCode);
+                Values["Mood.Irritated.Tooltip"] = FileResources.Value.GetTextResourceFromFile("irritated.tooltip.md", LoadedLanguageCode);
 
-            Values["Mood.Hungry.Tooltip"] = FileResources.Value.GetTextResourceFromFile("hungry.tooltip.md", LoadedLanguageCode);
-            Values["Mood.Windy.Tooltip"] = FileResources.Value.GetTextResourceFromFile("windy.tooltip.md", LoadedLanguageCode);
-            Values["Mood.Burpy.Tooltip"] = FileResources.Value.GetTextResourceFromFile("burpy.tooltip.md", LoadedLanguageCode);
-            Values["Mood.Sleepy.Tooltip"] = FileResources.Value.GetTextResourceFromFile("sleepy.tooltip.md", LoadedLanguageCode);
-            Values["Mood.Irritated.Tooltip"] = FileResources.Value.GetTextResourceFromFile("irritated.tooltip.md", LoadedLanguageCode);
+                Values["IsTrial.Message"] = FileResources.Value.GetTextResourceFromFile("trialmessage.md", LoadedLanguageCode);
+                Values["IsTrial.AppBootMessage"] = FileResources.Value.GetTextResourceFromFile("trialmessage.appboot.md", LoadedLanguageCode);
 
-            Values["IsTrial.Message"] = FileResources.Value.GetTextResourceFromFile("trialmessage.md", LoadedLanguageCode);
-            Values["IsTrial.AppBootMessage"] = FileResources.Value.GetTextResourceFromFile("trialmessage.appboot.md", LoadedLanguageCode);
+                Values["Disclaimer.Message"] = FileResources.Value.GetTextResourceFromFile("disclaimer.md", LoadedLanguageCode);
+                Values["HowItWorks.Message"] = FileResources.Value.GetTextResourceFromFile("howitworks.md", LoadedLanguageCode);
+                Values["HowToUse.Message"] = FileResources.Value.GetTextResourceFromFile("howtouseapp.md", LoadedLanguageCode);
+                Values["HowToUseFirstBoot.Message"] = FileResources.Value.GetTextResourceFromFile("howtouseappfirstboot.md", LoadedLanguageCode);
+                Values["FinalNotes.Message"] = FileResources.Value.GetTextResourceFromFile("afterpurchasedfinalnotes.md", LoadedLanguageCode);
+                Values["About.Story"] = FileResources.Value.GetTextResourceFromFile("about.md", LoadedLanguageCode);
+                Values["PurchaseSucces.Message"] = FileResources.Value.GetTextResourceFromFile("purchasesuccesmessage.md", LoadedLanguageCode);
+                Values["FirstTry.Message"] = FileResources.Value.GetTextResourceFromFile("firsttrymessage.md", LoadedLanguageCode);
+                Values["ThankYouForSupport.Message"] = FileResources.Value.GetTextResourceFromFile("thankyouforsupport.md", LoadedLanguageCode);
+                Values["Appendix.Message"] = FileResources.Value.GetTextResourceFromFile("appendix.md", LoadedLanguageCode);
 
-            Values["Disclaimer.Message"] = FileResources.Value.GetTextResourceFromFile("disclaimer.md", LoadedLanguageCode);
-            Values["HowItWorks.Message"] = FileResources.Value.GetTextResourceFromFile("howitworks.md", LoadedLanguageCode);
-            Values["HowToUse.Message"] = FileResources.Value.GetTextResourceFromFile("howtouseapp.md", LoadedLanguageCode);
-            Values["HowToUseFirstBoot.Message"] = FileResources.Value.GetTextResourceFromFile("howtouseappfirstboot.md", LoadedLanguageCode);
-            Values["FinalNotes.Message"] = FileResources.Value.GetTextResourceFromFile("afterpurchasedfinalnotes.md", LoadedLanguageCode);
-            Values["About.Story"] = FileResources.Value.GetTextResourceFromFile("about.md", LoadedLanguageCode);
-            Values["PurchaseSucces.Message"] = FileResources.Value.GetTextResourceFromFile("purchasesuccesmessage.md", LoadedLanguageCode);
-            Values["FirstTry.Message"] = FileResources.Value.GetTextResourceFromFile("firsttrymessage.md", LoadedLanguageCode);
-            Values["ThankYouForSupport.Message"] = FileResources.Value.GetTextResourceFromFile("thankyouforsupport.md", LoadedLanguageCode);
-            Values["Appendix.Message"] = FileResources.Value.GetTextResourceFromFile("appendix.md", LoadedLanguageCode);
+                // Mood names are rebuilt last so they use the language just loaded.
+                MoodDataRepository.Instance.RefreshMoods();
 
-            // Mood names are rebuilt last so they use the language just loaded.
-            MoodDataRepository.Instance.RefreshMoods();
-
-            filesAreInitializing = false;
-            // The in-progress flag is cleared before the done flag is set, so a waiting caller may
-            // see neither and start a second load.
-            FilesAreInitialized = true;
+                // Set before the in-progress flag is cleared, so a waiting caller finds it loaded.
+                FilesAreInitialized = true;
+            }
+            finally
+            {
+                filesAreInitializing = false;
+            }
         }
 
         /// <summary>

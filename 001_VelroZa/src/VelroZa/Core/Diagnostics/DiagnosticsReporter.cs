@@ -23,6 +23,11 @@ namespace VelroZa.Core.Diagnostics
         private Timer heartBeatTimer;
         private bool isRunning;
         private bool isRunningHeartBeat;
+        /// <summary>
+        /// Held while a report is queued and syncing started, and while a tick finds the queue
+        /// empty and stops, so a report cannot fall between the two and stay queued with no timer.
+        /// </summary>
+        private readonly object syncLock = new object();
 
         public DiagnosticsReporter()
         {
@@ -38,9 +43,12 @@ namespace VelroZa.Core.Diagnostics
             }
 
             // The item is queued before syncing starts so the first tick already finds it.
-            moodLikelyhoodContainers.Enqueue(moodLikelyhoodContainer);
+            lock (syncLock)
+            {
+                moodLikelyhoodContainers.Enqueue(moodLikelyhoodContainer);
 
-            StartSyncing();
+                StartSyncing();
+            }
         }
 
         private void StartSyncing()
@@ -85,13 +93,16 @@ namespace VelroZa.Core.Diagnostics
             }
             isRunningHeartBeat = true;
 
-            var count = moodLikelyhoodContainers.Count();
-            if (count == 0)
+            lock (syncLock)
             {
-                // An empty queue stops the timer; the next Report starts it again.
-                StopSyncing();
-                isRunningHeartBeat = false;
-                return;
+                var count = moodLikelyhoodContainers.Count();
+                if (count == 0)
+                {
+                    // An empty queue stops the timer; the next Report starts it again.
+                    StopSyncing();
+                    isRunningHeartBeat = false;
+                    return;
+                }
             }
 
             // The item is only peeked, not removed, so a failed send leaves it at the front to be
@@ -113,10 +124,11 @@ namespace VelroZa.Core.Diagnostics
 
             var jsonBlob = GetJsonBlob(moodContainer);
 
-            if (await this.diagnosticsConnection.TrySendAsync(jsonBlob, moodContainer.BatchId))
+            // Removed only after a successful send, so a result is never dropped because of a failed
+            // upload, and only while it is still first: a full queue may have dropped it meanwhile.
+            if (await this.diagnosticsConnection.TrySendAsync(jsonBlob, moodContainer.BatchId)
+                && ReferenceEquals(moodLikelyhoodContainers.Peek(), moodContainer))
             {
-                // Removed only after a successful send, so a result is never dropped because of a
-                // failed upload.
                 moodLikelyhoodContainers.Dequeue();
             }
         }

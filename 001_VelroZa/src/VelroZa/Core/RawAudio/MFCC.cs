@@ -84,7 +84,7 @@ namespace VelroZa.Core.RawAudio
                 end = center + (center / 2);
 
                 for (int k = start; k < end; k++)
-                    temp[i] += signal[k] * Filters.Triangular(k, center);
+                    temp[i] += signal[k] * Filters.Triangular(k - start, end - start);
 
                 // Energies that are not positive give 0 instead of a log of zero or a negative.
                 temp[i] = (temp[i] > 0) ? Math.Log10(Math.Abs(temp[i])) : 0;
@@ -94,7 +94,7 @@ namespace VelroZa.Core.RawAudio
             for (int m = 0; m < melWorkingFrequencies.Length; m++)
             {
                 for (int n = 0; n < melWorkingFrequencies.Length; n++)
-                    features[m] = features[m] + (temp[m] * Math.Cos(Math.PI * m / melWorkingFrequencies.Length * (n - 0.5)));
+                    features[m] = features[m] + (temp[n] * Math.Cos(Math.PI * m / melWorkingFrequencies.Length * (n - 0.5)));
                 features[m] *= Math.Sqrt(2.0 / melWorkingFrequencies.Length);
             }
 

@@ -246,10 +246,7 @@ namespace VelroZa.Core.ViewModels
                 this.data = MoodDataRepository.Instance[mood];
                 this.MoodName = this.data.Name;
                 this.IconSource = this.data.IconFilename;
-                // Assigns the field rather than the property, so no change notification is raised
-                // for IconSvgSource; a view bound to it only sees the value if it reads it after
-                // this point.
-                this.iconSvgSource = data.IconSvgFilename;
+                this.IconSvgSource = data.IconSvgFilename;
                 this.MoodColorKey = this.data.MoodBrush;
                 this.MoodColor = this.data.MoodBrushInt;
             }
@@ -264,7 +261,7 @@ namespace VelroZa.Core.ViewModels
             this.data = MoodDataRepository.Instance[mood];
             this.MoodName = this.data.Name;
             this.IconSource = this.data.IconFilename;
-            this.iconSvgSource = data.IconSvgFilename;
+            this.IconSvgSource = data.IconSvgFilename;
             this.MoodColorKey = this.data.MoodBrush;
             this.MoodColor = this.data.MoodBrushInt;
             // Advice keys have the form "Mood.{type}.{Solution|Recognition|Prevention}", built by

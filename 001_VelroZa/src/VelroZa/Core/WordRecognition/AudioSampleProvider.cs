@@ -96,10 +96,9 @@ namespace VelroZa.Core.WordRecognition
         {
             List<byte[]> blocks = new List<byte[]>();
 
-            // The strict comparison leaves a full block buffered until more arrives. For example,
-            // 7000 bytes give two blocks and keep 600, while 6400 bytes give one block and keep
-            // 3200.
-            while (audioBuffer.Length > BlockSampleSize)
+            // Every full block is taken. For example, 7000 bytes give two blocks and keep 600,
+            // while 6400 bytes give two blocks and keep nothing.
+            while (audioBuffer.Length >= BlockSampleSize)
             {
                 var block = audioBuffer.Take(BlockSampleSize).ToArray();
                 blocks.Add(block);

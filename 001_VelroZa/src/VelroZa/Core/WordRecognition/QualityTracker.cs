@@ -20,6 +20,7 @@ namespace VelroZa.Core.WordRecognition
 
         private Timer heartBeatTimer;
         private bool isRunningHeartBeat;
+        private readonly object stateLock = new object();
 
         private readonly Lazy<ILoudnessLimitsRegulator> loudnessLimitsRegulator = new Lazy<ILoudnessLimitsRegulator>(Mvx.IoCProvider.Resolve<ILoudnessLimitsRegulator>);
 
@@ -99,45 +100,50 @@ namespace VelroZa.Core.WordRecognition
 
         private void DetermineQualityState()
         {
-            if (!IsRunning)
+            // Ticks run on the thread pool while Stop and word reports run on the caller, so one
+            // evaluation runs at a time and Stop's comes last.
+            lock (stateLock)
             {
-                // Stop before any Start keeps WaitingForFirstRun.
-                if (!State.Equals(QualityState.WaitingForFirstRun))
+                if (!IsRunning)
                 {
-                    State = QualityState.Stopped;
+                    // Stop before any Start keeps WaitingForFirstRun.
+                    if (!State.Equals(QualityState.WaitingForFirstRun))
+                    {
+                        State = QualityState.Stopped;
+                    }
+
+                    return;
                 }
 
-                return;
-            }
+                // Until the regulator calibrates, the state stays JustStarted whatever has been
+                // recognized.
+                if (startedRunningOn != null && !loudnessLimitsRegulator.Value.IsCalibrated)
+                {
+                    State = QualityState.NothingRecognizedYetJustStarted;
+                    return;
+                }
 
-            // Until the regulator calibrates, the state stays JustStarted whatever has been
-            // recognized.
-            if (startedRunningOn != null && !loudnessLimitsRegulator.Value.IsCalibrated)
-            {
-                State = QualityState.NothingRecognizedYetJustStarted;
-                return;
-            }
+                var timespan = RecognitionParameters.GoodQualityTimespanThreshold;
 
-            var timespan = RecognitionParameters.GoodQualityTimespanThreshold;
+                var isLatestGoodRecognitionPresent = latestGoodRecognition.HasValue;
+                // For example, with a 30 s threshold, a word heard 40 s ago gives
+                // RecognizedLongWhileAgo.
+                var isLatestGoodRecognitionTooLongAgo = isLatestGoodRecognitionPresent && latestGoodRecognition.Value.Add(timespan) < DateTime.Now;
+                var isRunningLongerThanThreshold = startedRunningOn != null && startedRunningOn.Value.Add(timespan) < DateTime.Now;
 
-            var isLatestGoodRecognitionPresent = latestGoodRecognition.HasValue;
-            // For example, with a 30 s threshold, a word heard 40 s ago gives
-            // RecognizedLongWhileAgo.
-            var isLatestGoodRecognitionTooLongAgo = isLatestGoodRecognitionPresent && latestGoodRecognition.Value.Add(timespan) < DateTime.Now;
-            var isRunningLongerThanThreshold = startedRunningOn != null && startedRunningOn.Value.Add(timespan) < DateTime.Now;
+                // With no good word yet, running past the threshold since Start gives
+                // NothingRecognizedYetForLongWhile.
+                if (!isLatestGoodRecognitionPresent)
+                {
+                    State = isRunningLongerThanThreshold ? QualityState.NothingRecognizedYetForLongWhile : QualityState.NothingRecognizedYet;
+                    return;
+                }
 
-            // With no good word yet, running past the threshold since Start gives
-            // NothingRecognizedYetForLongWhile.
-            if (!isLatestGoodRecognitionPresent)
-            {
-                State = isRunningLongerThanThreshold ? QualityState.NothingRecognizedYetForLongWhile : QualityState.NothingRecognizedYet;
-                return;
-            }
-
-            if (isLatestGoodRecognitionPresent)
-            {
-                State = isLatestGoodRecognitionTooLongAgo ? QualityState.RecognizedLongWhileAgo : QualityState.Recognized;
-                return;
+                if (isLatestGoodRecognitionPresent)
+                {
+                    State = isLatestGoodRecognitionTooLongAgo ? QualityState.RecognizedLongWhileAgo : QualityState.Recognized;
+                    return;
+                }
             }
         }
 

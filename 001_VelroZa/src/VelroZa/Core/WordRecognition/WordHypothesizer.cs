@@ -69,11 +69,13 @@ namespace VelroZa.Core.WordRecognition
         /// </summary>
         public void Enqueue(WordContainer word)
         {
+            // Starting under the lock keeps a tick that finds the queue empty from stopping the
+            // timer between the two.
             lock (queueLock) 
             {
                 wordContainerQueue.Enqueue(word);
+                StartHypothesizing();
             }
-            StartHypothesizing();
         }
 
         /// <summary>
@@ -178,9 +180,12 @@ namespace VelroZa.Core.WordRecognition
             }
 
             isHypothesizing = false;
-            if (IsQueueEmpty())
+            lock (queueLock)
             {
-                StopHypothesizing();
+                if (IsQueueEmpty())
+                {
+                    StopHypothesizing();
+                }
             }
         }
 
