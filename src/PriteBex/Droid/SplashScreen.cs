@@ -54,7 +54,7 @@ namespace PriteBex.Droid
         {
             if (MvvmCross.Mvx.IoCProvider.TryResolve<VelroZa.Core.Diagnostics.IFirebaseAnalyticsService>(out var analyticsService))
             {
-                analyticsService.LogEvent("debug_info", new System.Collections.Generic.Dictionary<string, string>() {
+                analyticsService.LogEvent(VelroZa.Core.Diagnostics.FirebaseEvents.DebugInfo, new System.Collections.Generic.Dictionary<string, string>() {
                     { "action", $"{nameof(SplashScreen)} {nameof(InitializationComplete)}()" }
                 });
             }
@@ -72,7 +72,7 @@ namespace PriteBex.Droid
                 analyticsService = MvvmCross.Mvx.IoCProvider.Resolve<VelroZa.Core.Diagnostics.IFirebaseAnalyticsService>();
             }
 
-            analyticsService?.LogEvent("debug_info", new System.Collections.Generic.Dictionary<string, string>() {
+            analyticsService?.LogEvent(VelroZa.Core.Diagnostics.FirebaseEvents.DebugInfo, new System.Collections.Generic.Dictionary<string, string>() {
                 { "action", $"{nameof(RunAppStartAsync)}()" }
             });
 
@@ -82,14 +82,14 @@ namespace PriteBex.Droid
                 {
                     if (!startup.IsStarted)
                     {
-                        analyticsService?.LogEvent("debug_info", new System.Collections.Generic.Dictionary<string, string>() {
+                        analyticsService?.LogEvent(VelroZa.Core.Diagnostics.FirebaseEvents.DebugInfo, new System.Collections.Generic.Dictionary<string, string>() {
                             { "action", $"{nameof(RunAppStartAsync)}() !startup.IsStarted" }
                         });
                         await startup.StartAsync(GetAppStartHint(bundle));
                     }
                     else
                     {
-                        analyticsService?.LogEvent("debug_info", new System.Collections.Generic.Dictionary<string, string>() {
+                        analyticsService?.LogEvent(VelroZa.Core.Diagnostics.FirebaseEvents.DebugInfo, new System.Collections.Generic.Dictionary<string, string>() {
                             { "action", $"{nameof(RunAppStartAsync)}() startup.IsStarted" }
                         });
                         Finish();

@@ -89,10 +89,9 @@ namespace PriteBex.Droid.Controls
             string fontSrc = string.Empty;
             try
             {
-                // Index 0 is the first attribute in the CustomFonts styleable; any failure logs
-                // and returns an empty string.
+                // Any failure logs and returns an empty string.
                 TypedArray array = context.ObtainStyledAttributes(attrs, Resource.Styleable.CustomFonts);
-                fontSrc = array.GetString(0);
+                fontSrc = array.GetString(Resource.Styleable.CustomFonts_fontSrc);
                 array.Recycle();
             }
             catch

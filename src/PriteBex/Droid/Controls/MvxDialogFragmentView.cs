@@ -307,9 +307,9 @@ namespace PriteBex.Droid.Controls
         public override void OnStart()
         {
             base.OnStart();
-            // -1 and -2 are MATCH_PARENT and WRAP_CONTENT. Setting them here makes the dialog span
-            // the full width, which a window only accepts once the dialog has started.
-            dialogView?.Window.SetLayout(-1, -2);
+            // Setting them here makes the dialog span the full width, which a window only accepts
+            // once the dialog has started.
+            dialogView?.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             if (mustBeDismissed)
             {
                 this.Dismiss();

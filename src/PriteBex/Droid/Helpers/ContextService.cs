@@ -33,7 +33,7 @@ namespace PriteBex.Droid.Helpers
 
         private static void SetScreenSizes(Context context)
         {
-            var wm = context.GetSystemService("window").JavaCast<IWindowManager>();
+            var wm = context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
             if (wm == null)
             {
                 // The sizes stay -1, so the next call tries again.

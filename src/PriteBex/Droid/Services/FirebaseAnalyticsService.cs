@@ -172,7 +172,7 @@ namespace PriteBex.Droid.Services
                 { "screen_class", className }
             };
 
-            this.LogEvent("screen_view", parameters);
+            this.LogEvent(FirebaseEvents.ScreenView, parameters);
         }
 
         public void LogDialogView(DialogViewModelBase viewModel, string screenName)
@@ -183,7 +183,7 @@ namespace PriteBex.Droid.Services
                 { "dialog_class", screenClass }
             };
 
-            this.LogEvent("dialog_view", parameters);
+            this.LogEvent(FirebaseEvents.DialogView, parameters);
         }
 
         public void LogPlatformDialogView(string screenName)
@@ -194,7 +194,7 @@ namespace PriteBex.Droid.Services
                 { "dialog_class", screenClass }
             };
 
-            this.LogEvent("os_view", parameters);
+            this.LogEvent(FirebaseEvents.PlatformDialogView, parameters);
         }
 
         public void LogButtonEvent(string buttonName, string actionName)
@@ -205,31 +205,31 @@ namespace PriteBex.Droid.Services
                 { "tap_type", "button" }
             };
 
-            this.LogEvent("tap_action", parameters);
+            this.LogEvent(FirebaseEvents.TapAction, parameters);
         }
 
         public void LogRatingEvent(string actionName)
         {
-            var eventId = "rate_action";
+            var eventId = FirebaseEvents.RatingAction;
             var parameters = new Dictionary<string, string>() { { "action", actionName } };
             // Counts app starts after purchase, read from user settings at the time of the event.
-            parameters.Add($"usage_after_purchase", userSettings.Value.AppAsPurchasedStartCounter.ToString());
+            parameters.Add(FirebaseParams.UsageAfterPurchaseCounter, userSettings.Value.AppAsPurchasedStartCounter.ToString());
 
             this.LogEvent(eventId, parameters);
         }
 
         public void LogShareEvent(string actionName)
         {
-            var eventId = "share_action";
+            var eventId = FirebaseEvents.ShareAction;
             var parameters = new Dictionary<string, string>() { { "action", actionName } };
-            parameters.Add($"usage_after_purchase", userSettings.Value.AppAsPurchasedStartCounter.ToString());
+            parameters.Add(FirebaseParams.UsageAfterPurchaseCounter, userSettings.Value.AppAsPurchasedStartCounter.ToString());
 
             this.LogEvent(eventId, parameters);
         }
 
         public void LogPurchaseEvent(string actionName)
         {
-            var eventId = "purchase_action";
+            var eventId = FirebaseEvents.PurchaseAction;
             var parameters = new Dictionary<string, string>() { { "action", actionName } };
 
             this.LogEvent(eventId, parameters);

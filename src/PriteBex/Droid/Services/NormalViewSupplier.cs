@@ -130,9 +130,8 @@ namespace PriteBex.Droid.Services
             var values = DictionaryHelper.SplitValues(imageId);
             var weight = values.ContainsKey("w") ? values["w"] : 100;
 
-            // Zero width with a weight lets the parent LinearLayout share its width by weight. -2
-            // is WrapContent height.
-            image.LayoutParameters = new LinearLayout.LayoutParams(0, -2, weight);
+            // Zero width with a weight lets the parent LinearLayout share its width by weight.
+            image.LayoutParameters = new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, weight);
 
             if (ScreenHeight > 0 && values.ContainsKey("h"))
             {

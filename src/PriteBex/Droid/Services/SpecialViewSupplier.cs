@@ -174,9 +174,8 @@ namespace PriteBex.Droid.Services
             var values = DictionaryHelper.SplitValues(imageId);
             var weight = values.ContainsKey("w") ? values["w"] : 100;
 
-            // -1 is MatchParent height. The width share comes from the "w" weight, defaulting to
-            // 100.
-            layout.LayoutParameters = new LinearLayout.LayoutParams(0, -1, weight);
+            // The width share comes from the "w" weight, defaulting to 100.
+            layout.LayoutParameters = new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.MatchParent, weight);
 
             if (ScreenHeight > 0 && values.ContainsKey("h"))
             {

@@ -131,7 +131,7 @@ namespace PriteBex.Droid.Views
         {
             MoodDataRepository.Instance.RefreshMoods();
 
-            analyticsService.Value.LogEvent("debug_info", new System.Collections.Generic.Dictionary<string, string> { { "action", $"{nameof(RestartActivity)}()" } });
+            analyticsService.Value.LogEvent(FirebaseEvents.DebugInfo, new System.Collections.Generic.Dictionary<string, string> { { "action", $"{nameof(RestartActivity)}()" } });
             var intent = new Android.Content.Intent(this, typeof(MoodOverviewView));
             StartActivity(intent);
 
@@ -141,7 +141,7 @@ namespace PriteBex.Droid.Views
                 // Finish must run on the UI thread, so the call is marshalled back from the
                 // thread-pool task.
                 UiDispatcher.BeginInvokeOnUiThread(() => {
-                    analyticsService.Value.LogEvent("debug_info", new System.Collections.Generic.Dictionary<string, string> { { "action", $"{nameof(RestartActivity)}() - {nameof(Finish)}()" } });
+                    analyticsService.Value.LogEvent(FirebaseEvents.DebugInfo, new System.Collections.Generic.Dictionary<string, string> { { "action", $"{nameof(RestartActivity)}() - {nameof(Finish)}()" } });
                     Finish();
                 });
             });
@@ -262,49 +262,47 @@ namespace PriteBex.Droid.Views
         }
 
         /// <summary>
-        /// Item ids are the contract with OnOptionsItemSelected: 1 about, 2 how it works, 3
-        /// disclaimer, 4 purchase, 5 rate, 6 feedback, 7 recover purchase, 8 share, 9 how to use,
-        /// 10 language. Changing an id here requires the same change there.
+        /// Item ids are the MenuOptions values, the contract with OnOptionsItemSelected.
         /// </summary>
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
-            // Id 10 has an empty title and is always shown as an icon in the bar. The other
+            // Language has an empty title and is always shown as an icon in the bar. The other
             // entries go into the overflow menu.
-            var languageButton = menu.Add(0, 10, 0, string.Empty).SetIcon(Resource.Drawable.ic_error_outline_24dp);
+            var languageButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.Language, 0, string.Empty).SetIcon(Resource.Drawable.ic_error_outline_24dp);
             languageButton.SetShowAsAction(ShowAsAction.Always);
 
             // Rate is offered only to non-trial users, and purchase or recover only to trial
             // users. When the view model is still null, both groups are added.
             if (OverviewViewModel is null || OverviewViewModel.IsTrial is false)
             {
-                var rateUsButton = menu.Add(0, 5, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.RateUs.Button"]));
+                var rateUsButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.Rate, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.RateUs.Button"]));
                 rateUsButton.SetShowAsAction(ShowAsAction.Never);
             }
 
-            var shareButton = menu.Add(0, 8, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.ShareUs.Button"]));
+            var shareButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.Share, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.ShareUs.Button"]));
             shareButton.SetShowAsAction(ShowAsAction.Never);
 
-            var feedbackButton = menu.Add(0, 6, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.Feedback.Button"]));
+            var feedbackButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.Feedback, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.Feedback.Button"]));
             feedbackButton.SetShowAsAction(ShowAsAction.Never);
 
-            var howToUseButton = menu.Add(0, 9, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.HowToUse.Button"]));
+            var howToUseButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.HowToUse, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.HowToUse.Button"]));
             howToUseButton.SetShowAsAction(ShowAsAction.Never);
 
-            var howItWorksButton = menu.Add(0, 2, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.HowItWorks.Button"]));
+            var howItWorksButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.HowItWorks, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.HowItWorks.Button"]));
             howItWorksButton.SetShowAsAction(ShowAsAction.Never);
 
-            var disclaimerButton = menu.Add(0, 3, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.Disclaimer.Button"]));
+            var disclaimerButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.Disclaimer, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.Disclaimer.Button"]));
             disclaimerButton.SetShowAsAction(ShowAsAction.Never);
 
-            var aboutUsButton = menu.Add(0, 1, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.About.Button"]));
+            var aboutUsButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.About, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.About.Button"]));
             aboutUsButton.SetShowAsAction(ShowAsAction.Never);
 
             if (OverviewViewModel is null || OverviewViewModel.IsTrial)
             {
-                var purchaseButton = menu.Add(0, 4, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.Purchase.Button"]));
+                var purchaseButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.Purchase, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.Purchase.Button"]));
                 purchaseButton.SetShowAsAction(ShowAsAction.Never);
 
-                var recoverPurchaseButton = menu.Add(0, 7, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.RecoverPurchase.Button"]));
+                var recoverPurchaseButton = menu.Add(0, (int)MoodOverviewViewModel.MenuOptions.RecoverPurchase, 0, FirstToUpperCase(StringResources.Values["ApplicationBarMenuItem.RecoverPurchase.Button"]));
                 recoverPurchaseButton.SetShowAsAction(ShowAsAction.Never);
             }
 
@@ -333,16 +331,16 @@ namespace PriteBex.Droid.Views
         {
             switch (item.ItemId)
             {
-                case 1: OverviewViewModel?.OpenAboutCommand.Execute(); return true;
-                case 2: OverviewViewModel?.OpenHowitworksCommand.Execute(); return true;
-                case 3: OverviewViewModel?.OpenDisclaimerCommand.Execute(); return true;
-                case 4: OverviewViewModel?.OpenPurchaseCommand.Execute(); return true;
-                case 5: OverviewViewModel?.OpenRatePageCommand.Execute(); return true;
-                case 6: OverviewViewModel?.OpenFeedbackMailCommand.Execute(); return true;
-                case 7: OverviewViewModel?.RecoverPurchaseCommand.Execute(); return true;
-                case 8: OverviewViewModel?.OpenShareOptionsCommand.Execute(); return true;
-                case 9: OverviewViewModel?.OpenHowToUseThisAppCommand.Execute(); return true;
-                case 10: OverviewViewModel?.OpenLanguageCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.About: OverviewViewModel?.OpenAboutCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.HowItWorks: OverviewViewModel?.OpenHowitworksCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.Disclaimer: OverviewViewModel?.OpenDisclaimerCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.Purchase: OverviewViewModel?.OpenPurchaseCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.Rate: OverviewViewModel?.OpenRatePageCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.Feedback: OverviewViewModel?.OpenFeedbackMailCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.RecoverPurchase: OverviewViewModel?.RecoverPurchaseCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.Share: OverviewViewModel?.OpenShareOptionsCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.HowToUse: OverviewViewModel?.OpenHowToUseThisAppCommand.Execute(); return true;
+                case (int)MoodOverviewViewModel.MenuOptions.Language: OverviewViewModel?.OpenLanguageCommand.Execute(); return true;
 
                 default: break;
             }

@@ -29,7 +29,7 @@ namespace VelroZa.Core.Data
         {
             if (String.IsNullOrEmpty(languageCode))
             {
-                languageCode = "en";
+                languageCode = DefaultLanguage;
             }
 
             var text = TryReadEmbeddedFileAsync(GetFullTextResourceName(filename, languageCode));

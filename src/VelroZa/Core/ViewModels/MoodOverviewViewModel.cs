@@ -276,7 +276,7 @@ namespace VelroZa.Core.ViewModels
                 // The rating work is sent back to the UI thread, since it opens a page and changes
                 // settings from inside Task.Run.
                 UiDispatcher.BeginInvokeOnUiThread(() => {
-                    analyticsService.Value.LogRatingEvent("user_requested_rating_view");
+                    analyticsService.Value.LogRatingEvent(FirebaseParams.RatingOnUserRequest);
                     rateService.Value.OpenRatePage();
                     // Both flags are set whenever the page is opened from the menu, so a manual
                     // visit also counts as having been asked.
@@ -287,7 +287,7 @@ namespace VelroZa.Core.ViewModels
 
         public MvxAsyncCommand OpenFeedbackMailCommand => new MvxAsyncCommand(() => Task.Run((() =>
         {
-            analyticsService.Value.LogRatingEvent("user_requested_feedback_view");
+            analyticsService.Value.LogRatingEvent(FirebaseParams.FeedbackOnUserRequest);
             mailService.Value.OpenFeedbackMail();
         })));
         
@@ -321,13 +321,13 @@ namespace VelroZa.Core.ViewModels
 
         public override async Task Initialize()
         {
-            analyticsService.Value.LogEvent("debug_info", new Dictionary<string, string> {{"action", "MoodOverviewViewModel.Initialize()"}});
+            analyticsService.Value.LogEvent(FirebaseEvents.DebugInfo, new Dictionary<string, string> {{"action", "MoodOverviewViewModel.Initialize()"}});
             // Peripherals are awaited before the base initialization, so they are ready when the
             // view model's setup continues.
             await App.EnsurePeripheralsAreInitializedAsync();
             InitializeMoods();
             await base.Initialize();
-            analyticsService.Value.LogEvent("debug_info", new Dictionary<string, string> {{"action", "MoodOverviewViewModel.Initialize() END" }});
+            analyticsService.Value.LogEvent(FirebaseEvents.DebugInfo, new Dictionary<string, string> {{"action", "MoodOverviewViewModel.Initialize() END" }});
         }
 
         public void InitializeMoods()
@@ -358,13 +358,13 @@ namespace VelroZa.Core.ViewModels
 
         public override void Start()
         {
-            analyticsService.Value.LogEvent("debug_info", new Dictionary<string, string> { { "action", "MoodOverviewViewModel.Start()" } });
+            analyticsService.Value.LogEvent(FirebaseEvents.DebugInfo, new Dictionary<string, string> { { "action", "MoodOverviewViewModel.Start()" } });
             base.Start();
             SetStartupParameters();
             // The purchase check is started without awaiting it, so Start does not block on it.
             // Its result arrives later through the trial-changed message.
             var forgetWaitTask = purchaseService.StartSilentCheckIfPurchasedOrNot();
-            analyticsService.Value.LogEvent("debug_info", new Dictionary<string, string> { { "action", "MoodOverviewViewModel.Start() END" } });
+            analyticsService.Value.LogEvent(FirebaseEvents.DebugInfo, new Dictionary<string, string> { { "action", "MoodOverviewViewModel.Start() END" } });
 
         }
 
@@ -850,13 +850,13 @@ namespace VelroZa.Core.ViewModels
             // newest one, so a single quiet frame does not drop the bar.
             var max = rmsHistoryItems.Max();
             var valueInDecibel = SampleService.ConvertRmsToDecibel(max);
-            // Converts the loudest recent RMS value into a 0 to 100 meter reading. The 96 offset
-            // lifts the library's decibel value into a positive range. The result is then shifted
+            // Converts the loudest recent RMS value into a 0 to 100 meter reading. Taking away
+            // LowestPossibleDecibel (-96) lifts the library's decibel value into a positive range. The result is then shifted
             // by lowestValidDb (54), clamped to 0..30, divided by scaleToTenFactor (3) to get
             // 0..10, and squared to get 0..100. For example, -20 dB becomes 76, then 22, then
             // 7.33, then 53.8, so Volume is 53. Squaring makes the meter grow faster near the loud
             // end.
-            var highestDbInScale = valueInDecibel + 96; // 96 = fix value for the current audio lib
+            var highestDbInScale = valueInDecibel - SampleService.LowestPossibleDecibel;
             highestDbInScale -= lowestValidDb;
             highestDbInScale = Math.Max(highestDbInScale, 0);
             highestDbInScale = Math.Min(highestDbInScale, highestValidDb - lowestValidDb);

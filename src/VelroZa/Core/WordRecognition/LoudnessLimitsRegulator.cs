@@ -28,7 +28,7 @@ namespace VelroZa.Core.WordRecognition
         {
             Reset();
             // Sets a static value, changing IsSilent for every AudioSampleContainer.
-            RecognitionParameters.SilentRmsThreshold = 0.005;
+            RecognitionParameters.SilentRmsThreshold = RecognitionParameters.SilentMinimumRmsValue;
         }
 
         public bool IsCalibrated { get; private set; }

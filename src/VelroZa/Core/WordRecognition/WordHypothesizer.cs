@@ -159,7 +159,7 @@ namespace VelroZa.Core.WordRecognition
                 var wordHyopthesizedOnRetry = await CalculateHypothesisAsync(word).TimeoutAfter(nbestTimeout);
                 Log(String.Format("CalculateHypothesisAsync retry finished in {0} ms", (DateTime.Now - startTime).TotalMilliseconds));
 
-                analytics.LogEvent("recognition_action", new Dictionary<string, string> { { "nbest-retry", wordHyopthesizedOnRetry ? "successful" : "failed" } });
+                analytics.LogEvent(FirebaseEvents.MicRecognitionAction, new Dictionary<string, string> { { "nbest-retry", wordHyopthesizedOnRetry ? "successful" : "failed" } });
                 Log(String.Format("CalculateHypothesisAsync retry suceeded : {0}", wordHyopthesizedOnRetry));
                 if (!wordHyopthesizedOnRetry)
                 {

@@ -142,7 +142,7 @@ namespace VelroZa.Core.WordRecognition
                 return false;
             }
 
-            var isNewAudio = newAudioSampleContainer.Rms > (relativeAudioSampleContainer.Rms * 3d);
+            var isNewAudio = newAudioSampleContainer.Rms > (relativeAudioSampleContainer.Rms * RecognitionParameters.WordBeginningThresholdFactor);
 
             return isNewAudio;
         }
@@ -158,7 +158,7 @@ namespace VelroZa.Core.WordRecognition
                 return;
             }
 
-            var thresholdToExceed = previousContainers.LastItem.Rms * 1.8;
+            var thresholdToExceed = previousContainers.LastItem.Rms * RecognitionParameters.WordBeginningThresholdFactorFirstSampleAfterWordEnd;
 
             if (newAudioSampleContainer.Rms > thresholdToExceed)
             {
@@ -195,7 +195,7 @@ namespace VelroZa.Core.WordRecognition
                 var totalAudioProgress = currentWordContainer.HighestRms - currentWordContainer.StartRms;
                 // It ends when a falling block drops below start plus 25% of the rise. For
                 // example, start 100 and peak 500 give 200.
-                var acceptedLoudnessRange = currentWordContainer.StartRms + (totalAudioProgress * 0.25);
+                var acceptedLoudnessRange = currentWordContainer.StartRms + (totalAudioProgress * RecognitionParameters.WordEndingMajorPeakDecreaseThresholdFactor);
 
                 if (newAudioSampleContainer.Rms < acceptedLoudnessRange)
                 {
@@ -213,10 +213,10 @@ namespace VelroZa.Core.WordRecognition
                     var totalAudioProgress = currentWordContainer.HighestRms - currentWordContainer.StartRms;
                     // A dip below the halfway level, followed by a jump above 1.8 times that dip,
                     // means a new sound. This block is not added to the closing word.
-                    var lowerLoudnessRange = currentWordContainer.StartRms + (totalAudioProgress * 0.5);
+                    var lowerLoudnessRange = currentWordContainer.StartRms + (totalAudioProgress * RecognitionParameters.WordEndingMajorPeakDecreaseBeforeIncreasingThresholdFactor);
                     var isLowerLoudnessEndSearch = previousContainers.LastItem.Rms < lowerLoudnessRange;
 
-                    var presentNeededLoudnessThreshold = previousContainers.LastItem.Rms * 1.8;
+                    var presentNeededLoudnessThreshold = previousContainers.LastItem.Rms * RecognitionParameters.WordBeginningThresholdFactorFirstSampleAfterWordEnd;
                     var isEndDetectableWithCurrentLoudness = newAudioSampleContainer.Rms > presentNeededLoudnessThreshold;
 
                     if (isDebugEnabled) DebugService.LogWordContainerFound("PreviousContainer == Decreasing, current increasing");
