@@ -273,7 +273,7 @@ namespace PriteBex.Droid.Controls
             uncheckedView = FindViewById<View>(Resource.Id.mic_btn_unchecked);
             var uncheckedViewBackground = new GradientDrawable();
             uncheckedViewBackground.SetShape(ShapeType.Oval);
-            uncheckedViewBackground.SetColor((int)grayBackgroundColor);
+            uncheckedViewBackground.SetColor(grayBackgroundColor);
             var uncheckedViewBorderWidth = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 1, Resources.DisplayMetrics);
             uncheckedViewBackground.SetStroke(uncheckedViewBorderWidth, microphoneButtonUncheckedBorderColor);
             uncheckedView.Background = uncheckedViewBackground;
@@ -282,7 +282,7 @@ namespace PriteBex.Droid.Controls
             uncheckedOuterView = FindViewById<View>(Resource.Id.mic_btn_unchecked_outer);
             var uncheckedOuterViewBackground = new GradientDrawable();
             uncheckedOuterViewBackground.SetShape(ShapeType.Oval);
-            uncheckedOuterViewBackground.SetColor((int)microphoneButtonUncheckedBackgroundColor);
+            uncheckedOuterViewBackground.SetColor(microphoneButtonUncheckedBackgroundColor);
             var uncheckedOuterViewBorderWidth = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 1, Resources.DisplayMetrics);
             uncheckedOuterViewBackground.SetStroke(uncheckedOuterViewBorderWidth, microphoneButtonUncheckedOuterBorderColor);
             uncheckedOuterView.Background = uncheckedOuterViewBackground;
@@ -446,11 +446,9 @@ namespace PriteBex.Droid.Controls
             // Volume is read as a percentage of the maximum bar height. With a 200 px maximum and
             // Volume 35 the bar is 35 * 200 / 100 = 70 px; integer division truncates, and values
             // above 100 or below 0 are not clamped.
-            var percentScoreHeight = maxIndicatorViewHeight > 0
+            return maxIndicatorViewHeight > 0
                 ? score * maxIndicatorViewHeight / 100
                 : 0;
-
-            return percentScoreHeight;
         }
 
         private void SetLockedVisual()

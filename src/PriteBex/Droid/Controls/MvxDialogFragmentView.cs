@@ -274,8 +274,7 @@ namespace PriteBex.Droid.Controls
             // The caller cannot dismiss the dialog yet, so this flag makes OnStart close it
             // straight after it starts.
             this.mustBeDismissed = true;
-            var dialog = new AlertDialog.Builder(Activity).Create();
-            return dialog;
+            return new AlertDialog.Builder(Activity).Create();
         }
         
         /// <summary>
@@ -414,8 +413,7 @@ namespace PriteBex.Droid.Controls
             
             for (int i = 0; i < markdownParsedList.Count; i++)
             {
-                View markdowPartView = markdownParsedList[i];
-                markdownLayout.AddView(markdowPartView);
+                markdownLayout.AddView(markdownParsedList[i]);
             }
             
             // Collects every descendant of the placeholder. The first one becomes the hidden tap

@@ -68,9 +68,9 @@ namespace PriteBex.Droid.Controls
             var specMode = MeasureSpec.GetMode(heightMeasureSpec);
             if (specMode != MeasureSpecMode.Exactly)
             {
-                // Text is cast to string. The text is measured with a throwaway TextView that uses
-                // the same typeface and pixel size.
-                int measuredTextHeight = MeasureHeight((string)base.Text, widthMeasureSpec);
+                // The text is measured with a throwaway TextView that uses the same typeface and
+                // pixel size.
+                int measuredTextHeight = MeasureHeight(base.Text, widthMeasureSpec);
                 var height = measuredTextHeight - mAdditionalPadding;
                 height += this.PaddingTop + this.PaddingBottom;
 

@@ -185,7 +185,7 @@ namespace PriteBex.Droid.Helpers
             var scaleX = desiredWidth * screenScale / origWidth;
             var scaleY = desiredHeight * screenScale / origHeight;
 
-            return new Tuple<float, float>((float)scaleX, (float)scaleY);
+            return new Tuple<float, float>(scaleX, scaleY);
         }
     }
 }

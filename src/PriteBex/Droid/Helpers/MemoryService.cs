@@ -24,10 +24,9 @@ namespace PriteBex.Droid.Helpers
                 // Doubling avoids a division: a collection runs once more than half of MaxMemory
                 // is used, for example 33 MB of 64. These are Java heap figures, yet a managed
                 // GC.Collect is triggered.
-                var usagePercentage = allocatedMemory * 2;
-                var maxPercentage = maxMemory;
+                var doubledAllocatedMemory = allocatedMemory * 2;
 
-                if (usagePercentage > maxPercentage)
+                if (doubledAllocatedMemory > maxMemory)
                 {
                     GC.Collect();
                 }

@@ -1,5 +1,3 @@
-using Android.Content;
-
 using AndroidX.Fragment.App;
 
 using MvvmCross;
@@ -33,7 +31,7 @@ namespace PriteBex.Droid.Helpers
             if (fragment.BindingContext == null)
             {
                 fragment.BindingContext =
-                    new MvxAndroidBindingContext((Context)bindingFragment.Activity, new MvxSimpleLayoutInflaterHolder(bindingFragment.Activity.LayoutInflater), fragment.DataContext);
+                    new MvxAndroidBindingContext(bindingFragment.Activity, new MvxSimpleLayoutInflaterHolder(bindingFragment.Activity.LayoutInflater), fragment.DataContext);
             }
             else if (fragment.BindingContext is IMvxAndroidBindingContext androidBindingContext)
             {

@@ -10,9 +10,7 @@ namespace PriteBex.Droid.Helpers
     {
         public static string CreateTextViewFromRawResource(Activity activity, int textViewRawResource, string content)
         {
-            string tview = ReadRawResource(activity, textViewRawResource);
-
-            return AddContentToTextView(tview, content);
+            return AddContentToTextView(ReadRawResource(activity, textViewRawResource), content);
         }
 
         /// <summary>

@@ -17,9 +17,7 @@ namespace PriteBex.Droid.Helpers
                 return false;
 
             // Only the night bits of UiMode are compared; other UI mode flags are ignored.
-            bool isDark = (fragment.Resources.Configuration.UiMode & UiMode.NightMask) == UiMode.NightYes;
-
-            return isDark;
+            return (fragment.Resources.Configuration.UiMode & UiMode.NightMask) == UiMode.NightYes;
         }
 
         public static bool IsDarkTheme(this AppCompatActivity activity)
@@ -27,9 +25,7 @@ namespace PriteBex.Droid.Helpers
             if (activity?.Resources?.Configuration == null)
                 return false;
 
-            bool isDark = (activity.Resources.Configuration.UiMode & UiMode.NightMask) == UiMode.NightYes;
-
-            return isDark;
+            return (activity.Resources.Configuration.UiMode & UiMode.NightMask) == UiMode.NightYes;
         }
     }
 }

@@ -58,8 +58,7 @@ namespace PriteBex.Droid.Services
 
         public void Init()
         {
-            var appContext = Xamarin.Essentials.Platform.AppContext;
-            this.Init(appContext);
+            this.Init(Xamarin.Essentials.Platform.AppContext);
         }
 
         /// <summary>

@@ -21,9 +21,7 @@ namespace PriteBex.Droid.Services
                 var size = new Point();
                 activity.WindowManager.DefaultDisplay.GetSize(size);
                 var bitmap = BitmapFactory.DecodeResource(activity.Resources, Resource.Drawable.background);
-                var scaledBitmap = Bitmap.CreateScaledBitmap(bitmap, size.X, size.Y, true);
-
-                return scaledBitmap;
+                return Bitmap.CreateScaledBitmap(bitmap, size.X, size.Y, true);
             });
         }
 

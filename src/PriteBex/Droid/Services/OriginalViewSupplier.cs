@@ -275,8 +275,7 @@ namespace PriteBex.Droid.Services
             // bitmap. A zero-width source would make the ratio infinite.
             float ratio = ((float)screenWidth) / source.Width;
             int height = (int)(source.Height * ratio);
-            Bitmap scaledbitmap = Bitmap.CreateScaledBitmap(source, screenWidth, height, true);
-            return scaledbitmap;
+            return Bitmap.CreateScaledBitmap(source, screenWidth, height, true);
         }
     }
 }

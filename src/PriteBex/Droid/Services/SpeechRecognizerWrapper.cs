@@ -85,8 +85,7 @@ namespace PriteBex.Droid.Services
             }
             catch (Java.Lang.Exception pocketEx)
             {
-                string message = pocketEx.Message;
-                errorMessages.Add(message);
+                errorMessages.Add(pocketEx.Message);
 
                 // After a failure IsInitialized stays false, so GetNbest returns empty results
                 // instead of decoding.
@@ -94,8 +93,7 @@ namespace PriteBex.Droid.Services
             }
             catch (System.Exception ex)
             {
-                string message = ex.Message;
-                errorMessages.Add(message);
+                errorMessages.Add(ex.Message);
 
                 IsInitialized = false;
             }

@@ -101,9 +101,7 @@ namespace PriteBex.Droid.Services
         {
             // headerLevel indexes the resource id collection directly, so a level without an entry
             // throws.
-            var view = ResourceHelper.CreateTextViewFromRawResource(activity, Settings.HeaderLevelLayoutResourceIds[headerLevel], content);
-
-            return view;
+            return ResourceHelper.CreateTextViewFromRawResource(activity, Settings.HeaderLevelLayoutResourceIds[headerLevel], content);
         }
 
         /// <summary>
@@ -243,8 +241,7 @@ namespace PriteBex.Droid.Services
 
         public string GetThematicBreak()
         {
-            var view = ResourceHelper.ReadRawResource(activity, Settings.HorizontalRuleViewLayoutResourceId, true);
-            return view;
+            return ResourceHelper.ReadRawResource(activity, Settings.HorizontalRuleViewLayoutResourceId, true);
         }
 
         /// <summary>

@@ -61,8 +61,7 @@ namespace PriteBex.Droid.Views
                 SetTheme(Resource.Style.AppThemeDetail_Night);
             }
             
-            Window window = Window;
-            window?.SetSystemBar(Color.Argb(255, 0, 0, 0));
+            Window?.SetSystemBar(Color.Argb(255, 0, 0, 0));
             
             DebugService.WriteDebugMemmory();
             SetContentView(Resource.Layout.fragment_mood_details);
@@ -94,8 +93,7 @@ namespace PriteBex.Droid.Views
         
         private bool IsDarkModeEnabled()
         {
-            bool isDarkModeEnabled = this.IsDarkTheme();
-            return isDarkModeEnabled;
+            return this.IsDarkTheme();
         }
 
         protected override void OnSaveInstanceState(Bundle outState)

@@ -85,8 +85,7 @@ namespace PriteBex.Droid.Views
             SetContentView(Resource.Layout.MoodOverviewView);
 
             // Status bar is forced to opaque black regardless of the selected theme.
-            var windowsToSetDarkStatusBar = this.Window;
-            windowsToSetDarkStatusBar?.SetSystemBar(Color.Argb(255, 0, 0, 0));
+            this.Window?.SetSystemBar(Color.Argb(255, 0, 0, 0));
 
             // Buttons
             micActiveColor = new Color(ContextCompat.GetColor(this, Resource.Color.mic_active));
@@ -883,7 +882,7 @@ namespace PriteBex.Droid.Views
                 bool isCoachMessageWarning = OverviewViewModel != null && OverviewViewModel.IsCoachMessageWarning;
 
                 var backColor = isCoachMessageWarning ? new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.warning)) : new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.coach_card));
-                this.coachMessageView.SetCardBackgroundColor((int)backColor);
+                this.coachMessageView.SetCardBackgroundColor(backColor);
 
                 var textColor = isCoachMessageWarning ? new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.coach_message_warning_text)) : new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.coach_message_text));
                 this.coachMessageTextView.SetTextColor(textColor);

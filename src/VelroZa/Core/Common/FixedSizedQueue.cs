@@ -67,8 +67,7 @@ namespace VelroZa.Core.Common
             lock (syncRoot)
             {
                 // Snapshots under the lock so the caller can iterate without holding it.
-                var copyOfQueueData = queue.ToArray();
-                return new Queue<T>(copyOfQueueData);
+                return new Queue<T>(queue.ToArray());
             }
         }
 

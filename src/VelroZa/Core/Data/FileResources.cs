@@ -58,8 +58,7 @@ namespace VelroZa.Core.Data
         {
             var resourcePath = assemblyNameSpace + "." + ModelResourcesNamespacePath + "." + sourceModelResourceName;
             // Returns null when no resource has this name.
-            var stream = assembly.GetManifestResourceStream(resourcePath);
-            return stream;
+            return assembly.GetManifestResourceStream(resourcePath);
         }
 
         private string GetFullTextResourceName(string filename, string languageCode)
@@ -71,9 +70,7 @@ namespace VelroZa.Core.Data
                 return null;
             }
 
-            var fullResourceName = assemblyNameSpace + "." + this.TextResourcesNamespacePath + "." + languageCode + "." + filename;
-
-            return fullResourceName;
+            return assemblyNameSpace + "." + this.TextResourcesNamespacePath + "." + languageCode + "." + filename;
         }
 
         private string TryReadEmbeddedFileAsync(string fileName)
@@ -114,8 +111,7 @@ namespace VelroZa.Core.Data
         {
             var resourceNames = this.GetResourceNames();
             string resource = GetFullTextResourceName(filename, languageCode);
-            var result = resourceNames.Contains(resource);
-            return result;
+            return resourceNames.Contains(resource);
         }
 
         /// <summary>

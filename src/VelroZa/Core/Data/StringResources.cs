@@ -47,10 +47,8 @@ namespace VelroZa.Core.Data
 
             }
 
-            // Throws if lc is still null because GetLanguageCode threw; the result is lower case
-            // despite the variable name.
-            var upperLc = lc.ToLower();
-            return upperLc;
+            // Throws if lc is still null because GetLanguageCode threw.
+            return lc.ToLower();
         }
 
         public static string GetLanguageCode()
@@ -349,50 +347,35 @@ namespace VelroZa.Core.Data
                 // Small resources go first because the writes below need values to be non-null.
                 Values.LoadSmallResourceValues(LoadedLanguageCode);
 
-                var trialMessageAndDisclaimer = FileResources.Value.GetTextResourceFromFile("hungry.whattodo.md", LoadedLanguageCode);
-                Values["Mood.Hungry.Solution"] = trialMessageAndDisclaimer;
+                Values["Mood.Hungry.Solution"] = FileResources.Value.GetTextResourceFromFile("hungry.whattodo.md", LoadedLanguageCode);
 
-                var coachMessage = FileResources.Value.GetTextResourceFromFile("windy.whattodo.md", LoadedLanguageCode);
-                Values["Mood.Windy.Solution"] = coachMessage;
+                Values["Mood.Windy.Solution"] = FileResources.Value.GetTextResourceFromFile("windy.whattodo.md", LoadedLanguageCode);
 
-                var potentialDamageMessage = FileResources.Value.GetTextResourceFromFile("burpy.whattodo.md", LoadedLanguageCode);
-                Values["Mood.Burpy.Solution"] = potentialDamageMessage;
+                Values["Mood.Burpy.Solution"] = FileResources.Value.GetTextResourceFromFile("burpy.whattodo.md", LoadedLanguageCode);
 
-                var discardMessage = FileResources.Value.GetTextResourceFromFile("sleepy.whattodo.md", LoadedLanguageCode);
-                Values["Mood.Sleepy.Solution"] = discardMessage;
+                Values["Mood.Sleepy.Solution"] = FileResources.Value.GetTextResourceFromFile("sleepy.whattodo.md", LoadedLanguageCode);
 
-                var discardMessage2 = FileResources.Value.GetTextResourceFromFile("irritated.whattodo.md", LoadedLanguageCode);
-                Values["Mood.Irritated.Solution"] = discardMessage2;
+                Values["Mood.Irritated.Solution"] = FileResources.Value.GetTextResourceFromFile("irritated.whattodo.md", LoadedLanguageCode);
 
-                var upgradeMessage = FileResources.Value.GetTextResourceFromFile("hungry.howtorecognize.md", LoadedLanguageCode);
-                Values["Mood.Hungry.Recognition"] = upgradeMessage;
+                Values["Mood.Hungry.Recognition"] = FileResources.Value.GetTextResourceFromFile("hungry.howtorecognize.md", LoadedLanguageCode);
 
-                var upgradeResultMessage = FileResources.Value.GetTextResourceFromFile("windy.howtorecognize.md", LoadedLanguageCode);
-                Values["Mood.Windy.Recognition"] = upgradeResultMessage;
+                Values["Mood.Windy.Recognition"] = FileResources.Value.GetTextResourceFromFile("windy.howtorecognize.md", LoadedLanguageCode);
 
-                var upgradeNotPerformedMessage = FileResources.Value.GetTextResourceFromFile("burpy.howtorecognize.md", LoadedLanguageCode);
-                Values["Mood.Burpy.Recognition"] = upgradeNotPerformedMessage;
+                Values["Mood.Burpy.Recognition"] = FileResources.Value.GetTextResourceFromFile("burpy.howtorecognize.md", LoadedLanguageCode);
 
-                var upgradeDoneMessage = FileResources.Value.GetTextResourceFromFile("sleepy.howtorecognize.md", LoadedLanguageCode);
-                Values["Mood.Sleepy.Recognition"] = upgradeDoneMessage;
+                Values["Mood.Sleepy.Recognition"] = FileResources.Value.GetTextResourceFromFile("sleepy.howtorecognize.md", LoadedLanguageCode);
 
-                var upgradeDoneMessage2 = FileResources.Value.GetTextResourceFromFile("irritated.howtorecognize.md", LoadedLanguageCode);
-                Values["Mood.Irritated.Recognition"] = upgradeDoneMessage2;
+                Values["Mood.Irritated.Recognition"] = FileResources.Value.GetTextResourceFromFile("irritated.howtorecognize.md", LoadedLanguageCode);
 
-                var productPackagesHelp = FileResources.Value.GetTextResourceFromFile("hungry.howtoprevent.md", LoadedLanguageCode);
-                Values["Mood.Hungry.Prevention"] = productPackagesHelp;
+                Values["Mood.Hungry.Prevention"] = FileResources.Value.GetTextResourceFromFile("hungry.howtoprevent.md", LoadedLanguageCode);
 
-                var whatToTrainHelp = FileResources.Value.GetTextResourceFromFile("windy.howtoprevent.md", LoadedLanguageCode);
-                Values["Mood.Windy.Prevention"] = whatToTrainHelp;
+                Values["Mood.Windy.Prevention"] = FileResources.Value.GetTextResourceFromFile("windy.howtoprevent.md", LoadedLanguageCode);
 
-                var whatNotToTrainHelp = FileResources.Value.GetTextResourceFromFile("burpy.howtoprevent.md", LoadedLanguageCode);
-                Values["Mood.Burpy.Prevention"] = whatNotToTrainHelp;
+                Values["Mood.Burpy.Prevention"] = FileResources.Value.GetTextResourceFromFile("burpy.howtoprevent.md", LoadedLanguageCode);
 
-                var exercisesHelp = FileResources.Value.GetTextResourceFromFile("sleepy.howtoprevent.md", LoadedLanguageCode);
-                Values["Mood.Sleepy.Prevention"] = exercisesHelp;
+                Values["Mood.Sleepy.Prevention"] = FileResources.Value.GetTextResourceFromFile("sleepy.howtoprevent.md", LoadedLanguageCode);
 
-                var exercisesHelp2 = FileResources.Value.GetTextResourceFromFile("irritated.howtoprevent.md", LoadedLanguageCode);
-                Values["Mood.Irritated.Prevention"] = exercisesHelp2;
+                Values["Mood.Irritated.Prevention"] = FileResources.Value.GetTextResourceFromFile("irritated.howtoprevent.md", LoadedLanguageCode);
 
                 Values["Mood.Hungry.Tooltip"] = FileResources.Value.GetTextResourceFromFile("hungry.tooltip.md", LoadedLanguageCode);
                 Values["Mood.Windy.Tooltip"] = FileResources.Value.GetTextResourceFromFile("windy.tooltip.md", LoadedLanguageCode);

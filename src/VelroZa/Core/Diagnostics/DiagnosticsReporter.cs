@@ -95,8 +95,7 @@ namespace VelroZa.Core.Diagnostics
 
             lock (syncLock)
             {
-                var count = moodLikelyhoodContainers.Count();
-                if (count == 0)
+                if (moodLikelyhoodContainers.Count() == 0)
                 {
                     // An empty queue stops the timer; the next Report starts it again.
                     StopSyncing();
@@ -107,8 +106,7 @@ namespace VelroZa.Core.Diagnostics
 
             // The item is only peeked, not removed, so a failed send leaves it at the front to be
             // retried on a later tick.
-            var peek = moodLikelyhoodContainers.Peek();
-            await TrySendMoodContainerAsync(peek);
+            await TrySendMoodContainerAsync(moodLikelyhoodContainers.Peek());
 
             isRunningHeartBeat = false;
         }

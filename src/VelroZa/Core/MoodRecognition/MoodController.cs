@@ -123,7 +123,7 @@ namespace VelroZa.Core.MoodRecognition
 
                 // Half of the winning score, at least 1, is taken from every mood; e.g. a winning
                 // score of 50 gives 25, so a mood scoring 10 loses 15 while the winner gains 25.
-                int baseValue = (int)Math.Max(2, scoreHighestMood) / 2;
+                int baseValue = Math.Max(2, scoreHighestMood) / 2;
 
                 foreach (KeyValuePair<Mood, int> entry in container.Likelyhoods)
                 {
@@ -138,7 +138,7 @@ namespace VelroZa.Core.MoodRecognition
                         score = TakeLoudnessMultiplierIntoAccount(score, container.Word.MultiplierRecommendedForHypothesizing);
                     }
 
-                    int baseScore = (int)currentMoodValues[mood];
+                    int baseScore = currentMoodValues[mood];
                     // May be negative or above 100; SetMoodScore clamps it to 0..100.
                     int calculatedScore = baseScore + score - baseValue;
 
@@ -217,9 +217,7 @@ namespace VelroZa.Core.MoodRecognition
         {
             MoodLikelyhoodContainer[] currentContainers = currentLikelyhoodContainers.ToArray();
 
-            IEnumerable<MoodLikelyhoodContainer> containersArray = currentContainers.Where(con => con.CreatedAt > DateTime.Now - RecognitionParameters.MaximumValidMoodTimespan);
-
-            return containersArray.ToArray();
+            return currentContainers.Where(con => con.CreatedAt > DateTime.Now - RecognitionParameters.MaximumValidMoodTimespan).ToArray();
         }
 
         private int DetermineValueOfScoreByMood(Mood mood, int score)

@@ -80,7 +80,7 @@ namespace VelroZa.Core.RawAudio
                 // up to center/2 above. Example: 1000 Hz is about 1000 mel, giving center 100 and
                 // bins 50 to 149. The signal needs at least end entries.
                 center = (int)Math.Round(mel(melWorkingFrequencies[i]) / 10);
-                start = center - (int)Math.Floor((double)(center / 2));
+                start = center - center / 2;
                 end = center + (center / 2);
 
                 for (int k = start; k < end; k++)
@@ -109,7 +109,7 @@ namespace VelroZa.Core.RawAudio
         {
 
             //Calculating the value of the Mel function
-            return 2595 * (double)Math.Log10(1 + value / 700);
+            return 2595 * Math.Log10(1 + value / 700);
         }
 
         
@@ -117,7 +117,7 @@ namespace VelroZa.Core.RawAudio
         {
 
             //Calculating the value of the inverse Mel function
-            return 700 * ((double)Math.Pow(10, value / 2595) - 1);
+            return 700 * (Math.Pow(10, value / 2595) - 1);
         }
 
 

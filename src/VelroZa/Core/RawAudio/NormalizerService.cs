@@ -58,8 +58,7 @@ namespace VelroZa.Core.RawAudio
         public static float CalculateHighestPosibleMultiplier(short audioBufferSample)
         {
             // 32768 is `1 << 15`. Do not let overflow happen.
-            var multiplier = (float)short.MaxValue / audioBufferSample;
-            return multiplier;
+            return (float)short.MaxValue / audioBufferSample;
         }
     }
 }

@@ -17,9 +17,7 @@ namespace VelroZa.Core.RawAudio
 
         public static double GetDecibelByUsingRms(byte[] audioBuffer)
         {
-            var rms = GetRms(audioBuffer);
-            var decibel = ConvertRmsToDecibel(rms);
-            return decibel;
+            return ConvertRmsToDecibel(GetRms(audioBuffer));
         }
 
         public static double GetPeakDecibel(byte[] audioBuffer)
@@ -34,7 +32,7 @@ namespace VelroZa.Core.RawAudio
 
         public static double GetRms(byte[] audioBuffer)
         {
-            var amplitudeSum = (double)0;
+            var amplitudeSum = 0d;
 
             // A trailing odd byte is skipped, and the integer Length / 2 below matches that count.
             // An empty buffer gives 0/0, which is NaN.
@@ -49,13 +47,12 @@ namespace VelroZa.Core.RawAudio
             }
 
             // Example: a full-scale square wave gives rms 1, which is 0 dB.
-            var rms = Math.Sqrt(amplitudeSum / (audioBuffer.Length / 2));
-            return rms;
+            return Math.Sqrt(amplitudeSum / (audioBuffer.Length / 2));
         }
 
         public static double GetRms(short[] audioBuffer)
         {
-            var amplitudeSum = (double)0;
+            var amplitudeSum = 0d;
 
             for (var i = 0; i < audioBuffer.Length; i++)
             {
@@ -67,8 +64,7 @@ namespace VelroZa.Core.RawAudio
                 amplitudeSum += sampleRms * sampleRms;
             }
 
-            var rms = Math.Sqrt(amplitudeSum / audioBuffer.Length);
-            return rms;
+            return Math.Sqrt(amplitudeSum / audioBuffer.Length);
         }
 
         /// <summary>
@@ -120,9 +116,7 @@ namespace VelroZa.Core.RawAudio
 
             // Example: rms 0.5 gives about -6.02 dB, and rms 1 gives 0 dB. Silence is floored at
             // -96 dB.
-            var decibel = 20 * Math.Log10(rms);
-
-            return decibel;
+            return 20 * Math.Log10(rms);
         }
 
         public static double ConvertDecibelToRms(double decibel)
@@ -134,9 +128,7 @@ namespace VelroZa.Core.RawAudio
             }
 
 
-            double rms = Math.Pow(10, decibel / 20);
-
-            return rms;
+            return Math.Pow(10, decibel / 20);
         }
 
         /// <summary>
@@ -144,15 +136,13 @@ namespace VelroZa.Core.RawAudio
         /// </summary>
         public static double ConvertRmsToSingleAmplitude(double rms)
         {
-            double amplitude = rms * rms * SampleService.HighestPosibleAbsoluteAmplitude;
-            return amplitude;
+            return rms * rms * SampleService.HighestPosibleAbsoluteAmplitude;
         }
 
         public static double ConvertSingleAmplitudeToRms(double amplitude)
         {
             double xNormalized = amplitude / SampleService.HighestPosibleAbsoluteAmplitude;
-            double rms = Math.Sqrt(xNormalized);
-            return rms;
+            return Math.Sqrt(xNormalized);
         }
     }
 }

@@ -173,10 +173,7 @@ namespace VelroZa.Core.Services
         {
             await App.EnsurePeripheralsAreInitializedAsync();
 
-            // moodData is not read afterwards; typedMood supplies the icon and name.
             MoodData moodData = MoodDataRepository.Instance[mood];
-
-            MoodData typedMood = MoodDataRepository.Instance[mood];
             // A resource key "Mood.<mood>.Tooltip" must exist for every Mood value shown here.
             string message = StringResources.Values[$"Mood.{mood}.Tooltip"];
 
@@ -184,7 +181,7 @@ namespace VelroZa.Core.Services
             // named "Calm" yields "![w30](x.svg \"Calm\")" followed by two newlines and the
             // tooltip text on Android.
             int width = DeviceInfo.Platform == DevicePlatform.iOS ? 15 : 30;
-            message = $"![w{width}]({typedMood.IconSvgFilename} \"{typedMood.Name}\") {Environment.NewLine}{Environment.NewLine}{message}";
+            message = $"![w{width}]({moodData.IconSvgFilename} \"{moodData.Name}\") {Environment.NewLine}{Environment.NewLine}{message}";
 
             var viewModel = new InformationOverlayViewModel(message)
             {

@@ -68,19 +68,17 @@ namespace VelroZa.Core.Services
             if (userSettings.DoNotAskForRatingAgain || userSettings.HasAppRatePageEverBeenOpened || userSettings.UserNotLikedApp)
                 return false;
 
-            var showRateRequestAfterAppStart = ShowRateRequestAtAppStartCount;
-            var showRateRequestInterval = ShowRateRequestInterval;
             var lastStartCountWhenDetailPageAskedReview = userSettings.LastStartCountWhenDetailPageAskedReview;
 
             var appAsPurchasedStartCounter = userSettings.AppAsPurchasedStartCounter;
-            if (appAsPurchasedStartCounter < showRateRequestAfterAppStart)
+            if (appAsPurchasedStartCounter < ShowRateRequestAtAppStartCount)
             {
                 return false;
             }
 
             // Example: if the last ask was at start 5, the next is allowed at start 9, because 9 -
             // 5 = 4 is not below 4.
-            if (userSettings.HasAppRateQuestionEverBeenAsked && appAsPurchasedStartCounter - lastStartCountWhenDetailPageAskedReview < showRateRequestInterval)
+            if (userSettings.HasAppRateQuestionEverBeenAsked && appAsPurchasedStartCounter - lastStartCountWhenDetailPageAskedReview < ShowRateRequestInterval)
             {
                 return false;
             }

@@ -352,8 +352,7 @@ namespace VelroZa.Core.ViewModels
                 userSettings.AppAsPurchasedStartCounter++;
             }
             var manifestService =  Mvx.IoCProvider.Resolve<IManifestService>();
-            var currentVersion = manifestService.GetAppVersion();
-            userSettings.PreviousAppVersion = currentVersion;
+            userSettings.PreviousAppVersion = manifestService.GetAppVersion();
         }
 
         public override void Start()

@@ -79,8 +79,7 @@ namespace VelroZa.Core.WordRecognition
 
         private void OnWordRecognized(object sender, WordContainerEventArgs e)
         {
-            var word = e.WordContainer;
-            wordHypothesizer.Enqueue(word);
+            wordHypothesizer.Enqueue(e.WordContainer);
         }
 
         private void WordRecognizerRmsUpdated(object sender, double e)

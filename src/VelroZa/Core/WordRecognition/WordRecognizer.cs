@@ -142,9 +142,7 @@ namespace VelroZa.Core.WordRecognition
                 return false;
             }
 
-            var isNewAudio = newAudioSampleContainer.Rms > (relativeAudioSampleContainer.Rms * RecognitionParameters.WordBeginningThresholdFactor);
-
-            return isNewAudio;
+            return newAudioSampleContainer.Rms > (relativeAudioSampleContainer.Rms * RecognitionParameters.WordBeginningThresholdFactor);
         }
 
         /// <summary>
