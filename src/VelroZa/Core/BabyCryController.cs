@@ -109,9 +109,9 @@ namespace VelroZa.Core
             OnCryRecognized(e);
         }
 
-        private void OnCryRecognized(MoodLikelyhoodContainer mood)
+        private void OnCryRecognized(MoodLikelyhoodContainer container)
         {
-            CryRecognized?.Invoke(this, mood);
+            CryRecognized?.Invoke(this, container);
         }
 
         private void OnMoodsChanged(object sender, Dictionary<Mood, int> e)

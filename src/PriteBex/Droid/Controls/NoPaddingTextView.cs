@@ -43,10 +43,10 @@ namespace PriteBex.Droid.Controls
             var parent = base.Parent as RelativeLayout;
 
             // The parent's height, so the offset does not depend on where the parent sits.
-            int viewBottom = parent.Height;
+            int parentHeight = parent.Height;
 
-            int textSize = this.Height;
-            int difference = viewBottom - textSize;
+            int viewHeight = this.Height;
+            int difference = parentHeight - viewHeight;
             // For example, a parent height of 120 and a view height of 80 give a difference of 40,
             // so the text is drawn 20 pixels higher.
             int translationY = -difference / 2;

@@ -353,17 +353,17 @@ namespace PriteBex.Droid.Controls
             // The shadow color is passed as the border color of the icon circle.
             SetIconBackground(imageBarBackgroundView, backgroundColor, shadowColor, borderThickness);
 
-            var shadowColor4 = new Color(ContextCompat.GetColor(context, Resource.Color.shadowOpacity40));
-            SetIconShadow(imageBarBackgroundShadowView, shadowColor4);
+            var shadowOpacity40Color = new Color(ContextCompat.GetColor(context, Resource.Color.shadowOpacity40));
+            SetIconShadow(imageBarBackgroundShadowView, shadowOpacity40Color);
 
             // Outer shadow.
-            var innerShadowGradientDrawable = new GradientDrawable();
-            innerShadowGradientDrawable.SetShape(ShapeType.Oval);
-            innerShadowGradientDrawable.SetColor(backgroundGreyColor);
+            var outerShadowGradientDrawable = new GradientDrawable();
+            outerShadowGradientDrawable.SetShape(ShapeType.Oval);
+            outerShadowGradientDrawable.SetColor(backgroundGreyColor);
             var strokeWidth = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 1, Resources.DisplayMetrics);
-            innerShadowGradientDrawable.SetStroke(strokeWidth, borderColor);
+            outerShadowGradientDrawable.SetStroke(strokeWidth, borderColor);
 
-            imageBarBackgroundOuterShadowView.Background = innerShadowGradientDrawable;
+            imageBarBackgroundOuterShadowView.Background = outerShadowGradientDrawable;
         }
 
         private void SetSizedData()

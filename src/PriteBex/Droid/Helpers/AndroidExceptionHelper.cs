@@ -73,8 +73,8 @@ namespace PriteBex.Droid.Helpers
                 // separator.
                 message = message.TrimEnd(global::System.Environment.NewLine.ToCharArray());
 
-                var messageWithoutFirstLine = firstLineEnd + global::System.Environment.NewLine.Length;
-                originalMessage = originalMessage.Substring(messageWithoutFirstLine, originalMessage.Length - messageWithoutFirstLine);
+                var secondLineStart = firstLineEnd + global::System.Environment.NewLine.Length;
+                originalMessage = originalMessage.Substring(secondLineStart, originalMessage.Length - secondLineStart);
             }
 
             // NOTE: split twice
@@ -116,8 +116,8 @@ namespace PriteBex.Droid.Helpers
                 }
 
                 // An IL offset is preferred; frames without one use the native offset.
-                var ilOffset = !string.IsNullOrEmpty(m.Groups["IL"].Value);
-                var methodOffsetMatch = ilOffset ? "IL" : "NativeOffset";
+                var hasIlOffset = !string.IsNullOrEmpty(m.Groups["IL"].Value);
+                var methodOffsetMatch = hasIlOffset ? "IL" : "NativeOffset";
 
                 int methodOffset;
                 // A non-hex or too-long offset becomes 0.

@@ -39,14 +39,14 @@ namespace PriteBex.Droid.Helpers
 
                     // A MissingMethodException gets its message, source, target and stack written
                     // to the system log before the exception is rethrown.
-                    if (ex is MissingMethodException er2)
+                    if (ex is MissingMethodException missingMethodException)
                     {
 
                         Log.WriteLine(LogPriority.Error, "PriteBex", "++++++++++++++++ MissingMethodException ++++++++++++++++");
-                        Log.WriteLine(LogPriority.Error, "PriteBex", "Message: " + er2.Message);
-                        Log.WriteLine(LogPriority.Error, "PriteBex", "Source: " + er2.Source);
-                        Log.WriteLine(LogPriority.Error, "PriteBex", $"TargetSite: {er2.TargetSite}");
-                        Log.WriteLine(LogPriority.Error, "PriteBex", "Stack: " + er2.StackTrace);
+                        Log.WriteLine(LogPriority.Error, "PriteBex", "Message: " + missingMethodException.Message);
+                        Log.WriteLine(LogPriority.Error, "PriteBex", "Source: " + missingMethodException.Source);
+                        Log.WriteLine(LogPriority.Error, "PriteBex", $"TargetSite: {missingMethodException.TargetSite}");
+                        Log.WriteLine(LogPriority.Error, "PriteBex", "Stack: " + missingMethodException.StackTrace);
                         Log.WriteLine(LogPriority.Error, "PriteBex", "++++++++++++++++ MissingMethodException ++++++++++++++++");
                     }
 

@@ -10,7 +10,7 @@ namespace PriteBex.Droid.Helpers
 {
     internal static class Tester
     {
-        private static int tstCntr = 0;
+        private static int testRunCount = 0;
 
         /// <summary>
         /// Reads the whole asset into memory. The first call uses a multiplier of 1; later calls
@@ -18,7 +18,7 @@ namespace PriteBex.Droid.Helpers
         /// </summary>
         public static void TestRawFile(Context context)
         {
-            tstCntr++;
+            testRunCount++;
             var someBuffer = new byte[16 * 1024];
             byte[] raw;
             using (var inputstream = context.Assets.Open(@"Audio/UsedByTraining/h5.raw"))
@@ -32,7 +32,7 @@ namespace PriteBex.Droid.Helpers
                 raw = ms.ToArray();
             }
             var normalizeTo = 1f;
-            if (tstCntr > 1)
+            if (testRunCount > 1)
             {
                 normalizeTo = NormalizerService.CalculateHighestPosibleMultiplier(raw);
             }

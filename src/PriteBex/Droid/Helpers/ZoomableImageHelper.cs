@@ -168,7 +168,7 @@ namespace PriteBex.Droid.Helpers
             // symmetric.
             initialImageAnimator.SetDuration(container.ShortAnimationDuration);
             initialImageAnimator.SetInterpolator(new DecelerateInterpolator());
-            initialImageAnimator.AddListener(new ZoomOutAnimatorListenerAdapter(container));
+            initialImageAnimator.AddListener(new ZoomInAnimatorListenerAdapter(container));
 
             initialImageAnimator.Start();
             // Stored so a click mid-animation can cancel it before starting the reverse.
@@ -188,20 +188,20 @@ namespace PriteBex.Droid.Helpers
                 // CurrentAnimator before the new one is stored.
                 container.CurrentAnimator?.Cancel();
 
-                var zoomInAnimator = new AnimatorSet();
+                var zoomOutAnimator = new AnimatorSet();
                 // Single-value animators start from the current state, so the reverse works even
                 // from a half-finished zoom.
-                zoomInAnimator.Play(ObjectAnimator.OfFloat(expandedImageView, ImageView.X, startBounds.Left))
+                zoomOutAnimator.Play(ObjectAnimator.OfFloat(expandedImageView, ImageView.X, startBounds.Left))
                     .With(ObjectAnimator.OfFloat(expandedImageView, ImageView.Y, startBounds.Top))
                     .With(ObjectAnimator.OfFloat(expandedImageView, "ScaleX", startScaleFinal))
                     .With(ObjectAnimator.OfFloat(expandedImageView, "ScaleY", startScaleFinal))
                     .With(ObjectAnimator.OfFloat(imageBackground, "Alpha", 0f));
-                zoomInAnimator.SetDuration(container.ShortAnimationDuration);
-                zoomInAnimator.SetInterpolator(new DecelerateInterpolator());
-                zoomInAnimator.AddListener(new ZoomInAnimatorListenerAdapter(container));
+                zoomOutAnimator.SetDuration(container.ShortAnimationDuration);
+                zoomOutAnimator.SetInterpolator(new DecelerateInterpolator());
+                zoomOutAnimator.AddListener(new ZoomOutAnimatorListenerAdapter(container));
 
-                zoomInAnimator.Start();
-                container.CurrentAnimator = zoomInAnimator;
+                zoomOutAnimator.Start();
+                container.CurrentAnimator = zoomOutAnimator;
             };
             expandedImageView.Click += container.ZoomOutClick;
         }
@@ -209,10 +209,10 @@ namespace PriteBex.Droid.Helpers
         /// <summary>
         /// Only forgets the animator; the expanded view stays shown after zooming in.
         /// </summary>
-        public class ZoomOutAnimatorListenerAdapter : AnimatorListenerAdapter
+        public class ZoomInAnimatorListenerAdapter : AnimatorListenerAdapter
         {
             readonly AnimationContainer container;
-            public ZoomOutAnimatorListenerAdapter(AnimationContainer container)
+            public ZoomInAnimatorListenerAdapter(AnimationContainer container)
             {
                 this.container = container;
             }
@@ -228,10 +228,10 @@ namespace PriteBex.Droid.Helpers
             }
         }
 
-        public class ZoomInAnimatorListenerAdapter : AnimatorListenerAdapter
+        public class ZoomOutAnimatorListenerAdapter : AnimatorListenerAdapter
         {
             readonly AnimationContainer container;
-            public ZoomInAnimatorListenerAdapter(AnimationContainer container)
+            public ZoomOutAnimatorListenerAdapter(AnimationContainer container)
             {
                 this.container = container;
             }

@@ -151,13 +151,13 @@ namespace PriteBex.Droid.Services
 
             try
             {
-                Java.Lang.Runtime info = Java.Lang.Runtime.GetRuntime();
-                totalMB = (long)(info.TotalMemory() / MBratio);
-                freeMB = info.FreeMemory() / 1048576L;
+                Java.Lang.Runtime runtime = Java.Lang.Runtime.GetRuntime();
+                totalMB = (long)(runtime.TotalMemory() / MBratio);
+                freeMB = runtime.FreeMemory() / 1048576L;
                 // Used is total minus free, and available heap is max minus used, e.g. max 256,
                 // total 64, free 16 gives used 48 and available 208.
                 usedMB = totalMB - freeMB;
-                maxHeapMB = info.MaxMemory() / 1048576L;
+                maxHeapMB = runtime.MaxMemory() / 1048576L;
                 availableHeap = maxHeapMB - usedMB;
 
             }

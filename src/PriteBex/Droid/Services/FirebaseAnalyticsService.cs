@@ -90,18 +90,18 @@ namespace PriteBex.Droid.Services
             // exception; for others a null is passed on and is replaced with "Unknown".
             Exception exceptionToTrace = null;
             var exceptionMode = "UnhandledException";
-            if (exceptionArgs is UnhandledExceptionEventArgs unhException)
+            if (exceptionArgs is UnhandledExceptionEventArgs unhandledArgs)
             {
                 exceptionMode = "UnhandledException";
-                if (unhException.ExceptionObject is Exception error)
+                if (unhandledArgs.ExceptionObject is Exception error)
                 {
                     exceptionToTrace = error;
                 }
             }
-            else if (exceptionArgs is System.Threading.Tasks.UnobservedTaskExceptionEventArgs observedArgs)
+            else if (exceptionArgs is System.Threading.Tasks.UnobservedTaskExceptionEventArgs unobservedArgs)
             {
                 exceptionMode = "UnobservedTaskException";
-                if (observedArgs.Exception is Exception error)
+                if (unobservedArgs.Exception is Exception error)
                 {
                     exceptionToTrace = error;
                 }

@@ -157,14 +157,14 @@ namespace PriteBex.Droid.Services
         /// Treats the app as installed when the package manager finds the package, and as not
         /// installed when the lookup throws. With no top activity it answers false.
         /// </summary>
-        private bool CheckAppIsInstalled(string uri)
+        private bool CheckAppIsInstalled(string packageName)
         {
             var baseActivity = AndroidApp.GetTopActivity();
 
             if (baseActivity == null) return false;
             try
             {
-                baseActivity.PackageManager.GetPackageInfo(uri, Android.Content.PM.PackageInfoFlags.Activities);
+                baseActivity.PackageManager.GetPackageInfo(packageName, Android.Content.PM.PackageInfoFlags.Activities);
                 return true;
             }
             catch

@@ -58,7 +58,7 @@ namespace PriteBex.Droid.Services
             if (IsInitialized)
                 return;
 
-            string cmd = "babycrydictionary";
+            string grammarSearchName = "babycrydictionary";
             var errorMessages = new List<string>();
 
             try
@@ -76,10 +76,10 @@ namespace PriteBex.Droid.Services
                      .SetFloat("-lw", 1.0)
                      .SetAcousticModel(baseDir)
                      .SetDictionary(dictFile).Recognizer;
-                // Registers the JSGF grammar under the name in cmd and makes it the active search,
-                // so decoding matches only that grammar.
-                recognizer.AddGrammarSearch(cmd, grammarFile);
-                recognizer.Decoder.Search = cmd;
+                // Registers the JSGF grammar under grammarSearchName and makes it the active search, so
+                // decoding matches only that grammar.
+                recognizer.AddGrammarSearch(grammarSearchName, grammarFile);
+                recognizer.Decoder.Search = grammarSearchName;
 
                 IsInitialized = true;
             }
@@ -211,8 +211,8 @@ namespace PriteBex.Droid.Services
         string GetDestinationAbsoluteFolderPath()
         {
             // The app's personal folder, used as the root for the model files.
-            var sdCard = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            return System.IO.Path.Combine(sdCard, SphinxDestinationFolder);
+            var personalFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            return System.IO.Path.Combine(personalFolder, SphinxDestinationFolder);
         }
 
         // ReSharper disable once UnusedMember.Local

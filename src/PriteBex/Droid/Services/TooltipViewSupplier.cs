@@ -28,9 +28,9 @@ namespace PriteBex.Droid.Services
 
 		public override View GetImageView(string url, string subscription, string imageId)
 		{
-			var v = Settings.ImageViewLayoutResourceId > 0 ? Activity.LayoutInflater.Inflate(Settings.ImageViewLayoutResourceId, null) : new ImageView(Activity) { LayoutParameters = DefaultLayout, Id = Resource.Id.ImageView };
+			var view = Settings.ImageViewLayoutResourceId > 0 ? Activity.LayoutInflater.Inflate(Settings.ImageViewLayoutResourceId, null) : new ImageView(Activity) { LayoutParameters = DefaultLayout, Id = Resource.Id.ImageView };
 
-			var imageView = v.FindViewById<ImageView>(Resource.Id.ImageView);
+			var imageView = view.FindViewById<ImageView>(Resource.Id.ImageView);
 
 			// Names ending in ".svg" go through the vector drawable path and all others load from
 			// assets. The check is case-sensitive, so ".SVG" takes the asset path.
@@ -45,35 +45,35 @@ namespace PriteBex.Droid.Services
 
 			imageView.Tag = imageId;
 
-			var widths = DictionaryHelper.SplitValues(imageId);
+			var values = DictionaryHelper.SplitValues(imageId);
 			// Width is a layout weight on a zero-width view, not pixels. Without a "w" key the
 			// weight is 100.
-			var width = widths.ContainsKey("w") ? widths["w"] : 100;
-			imageView.LayoutParameters = new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, width);
+			var weight = values.ContainsKey("w") ? values["w"] : 100;
+			imageView.LayoutParameters = new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.WrapContent, weight);
 
-			if (ScreenHeight > 0 && widths.ContainsKey("h"))
+			if (ScreenHeight > 0 && values.ContainsKey("h"))
 			{
 				// The integer division runs first, so the cap moves in steps of whole hundredths
 				// of the screen. For example, 1920 / 100 = 19, and 19 * 40 = 760 rather than 768.
-				var maxHeight = ScreenHeight / 100 * widths["h"];
+				var maxHeight = ScreenHeight / 100 * values["h"];
 				imageView.SetMaxHeight(maxHeight);
 			}
 
 			if (!string.IsNullOrWhiteSpace(subscription))
 			{
-				var sv = Settings.ImageViewSubcriptionStyleResourceId > 0 ? (TextView)Activity.LayoutInflater.Inflate(Settings.ImageViewSubcriptionStyleResourceId, null) : new TextView(Activity) { LayoutParameters = DefaultLayout };
+				var subscriptionView = Settings.ImageViewSubcriptionStyleResourceId > 0 ? (TextView)Activity.LayoutInflater.Inflate(Settings.ImageViewSubcriptionStyleResourceId, null) : new TextView(Activity) { LayoutParameters = DefaultLayout };
 
-				sv.Text = subscription;
+				subscriptionView.Text = subscription;
 
 				var stackLayout = new LinearLayout(Activity) { Orientation = Orientation.Vertical, LayoutParameters = DefaultLayout };
 				// The caption is added before the image, so in tooltips it sits above the picture.
-				stackLayout.AddView(sv);
-				stackLayout.AddView(v);
+				stackLayout.AddView(subscriptionView);
+				stackLayout.AddView(view);
 
-				v = stackLayout;
+				view = stackLayout;
 			}
 
-			return v;
+			return view;
 		}
 	}
 }

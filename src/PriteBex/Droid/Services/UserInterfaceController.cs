@@ -12,9 +12,9 @@ namespace PriteBex.Droid.Services
 
             // Only a MoodOverviewView on top is restarted. Any other top activity is left as it
             // is.
-            if (activity is MoodOverviewView mov)
+            if (activity is MoodOverviewView moodOverviewView)
             {
-                mov.RestartActivity();
+                moodOverviewView.RestartActivity();
             }
         }
     }

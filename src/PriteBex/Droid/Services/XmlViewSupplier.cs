@@ -47,7 +47,7 @@ namespace PriteBex.Droid.Services
             }
 
             // Trim drops the trailing newline left by AppendLine.
-            string view1 = stringBuilder.ToString().Trim();
+            string joinedViews = stringBuilder.ToString().Trim();
 
             string xml = ResourceHelper.ReadRawResource(activity, xmlLayoutId,false);
             string laystart = "<LinearLayout";
@@ -61,7 +61,7 @@ namespace PriteBex.Droid.Services
             var length = (endIndex - currentIndex) + layend.Length;
             var outerLayout = xml.Substring(currentIndex, length);
 
-            outerLayout = ResourceHelper.AddRawContentToLinView(outerLayout, view1);
+            outerLayout = ResourceHelper.AddRawContentToLinView(outerLayout, joinedViews);
 
             // Removing and inserting at the same index swaps only that span and keeps the rest of
             // the file as it was.
@@ -134,14 +134,14 @@ namespace PriteBex.Droid.Services
             string end = "/>";
             // The template must contain an AdvancedImageView that closes with "/>". Only the first
             // one gets src and tag, replaced in place.
-            int myStringIndex = view.IndexOf(start, StringComparison.OrdinalIgnoreCase);
-            int endIndex = view.IndexOf(end, myStringIndex, StringComparison.OrdinalIgnoreCase);
-            var length = (endIndex - myStringIndex) + end.Length;
-            var source = view.Substring(myStringIndex, length);
+            int startIndex = view.IndexOf(start, StringComparison.OrdinalIgnoreCase);
+            int endIndex = view.IndexOf(end, startIndex, StringComparison.OrdinalIgnoreCase);
+            var length = (endIndex - startIndex) + end.Length;
+            var source = view.Substring(startIndex, length);
             var target = source.Replace("/>", "android:src=\"@drawable/" + link + "\" android:tag=\"" + imageId + "\" />");
 
-            view = view.Remove(myStringIndex, length);
-            view = view.Insert(myStringIndex, target);
+            view = view.Remove(startIndex, length);
+            view = view.Insert(startIndex, target);
 
             if (!string.IsNullOrWhiteSpace(subscription))
             {
@@ -194,10 +194,10 @@ namespace PriteBex.Droid.Services
 
                 while (childView.IndexOf(start, searchIndex, StringComparison.OrdinalIgnoreCase) > -1)
                 {
-                    int myStringIndex = childView.IndexOf(start, searchIndex, StringComparison.OrdinalIgnoreCase);
-                    int endIndex = childView.IndexOf(end, myStringIndex, StringComparison.OrdinalIgnoreCase);
-                    var length = (endIndex - myStringIndex) + end.Length;
-                    var source = childView.Substring(myStringIndex, length);
+                    int startIndex = childView.IndexOf(start, searchIndex, StringComparison.OrdinalIgnoreCase);
+                    int endIndex = childView.IndexOf(end, startIndex, StringComparison.OrdinalIgnoreCase);
+                    var length = (endIndex - startIndex) + end.Length;
+                    var source = childView.Substring(startIndex, length);
 
                     // Children tagged "bullet" keep the bullet style, and all other text views get
                     // the list item text style.
@@ -205,12 +205,12 @@ namespace PriteBex.Droid.Services
                     var styleId = isBullet ? Settings.ListItemBulletTextViewLayoutResourceId : Settings.ListItemTextViewLayoutResourceId;
                     var target = ResourceHelper.RecreateTextViewWithNewStyle(activity, source, styleId);
 
-                    childView = childView.Remove(myStringIndex, length);
-                    childView = childView.Insert(myStringIndex, target);
+                    childView = childView.Remove(startIndex, length);
+                    childView = childView.Insert(startIndex, target);
                     // Resuming two characters past the start skips the rewritten tag, which begins
                     // at the same index. Without this, the same element would be matched again and
                     // the loop would never end.
-                    searchIndex = myStringIndex + 2;
+                    searchIndex = startIndex + 2;
                 }
             }
             else

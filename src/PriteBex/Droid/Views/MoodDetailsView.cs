@@ -109,7 +109,7 @@ namespace PriteBex.Droid.Views
             string uiMode = savedInstanceState.GetString("UiMode");
             // The saved value is compared with the current theme below. A missing or unknown value
             // gives null, which never finishes the activity.
-            bool? usesDarkMode = uiMode switch
+            bool? savedUsesDarkMode = uiMode switch
             {
                 "Light" => false,
                 "Dark" => true,
@@ -119,7 +119,7 @@ namespace PriteBex.Droid.Views
             // The theme is chosen once in OnCreate. If the system switched between light and dark
             // while this screen was saved, the rebuilt screen would keep the old theme, so it is
             // closed instead of restored.
-            if (usesDarkMode.HasValue && usesDarkMode != isDarkModeEnabled)
+            if (savedUsesDarkMode.HasValue && savedUsesDarkMode != isDarkModeEnabled)
             {
                 Finish();
             }

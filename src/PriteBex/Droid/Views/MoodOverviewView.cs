@@ -386,7 +386,7 @@ namespace PriteBex.Droid.Views
                     // Explanation on the sleepy mood scale.
                     var sleepyView = this.FindViewById(Resource.Id.sleep_layout).FindViewById(Resource.Id.progress_bar_layout);
 
-                    var sleepyView2 = new ViewShowcaseStep(sleepyView)
+                    var tourStep2 = new ViewShowcaseStep(sleepyView)
                     {
                         DismissText = StringResources.Values["TourStep2.Title"],
                         ContentText = StringResources.Values["TourStep2.Message"],
@@ -396,7 +396,7 @@ namespace PriteBex.Droid.Views
                     };
 
                     
-                    showcase.AddStep(sleepyView2);
+                    showcase.AddStep(tourStep2);
 
                 // Start tutorial
                 showcaseView = AppShowcaseView.Create(this, showcase);
@@ -431,7 +431,7 @@ namespace PriteBex.Droid.Views
 
                 Showcase showcase = new Showcase();
 
-                var tourStep3 = new ViewShowcaseStep(micButton)
+                var tourStep6 = new ViewShowcaseStep(micButton)
                 {
                     DismissText = StringResources.Values["TourStep6.Title"],
                     ContentText = StringResources.Values["TourStep6.Message"],
@@ -439,7 +439,7 @@ namespace PriteBex.Droid.Views
                     Padding = 100,
                 };
 
-                showcase.AddStep(tourStep3);
+                showcase.AddStep(tourStep6);
 
                 showcaseView = AppShowcaseView.Create(this, showcase);
                 showcaseView.IsWrittenRtl = OverviewViewModel.WriteSelectedLanguageRightToLeft;

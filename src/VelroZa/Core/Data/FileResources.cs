@@ -32,11 +32,11 @@ namespace VelroZa.Core.Data
                 languageCode = DefaultLanguage;
             }
 
-            var text = TryReadEmbeddedFileAsync(GetFullTextResourceName(filename, languageCode));
+            var text = TryReadEmbeddedFile(GetFullTextResourceName(filename, languageCode));
 
             if (string.IsNullOrWhiteSpace(text))
             {
-                text = TryReadEmbeddedFileAsync(GetFullTextResourceName(filename, DefaultLanguage));
+                text = TryReadEmbeddedFile(GetFullTextResourceName(filename, DefaultLanguage));
             }
             return text;
         }
@@ -73,13 +73,13 @@ namespace VelroZa.Core.Data
             return assemblyNameSpace + "." + this.TextResourcesNamespacePath + "." + languageCode + "." + filename;
         }
 
-        private string TryReadEmbeddedFileAsync(string fileName)
+        private string TryReadEmbeddedFile(string fileName)
         {
             string textContent = null;
 
             if (String.IsNullOrEmpty(fileName))
             {
-                Console.WriteLine("TryReadEmbeddedFileAsync : empty");
+                Console.WriteLine("TryReadEmbeddedFile : empty");
                 return null;
             }
 
@@ -89,7 +89,7 @@ namespace VelroZa.Core.Data
                 {
                     if (stream == null)
                     {
-                        Console.WriteLine("TryReadEmbeddedFileAsync : not found (" + fileName + ")");
+                        Console.WriteLine("TryReadEmbeddedFile : not found (" + fileName + ")");
                         return null;
                     }
 

@@ -13,10 +13,10 @@ namespace VelroZa.Core.Data
 
         private static MoodDataRepository instance;
 
-        public MoodData this[Mood index]
+        public MoodData this[Mood mood]
         {
             // Throws KeyNotFoundException for a Mood that SetMoods does not add.
-            get { return moodDataDictionary[index]; }
+            get { return moodDataDictionary[mood]; }
         }
 
         public static MoodDataRepository Instance => instance ?? (instance = new MoodDataRepository());

@@ -255,13 +255,13 @@ namespace VelroZa.Core.Data
                 }
             }
 
-            private static int CountWords(string test)
+            private static int CountWords(string text)
             {
                 // Counts runs of non-whitespace: "a  bc d" gives 3.
                 var wordCount = 0;
                 var last = false;
                 var prevLast = false;
-                for (var i = 0; i < test.Length; i++)
+                for (var i = 0; i < text.Length; i++)
                 {
                     // A word is counted only on the whitespace or end after it, so one starting
                     // character alone still counts.
@@ -270,7 +270,7 @@ namespace VelroZa.Core.Data
                         last = true;
                     }
 
-                    if (char.IsWhiteSpace(test[i]))
+                    if (char.IsWhiteSpace(text[i]))
                     {
                         if (last)
                         {

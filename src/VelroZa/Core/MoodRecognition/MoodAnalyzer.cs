@@ -17,9 +17,9 @@ namespace VelroZa.Core.MoodRecognition
 
         private const int LikelyHoodMinorDelta = 10;
 
-        private const int MinimimScoreIfInNbestForStrongWords = 30;
+        private const int MinimumScoreIfInNbestForStrongWords = 30;
 
-        private const int MinimimScoreIfInNbestForWeakWords = 10;
+        private const int MinimumScoreIfInNbestForWeakWords = 10;
 
         public static MoodLikelyhoodContainer CalculateMoodLikelyhood(WordContainer word)
         {
@@ -86,13 +86,13 @@ namespace VelroZa.Core.MoodRecognition
         /// less 25 per other strong mood and 10 per burpy or irritated mood counted at least as
         /// often, never below 30.
         /// </summary>
-        private static int CalculateStrongWordLikelyhood(Mood mood, WordContainer word, List<KeyValuePair<Mood, int>> ordenedBestHypotheses)
+        private static int CalculateStrongWordLikelyhood(Mood mood, WordContainer word, List<KeyValuePair<Mood, int>> orderedBestHypotheses)
         {
             int likelyhood = HighestLikelyHoodScore;
 
             if (GetFinalMood(word) == mood)
             {
-                if (ordenedBestHypotheses.All(hyp => hyp.Key == mood))
+                if (orderedBestHypotheses.All(hyp => hyp.Key == mood))
                 {
                     return likelyhood;
                 }
@@ -107,10 +107,10 @@ namespace VelroZa.Core.MoodRecognition
             likelyhood -= LikelyHoodMajorDelta;
 
             // Single is safe here because the list is grouped by mood and this mood is in it.
-            int moodCount = ordenedBestHypotheses.Single(hypCount => hypCount.Key == mood).Value;
+            int moodCount = orderedBestHypotheses.Single(hypCount => hypCount.Key == mood).Value;
 
             int secondaryNBestStrongHypotheses =
-                ordenedBestHypotheses.Count(hypCounts => hypCounts.Key != Mood.Burpy &&
+                orderedBestHypotheses.Count(hypCounts => hypCounts.Key != Mood.Burpy &&
                                                          hypCounts.Key != Mood.Irritated &&
                                                          hypCounts.Key != mood &&
                                                          hypCounts.Value >= moodCount);
@@ -121,7 +121,7 @@ namespace VelroZa.Core.MoodRecognition
             }
 
             int burpyOrIrritatedHypotheses =
-                ordenedBestHypotheses.Count(hypCounts => (hypCounts.Key == Mood.Burpy || hypCounts.Key == Mood.Irritated) &&
+                orderedBestHypotheses.Count(hypCounts => (hypCounts.Key == Mood.Burpy || hypCounts.Key == Mood.Irritated) &&
                                                          hypCounts.Value >= moodCount);
 
             if (burpyOrIrritatedHypotheses > 0)
@@ -129,20 +129,20 @@ namespace VelroZa.Core.MoodRecognition
                 likelyhood -= LikelyHoodMinorDelta * burpyOrIrritatedHypotheses;
             }
 
-            return Math.Max(MinimimScoreIfInNbestForStrongWords, likelyhood);
+            return Math.Max(MinimumScoreIfInNbestForStrongWords, likelyhood);
         }
 
         /// <summary>
         /// Irritated starts at 75 when not final; e.g. a final burpy with 4 n-best hits costs (4 -
         /// 2) * 20 = 40 more, and every hungry, windy or sleepy entry costs 25, never below 10.
         /// </summary>
-        private static int CalculateIrritatedLikelyhood(WordContainer word, List<KeyValuePair<Mood, int>> ordenedBestHypotheses)
+        private static int CalculateIrritatedLikelyhood(WordContainer word, List<KeyValuePair<Mood, int>> orderedBestHypotheses)
         {
             int likelyhood = HighestLikelyHoodScore;
 
             if (GetFinalMood(word) == Mood.Irritated)
             {
-                if (ordenedBestHypotheses.All(hyp => hyp.Key == Mood.Irritated))
+                if (orderedBestHypotheses.All(hyp => hyp.Key == Mood.Irritated))
                 {
                     return likelyhood;
                 }
@@ -159,7 +159,7 @@ namespace VelroZa.Core.MoodRecognition
             {
                 //If the final hyp is burpy we need to reduce likelyhood.
 
-                int burpyCount = ordenedBestHypotheses.SingleOrDefault(hyp => hyp.Key == Mood.Burpy).Value;
+                int burpyCount = orderedBestHypotheses.SingleOrDefault(hyp => hyp.Key == Mood.Burpy).Value;
 
                 int burpyHyps = burpyCount - 2;
 
@@ -169,7 +169,7 @@ namespace VelroZa.Core.MoodRecognition
             }
 
             int secondaryNBestStrongHypotheses =
-                ordenedBestHypotheses.Count(hypCounts => hypCounts.Key != Mood.Irritated &&
+                orderedBestHypotheses.Count(hypCounts => hypCounts.Key != Mood.Irritated &&
                                                          hypCounts.Key != Mood.Burpy);
 
             if (secondaryNBestStrongHypotheses > 0)
@@ -177,10 +177,10 @@ namespace VelroZa.Core.MoodRecognition
                 likelyhood -= LikelyHoodMajorDelta * secondaryNBestStrongHypotheses;
             }
 
-            return Math.Max(MinimimScoreIfInNbestForWeakWords, likelyhood);
+            return Math.Max(MinimumScoreIfInNbestForWeakWords, likelyhood);
         }
 
-        private static int CalculateBurpyLikelyhood(WordContainer word, List<KeyValuePair<Mood, int>> ordenedBestHypotheses)
+        private static int CalculateBurpyLikelyhood(WordContainer word, List<KeyValuePair<Mood, int>> orderedBestHypotheses)
         {
             int likelyhood = HighestLikelyHoodScore;
 
@@ -188,25 +188,25 @@ namespace VelroZa.Core.MoodRecognition
 
             if (GetFinalMood(word) == Mood.Burpy)
             {
-                if (ordenedBestHypotheses.All(hyp => hyp.Key == Mood.Burpy))
+                if (orderedBestHypotheses.All(hyp => hyp.Key == Mood.Burpy))
                 {
                     return likelyhood;
                 }
 
                 //If the other hyps are not burps we should decrease likelyhood, but not below a minimum.
 
-                int nonBurpoisHypsCount = ordenedBestHypotheses.Where(hyp => hyp.Key != Mood.Burpy && hyp.Key != Mood.Irritated).Sum(x => x.Value);
+                int nonBurpyHypsCount = orderedBestHypotheses.Where(hyp => hyp.Key != Mood.Burpy && hyp.Key != Mood.Irritated).Sum(x => x.Value);
 
                 // Each non-burpy, non-irritated n-best hit costs 25, e.g. 2 hits give 50; the
                 // floor is 25.
-                likelyhood -= nonBurpoisHypsCount * LikelyHoodMajorDelta;
+                likelyhood -= nonBurpyHypsCount * LikelyHoodMajorDelta;
 
                 return Math.Max(LikelyHoodMajorDelta, likelyhood);
             }
 
             likelyhood = HighestLikelyHoodScore - LikelyHoodMajorDelta;
 
-            int orderedBestHypothesesBurpyCount = ordenedBestHypotheses.SingleOrDefault(hyp => hyp.Key == Mood.Burpy).Value;
+            int orderedBestHypothesesBurpyCount = orderedBestHypotheses.SingleOrDefault(hyp => hyp.Key == Mood.Burpy).Value;
 
             if (orderedBestHypothesesBurpyCount == 1)
             {
@@ -216,7 +216,7 @@ namespace VelroZa.Core.MoodRecognition
 
             if (GetFinalMood(word) == Mood.Irritated)
             {
-                int irritatedHyps = ordenedBestHypotheses.SingleOrDefault(hyp => hyp.Key == Mood.Irritated).Value;
+                int irritatedHyps = orderedBestHypotheses.SingleOrDefault(hyp => hyp.Key == Mood.Irritated).Value;
 
                 // Only irritated hits beyond 3 lower the score, 25 each.
                 int irritatedHypsCount = irritatedHyps - 3;
@@ -226,11 +226,11 @@ namespace VelroZa.Core.MoodRecognition
                 likelyhood -= irritatedHypsCount * LikelyHoodMajorDelta;
             }
 
-            int negativeHyps = ordenedBestHypotheses.Where(hyp => hyp.Key != Mood.Burpy && hyp.Key != Mood.Irritated).Sum(x => x.Value);
+            int negativeHyps = orderedBestHypotheses.Where(hyp => hyp.Key != Mood.Burpy && hyp.Key != Mood.Irritated).Sum(x => x.Value);
 
             likelyhood -= negativeHyps * LikelyHoodMajorDelta;
 
-            return Math.Max(MinimimScoreIfInNbestForWeakWords, likelyhood);
+            return Math.Max(MinimumScoreIfInNbestForWeakWords, likelyhood);
         }
 
         private static Mood? GetFinalMood(WordContainer word)

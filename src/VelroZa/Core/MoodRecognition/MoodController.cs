@@ -90,7 +90,7 @@ namespace VelroZa.Core.MoodRecognition
             return true;
         }
 
-        #region Private Methodds
+        #region Private Methods
 
         /// <summary>
         /// Replays every queued container on each word, so a container keeps adding to the scores
@@ -98,12 +98,12 @@ namespace VelroZa.Core.MoodRecognition
         /// </summary>
         private void CalculateAverageMood()
         {
-            Queue<MoodLikelyhoodContainer> actualMoodLikeliooodContainers = this.likelyhoodContainers.GetCopyOfCurrentQueue();
+            Queue<MoodLikelyhoodContainer> queuedContainers = this.likelyhoodContainers.GetCopyOfCurrentQueue();
             // Every container in one pass reads its base score from this snapshot, so within a
             // pass the last container to touch a mood decides its score.
             Dictionary<Mood, int> currentMoodValues = this.moodMemmory.GetCopyOfCurrentMoods();
 
-            var currentContainers = FilterOldContainers(actualMoodLikeliooodContainers.ToArray());
+            var currentContainers = FilterOldContainers(queuedContainers.ToArray());
             // Runs after the age filter, so only fresh burpy containers are counted when halving.
             currentContainers = FilterOverflowingBurpyContainers(currentContainers);
 
@@ -203,11 +203,11 @@ namespace VelroZa.Core.MoodRecognition
             if (countBurpies > 1)
             {
                 //ceil to mitigate edge cases with loosed burpies.
-                int removeFirstCount = (int)Math.Ceiling(countBurpies / 2.0);
+                int keptBurpyCount = (int)Math.Ceiling(countBurpies / 2.0);
 
-                var removedBurpies = orderedBurpies.Take(removeFirstCount);
+                var keptBurpies = orderedBurpies.Take(keptBurpyCount);
 
-                finalContainers.AddRange(removedBurpies);
+                finalContainers.AddRange(keptBurpies);
             }
 
             return finalContainers.ToArray();
@@ -289,6 +289,6 @@ namespace VelroZa.Core.MoodRecognition
             this.MoodsChanged?.Invoke(this, currentMoods);
         }
 
-        #endregion Private Methodds
+        #endregion Private Methods
     }
 }

@@ -8,7 +8,7 @@ namespace VelroZa.Core.MoodRecognition
     /// </summary>
     internal static class MoodExtensions
     {
-        private static readonly Dictionary<string, Mood> PocketSpinxToMoodDictionary = new Dictionary<string, Mood>()
+        private static readonly Dictionary<string, Mood> PocketSphinxToMoodDictionary = new Dictionary<string, Mood>()
         {
             {"n", Mood.Hungry},
             {"ee", Mood.Windy},
@@ -20,13 +20,13 @@ namespace VelroZa.Core.MoodRecognition
         public static string ConvertToPocketSphinxName(this Mood mood)
         {
             // Single throws if a mood has no entry or more than one.
-            return PocketSpinxToMoodDictionary.Single(x => x.Value == mood).Key;
+            return PocketSphinxToMoodDictionary.Single(x => x.Value == mood).Key;
         }
 
         public static Mood ConvertToMood(this string pocketSphinxName)
         {
             // Throws for unknown names; call CanBeConvertedToMood first.
-            return PocketSpinxToMoodDictionary.Single(x => x.Key == pocketSphinxName).Value;
+            return PocketSphinxToMoodDictionary.Single(x => x.Key == pocketSphinxName).Value;
         }
 
         public static bool CanBeConvertedToMood(this string pocketSphinxName)
@@ -36,7 +36,7 @@ namespace VelroZa.Core.MoodRecognition
                 return false;
             }
 
-            return PocketSpinxToMoodDictionary.ContainsKey(pocketSphinxName);
+            return PocketSphinxToMoodDictionary.ContainsKey(pocketSphinxName);
         }
     }
 }

@@ -131,7 +131,7 @@ namespace VelroZa.Core.Services
         }
 
         public async Task OpenDisclaimerMessage(
-            Action onStop)
+            Action onCloseAction)
         {
             await App.EnsurePeripheralsAreInitializedAsync();
 
@@ -142,8 +142,8 @@ namespace VelroZa.Core.Services
                 ApproveButtonText = StringResources.Values["Disclaimer.StartupWarning.ConfirmButton"],
                 OnStopAction = vm =>
                 {
-                    // A null onStop is allowed and does nothing.
-                    onStop?.Invoke();
+                    // A null onCloseAction is allowed and does nothing.
+                    onCloseAction?.Invoke();
                 },
                 CloseIosOutsideTap = false,
             };

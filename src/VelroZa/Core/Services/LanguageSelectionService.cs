@@ -97,9 +97,9 @@ namespace VelroZa.Core.Services
 
         public bool AreDeviceAndSelecedLanguageEqual()
         {
-            string deviceLangaugeCode = GetDeviceLanguageCode();
-            string selectedLangaugeSelectedCode = GetSelectedLanguageCode();
-            return deviceLangaugeCode == selectedLangaugeSelectedCode;
+            string deviceLanguageCode = GetDeviceLanguageCode();
+            string selectedLanguageCode = GetSelectedLanguageCode();
+            return deviceLanguageCode == selectedLanguageCode;
         }
 
         public bool IsDeviceLanguageAvailable()
@@ -133,14 +133,14 @@ namespace VelroZa.Core.Services
 
         public bool WriteSelectedLanguageRightToLeft()
         {
-            string langaugeCode = GetSelectedLanguageCode();
-            return !string.IsNullOrEmpty(langaugeCode) && StringResources.RtlLanguages.Contains<string>(langaugeCode);
+            string languageCode = GetSelectedLanguageCode();
+            return !string.IsNullOrEmpty(languageCode) && StringResources.RtlLanguages.Contains<string>(languageCode);
         }
 
         public bool HasSelectedLanguageWideCoachMessages()
         {
-            string langaugeCode = GetSelectedLanguageCode();
-            return !string.IsNullOrEmpty(langaugeCode) && StringResources.WideCoachMessageLanguages.Contains<string>(langaugeCode);
+            string languageCode = GetSelectedLanguageCode();
+            return !string.IsNullOrEmpty(languageCode) && StringResources.WideCoachMessageLanguages.Contains<string>(languageCode);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace VelroZa.Core.Services
         /// The receiver is ignored; every caller gets the same ILogger&lt;App&gt; resolved from the
         /// IoC container.
         /// </summary>
-        internal static ILogger Logger(this object objectName)
+        internal static ILogger Logger(this object source)
         {
             return Mvx.IoCProvider.Resolve<ILogger<App>>();
         }

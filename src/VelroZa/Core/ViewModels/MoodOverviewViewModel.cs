@@ -316,8 +316,8 @@ namespace VelroZa.Core.ViewModels
         private Mood? significantDetectedMoodB;
         #endregion
 
-        private FixedSizedQueue<double> rmsHistoryQueue = new FixedSizedQueue<double>(rmsHistoryThreshold);
-        private const int rmsHistoryThreshold = 3;
+        private FixedSizedQueue<double> rmsHistoryQueue = new FixedSizedQueue<double>(rmsHistoryLength);
+        private const int rmsHistoryLength = 3;
 
         public override async Task Initialize()
         {
@@ -778,8 +778,8 @@ namespace VelroZa.Core.ViewModels
                     highestTwoMoods[0].Value <= MinValueSignificantMood ? null : highestTwoMoods[0].Key;
                 Mood? newSignificantDetectedMoodB =
                     highestTwoMoods[1].Value <= MinValueSignificantMood ? null : highestTwoMoods[1].Key;
-                Mood?[] allMoods = {newSignificantDetectedMoodA, newSignificantDetectedMoodB};
-                Mood?[] localValues =
+                Mood?[] newSignificantMoods = {newSignificantDetectedMoodA, newSignificantDetectedMoodB};
+                Mood?[] currentSignificantMoods =
                 {
                     SignificantDetectedMoodA, SignificantDetectedMoodB
                 };
@@ -787,9 +787,9 @@ namespace VelroZa.Core.ViewModels
                 // The check compares the pairs in both directions, so the same two moods in
                 // swapped order count as unchanged. This avoids re-raising the A/B properties just
                 // because their ranking flipped.
-                if (localValues.Contains(newSignificantDetectedMoodA) &&
-                    localValues.Contains(newSignificantDetectedMoodB) &&
-                    allMoods.Contains(SignificantDetectedMoodA) && allMoods.Contains(SignificantDetectedMoodB))
+                if (currentSignificantMoods.Contains(newSignificantDetectedMoodA) &&
+                    currentSignificantMoods.Contains(newSignificantDetectedMoodB) &&
+                    newSignificantMoods.Contains(SignificantDetectedMoodA) && newSignificantMoods.Contains(SignificantDetectedMoodB))
                 {
                     // if both pairs are same --> return
                     return;
@@ -845,7 +845,7 @@ namespace VelroZa.Core.ViewModels
                 return;
             }
 
-            // The meter uses the peak of the last rmsHistoryThreshold samples rather than the
+            // The meter uses the peak of the last rmsHistoryLength samples rather than the
             // newest one, so a single quiet frame does not drop the bar.
             var max = rmsHistoryItems.Max();
             var valueInDecibel = SampleService.ConvertRmsToDecibel(max);

@@ -7,14 +7,14 @@ namespace VelroZa.Core.ViewModels
     /// </summary>
     public class TestViewModel : MvxViewModel
     {
-        private string name;
+        private string coachMessage;
 
         public string CoachMessage
         {
-            get { return name; }
+            get { return coachMessage; }
             set
             {
-                name = value;
+                coachMessage = value;
                 RaisePropertyChanged(() => CoachMessage);
             }
         }

@@ -26,7 +26,7 @@ namespace VelroZa.Core.WordRecognition
             // Normalisation must come first, because the movement compares the normalised Rms with
             // the previous one.
             SetNormalizeMultiplier(previousUsedAudioSampleContainerMultiplier);
-            Movement = GetVolumeState(previousAudioSampleContainerRms);
+            Movement = GetLoudnessMovement(previousAudioSampleContainerRms);
         }
 
         public LoudnessMovement Movement { get; private set; }
@@ -67,7 +67,7 @@ namespace VelroZa.Core.WordRecognition
             HighestPeak = SampleService.GetPeakAmplitudeAsAbsolute(AudioBytes);
         }
 
-        private LoudnessMovement GetVolumeState(double previousRms)
+        private LoudnessMovement GetLoudnessMovement(double previousRms)
         {
             // A non-positive previous RMS, such as on the first block, gives Undefined. Movement
             // is fixed at construction and is not updated by later multiplier changes.
@@ -80,9 +80,9 @@ namespace VelroZa.Core.WordRecognition
             return Rms > previousRms ? LoudnessMovement.Increasing : LoudnessMovement.Decreasing;
         }
 
-        private bool IsNormalizeMultiplierEqual(double multplier)
+        private bool IsNormalizeMultiplierEqual(double multiplier)
         {
-            return Math.Abs(NormalizeMultiplier - multplier) < 0.01;
+            return Math.Abs(NormalizeMultiplier - multiplier) < 0.01;
         }
 
         public enum LoudnessMovement

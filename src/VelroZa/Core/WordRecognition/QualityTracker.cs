@@ -81,7 +81,7 @@ namespace VelroZa.Core.WordRecognition
             DetermineQualityState();
         }
 
-        private void HeartBeatTimerTick(object sender)
+        private void HeartBeatTimerTick(object state)
         {
             // Skips a tick while the previous one is still evaluating.
             if (isRunningHeartBeat)

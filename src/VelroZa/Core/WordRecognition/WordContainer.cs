@@ -13,7 +13,7 @@ namespace VelroZa.Core.WordRecognition
     {
         private double usedNormalizeMultiplier;
 
-        public AudioSampleContainer[] AudioSamples => memmory;
+        public AudioSampleContainer[] AudioSamples => audioSamples;
 
         public int MemmorySize { get; private set; } = 0;
 
@@ -34,7 +34,7 @@ namespace VelroZa.Core.WordRecognition
         /// <summary>
         /// Grows by 10 slots whenever full.
         /// </summary>
-        private AudioSampleContainer[] memmory = new AudioSampleContainer[10];
+        private AudioSampleContainer[] audioSamples = new AudioSampleContainer[10];
         private readonly object syncRoot = new object();
 
         public WordContainer(int amountOfSamplesBetweenPreviousWord)
@@ -54,13 +54,13 @@ namespace VelroZa.Core.WordRecognition
                     usedNormalizeMultiplier = container.NormalizeMultiplier;
                 }
 
-                if (MemmorySize == memmory.Length)
+                if (MemmorySize == audioSamples.Length)
                 {
-                    Array.Resize(ref memmory, memmory.Length + 10);
+                    Array.Resize(ref audioSamples, audioSamples.Length + 10);
                 }
 
-                memmory[MemmorySize] = container;
-                GetHighestRms(container, MemmorySize);
+                audioSamples[MemmorySize] = container;
+                UpdateHighestRms(container, MemmorySize);
                 MemmorySize++;
             }
         }
@@ -76,7 +76,7 @@ namespace VelroZa.Core.WordRecognition
 
             lock (syncRoot)
             {
-                foreach (var audioSampleContainer in memmory)
+                foreach (var audioSampleContainer in audioSamples)
                 {
                     audioSampleContainer?.SetNormalizeMultiplier(multiplier);
                 }
@@ -86,7 +86,7 @@ namespace VelroZa.Core.WordRecognition
             // from when blocks were added.
             if (MemmorySize > 0)
             {
-                StartRms = memmory[0].Rms;
+                StartRms = audioSamples[0].Rms;
             }
 
         }
@@ -95,13 +95,13 @@ namespace VelroZa.Core.WordRecognition
         {
             // Trims to the used length so every slot is non-null. The next AddAudioContainer then
             // grows it again. With no blocks, the result is empty.
-            if (memmory.Length != MemmorySize)
+            if (audioSamples.Length != MemmorySize)
             {
-                Array.Resize(ref memmory, MemmorySize);
+                Array.Resize(ref audioSamples, MemmorySize);
             }
 
             var stream = new MemoryStream();
-            foreach (var block in memmory)
+            foreach (var block in audioSamples)
             {
                 stream.Write(block.AudioBytes, 0, block.AudioBytes.Length);
             }
@@ -109,7 +109,7 @@ namespace VelroZa.Core.WordRecognition
             return stream.ToArray();
         }
 
-        private void GetHighestRms(AudioSampleContainer newContainer, int newContainerPosition)
+        private void UpdateHighestRms(AudioSampleContainer newContainer, int newContainerPosition)
         {
             // The strict comparison keeps the first position on equal RMS.
             if (HighestRms < newContainer.Rms)

@@ -151,17 +151,17 @@ namespace VelroZa.Core.WordRecognition
             Log("CalculateHypothesisAsync first start");
             // The 0.9 s timeout is applied per attempt, so one word can take about 1.8 s before it
             // is reported.
-            var wordHyopthesized = await CalculateHypothesisAsync(word).TimeoutAfter(nbestTimeout);
+            var isWordHypothesized = await CalculateHypothesisAsync(word).TimeoutAfter(nbestTimeout);
             Log(String.Format("CalculateHypothesisAsync first finished in {0} ms", (DateTime.Now - startTime).TotalMilliseconds));
-            if (!wordHyopthesized)
+            if (!isWordHypothesized)
             {
                 Log("CalculateHypothesisAsync retry start");
-                var wordHyopthesizedOnRetry = await CalculateHypothesisAsync(word).TimeoutAfter(nbestTimeout);
+                var isWordHypothesizedOnRetry = await CalculateHypothesisAsync(word).TimeoutAfter(nbestTimeout);
                 Log(String.Format("CalculateHypothesisAsync retry finished in {0} ms", (DateTime.Now - startTime).TotalMilliseconds));
 
-                analytics.LogEvent(FirebaseEvents.MicRecognitionAction, new Dictionary<string, string> { { "nbest-retry", wordHyopthesizedOnRetry ? "successful" : "failed" } });
-                Log(String.Format("CalculateHypothesisAsync retry suceeded : {0}", wordHyopthesizedOnRetry));
-                if (!wordHyopthesizedOnRetry)
+                analytics.LogEvent(FirebaseEvents.MicRecognitionAction, new Dictionary<string, string> { { "nbest-retry", isWordHypothesizedOnRetry ? "successful" : "failed" } });
+                Log(String.Format("CalculateHypothesisAsync retry suceeded : {0}", isWordHypothesizedOnRetry));
+                if (!isWordHypothesizedOnRetry)
                 {
                     // After two failed attempts the user sees a toast, but the word is still
                     // raised below, possibly without hypotheses.

@@ -32,7 +32,7 @@ namespace VelroZa.Core.WordRecognition
             sampleProvider.AudioSampleReady += OnAudioReady;
 
             wordRecognizer = new WordRecognizer();
-            wordRecognizer.WordRecognized += OnWordRecognized;
+            wordRecognizer.WordRecognized += WordRecognizerWordRecognized;
             wordRecognizer.RmsUpdated += WordRecognizerRmsUpdated;
 
             wordHypothesizer = new WordHypothesizer();
@@ -77,7 +77,7 @@ namespace VelroZa.Core.WordRecognition
             wordRecognizer.ReportAudioBlocks(e.AudioBlocks);
         }
 
-        private void OnWordRecognized(object sender, WordContainerEventArgs e)
+        private void WordRecognizerWordRecognized(object sender, WordContainerEventArgs e)
         {
             wordHypothesizer.Enqueue(e.WordContainer);
         }
