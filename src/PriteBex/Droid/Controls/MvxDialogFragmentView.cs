@@ -306,8 +306,8 @@ namespace PriteBex.Droid.Controls
         public override void OnStart()
         {
             base.OnStart();
-            // Setting them here makes the dialog span the full width, which a window only accepts
-            // once the dialog has started.
+            // Setting the layout here makes the dialog span the full width, which a window only
+            // accepts once the dialog has started.
             dialogView?.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             if (mustBeDismissed)
             {
